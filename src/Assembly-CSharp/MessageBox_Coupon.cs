@@ -1,0 +1,63 @@
+using System;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public class MessageBox_Coupon : UnityEngine.MonoBehaviour
+{
+	public UITextField Txt_Coupon;
+	private void Start()
+	{
+		Manager_Flurry.Instance.LogEvent("Click_Wallet_Coupon");
+	}
+	private void Click_BtnOK()
+	{
+		FrequentFunction.PlayOneShotAudio("Audio/Etc/ClickOn");
+		if (string.IsNullOrEmpty(this.Txt_Coupon.Text))
+		{
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("EmptyString"));
+			return;
+		}
+		if (!this.CheckCorrectString(this.Txt_Coupon.Text))
+		{
+			return;
+		}
+		Mng_Popup.instance.HidePopup();
+		PlayerPrefs.SetString("CheckCouponTime", GameServerManager.Instance.GetCurrentServerTime().ToString("yyyyMMddHHmmss"));
+		GameServerManager.Instance.CheckCoupon(Manager_Facebook.instance.ID, this.Txt_Coupon.Text);
+		this.Click_BtnClose();
+	}
+	private bool CheckCorrectString(string msg)
+	{
+		bool result = true;
+		string[] array = new string[]
+		{
+			"delete",
+			"drop",
+			"update",
+			"insert",
+			"change",
+			"alter",
+			"select"
+		};
+		string text = msg.ToLower();
+		string[] array2 = array;
+		for (int i = 0; i < array2.Length; i++)
+		{
+			string pattern = array2[i];
+			if (Regex.IsMatch(text, pattern))
+			{
+				if (Mng_MessageBox.instance != null)
+				{
+					Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("XString"));
+				}
+				result = false;
+				break;
+			}
+		}
+		return result;
+	}
+	private void Click_BtnClose()
+	{
+		UnityEngine.Object.Destroy(base.gameObject);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ResizeBackground : MonoBehaviour {
+	
+	void Awake()
+	{
+		transform.localScale *= AManager.instance.OppositeScreenRate;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TmpGameserver : MonoBehaviour {
+	
+	void Start () {
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class Skill_ThunderClap : SkillParent 
+{
+	public GameObject	Pf_AttackEffect;
+	
+	private Transform Tf_Pet;
+	
+	private float	Damage;
+	private float	AttackSpeed;
+	private float	NextAttackTime;
+	
+	protected override void InitAbilities(AIPet aiPet)
+	{
+		Tf_Pet = aiPet.transform;
+		
+		Damage = TotalPointAbilities * 0.56f;
+		AttackSpeed = 4.5f;
+		SkillFinishTime = Mng_Timer.PlayTime + 20.0f;
+	}
+
+	void FixedUpdate()
+	{
+		if (GameManager.gameState != GameState.Play)
+			return;
+		
+		transform.position = Tf_Pet.position;
+		if (Mng_Timer.PlayTime > NextAttackTime)
+		{
+			Fire();
+			NextAttackTime = Mng_Timer.PlayTime + AttackSpeed;
+		}
+		
+		
+		// Remove
+		if (Mng_Timer.PlayTime > SkillFinishTime)
+		{
+			Destroy(gameObject);
+		}
+	}
+	
+	private void Fire()
+	{
+		Mng_Spawner.instance.AutoSpawn();
+		
+		AIEnemy[] aiEnemies = FindObjectsOfType(typeof(AIEnemy)) as AIEnemy[];
+		if (aiEnemies != null && aiEnemies.Length > 0)
+		{
+			for (int i = 0; i < aiEnemies.Length; i++)
+			{
+				AIEnemy aiEnemy = aiEnemies[i];
+				if (aiEnemy != null && !aiEnemy.IsDead)
+				{
+					Vector3 hitPos = aiEnemy.transform.position + Vector3.up * 0.85f;
+					aiEnemy.OnDamaged(0, Damage, 0, TargetColliderType.Normal, strikerType, playerIndex, hitPos, transform.forward);
+					
+					Instantiate(Pf_AttackEffect, hitPos, Quaternion.identity);
+				}
+			}
+			
+			FrequentFunction.PlayOneShotAudio("Audio/Skills/ThunderClap");
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AutoDestroy : MonoBehaviour 
+{
+    public float DieTime;
+
+	void Start () 
+    {
+        Destroy(gameObject, DieTime);
+	}
+}

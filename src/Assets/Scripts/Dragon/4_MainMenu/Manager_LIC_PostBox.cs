@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public class LIC_PostBox : MonoBehaviour
+{
+	public PackedSprite PS_IconReward;
+	public SpriteText Lbl_Reward;
+	public SpriteText Lbl_Sender;
+	public SpriteText Lbl_Message;
+	public SpriteText Lbl_EndTime;
+
+	public void Renew(int Type, int Count, string Sender, string Message, string EndTime)
+	{
+		if(Type >= 0 && Type < PS_IconReward.animations.Length)
+		{
+			PS_IconReward.PlayAnim(Type);
+		}
+		else
+		{
+			PS_IconReward.gameObject.SetActive(false);
+		}
+
+		string TmpReward = string.Empty;
+
+		switch(Type)
+		{
+			case 0:
+			case 1:
+			case 2:
+				TmpReward = Mng_Text.CombineString("x",Count.ToString("N0"));
+				break;
+			case 3:
+				TmpReward = Localization.instance.Get("Mailbox_PetPurchase0");
+				break;
+			case 4:
+				TmpReward = Localization.instance.Get("Mailbox_PetPurchase1");
+				break;
+			case 5:
+				TmpReward = Localization.instance.Get("Mailbox_RunePurchase0");
+				break;
+			case 6:
+				TmpReward = Localization.instance.Get("Mailbox_RunePurchase1");
+				break;
+		}
+
+		Lbl_Reward.Text = TmpReward;
+
+		Lbl_Sender.Text = "["+Sender+"]";
+		Lbl_Message.Text = Mng_Text.CombineString("-",Message);
+		Lbl_EndTime.Text = EndTime;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Mng_PlayTutorial : MonoBehaviour
+{
+	void Start () 
+	{
+	
+	}
+	
+	void Update () 
+	{
+	
+	}
+}

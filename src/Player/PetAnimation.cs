@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PetAnimation : MonoBehaviour {
+
+	public void OnDamage()
+	{
+	}
+}

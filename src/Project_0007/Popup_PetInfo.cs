@@ -1,0 +1,681 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Popup_PetInfo : PopupParent {
+	//==========
+	// Define
+	//==========
+	public GameObject Btn_RandomLevelUp;
+	public GameObject Btn_EatRune;
+	public GameObject Btn_SitRune;
+	public SpriteText Lbl_RemainEatRune;
+    public GameObject Btn_ComposePet;
+	public GameObject Btn_Evolve;
+	public GameObject Btn_Vaporize;
+	public GameObject Btn_PurchaseSkill;
+	public SpriteText Lbl_PurchaseSkill;
+	public SpriteText Lbl_PurchaseSkillPrice;
+	public PackedSprite PS_Texture;
+	public PackedSprite PS_Class;
+	public SpriteText Lbl_Name;
+	public SpriteText Lbl_Class;
+	public SpriteText Lbl_LegType;
+	public PackedSprite PS_Skill;
+	public PackedSprite PS_Condition;
+	public SpriteText Lbl_Condition;
+	public SpriteText Lbl_Level;
+	public SpriteText Lbl_GrowthRate;
+	public SpriteText Lbl_State;
+	public SpriteText Lbl_Damage;
+	public SpriteText Lbl_RuneDamage;
+	public SpriteText Lbl_AttackSpeed;
+	public SpriteText Lbl_CriticalRate;
+	public SpriteText Lbl_BonusDamage;
+	public SpriteText Lbl_BonusAttackSpeed;
+	public SpriteText Lbl_BonusCriticalRate;
+	public SpriteText Lbl_Abilities;
+	public PreviewPet preview;
+	public GameObject Popup_Equiped;
+	public GameObject Popup_Unequiped;
+	public GameObject Btn_UpCondition;
+	int Index;
+	GameObject TmpEffect;
+	//====================
+	protected override void Show() {
+		// Clear
+		Lbl_State.Text = string.Empty;
+	}
+
+	protected override void Hide() {
+		preview.RemoveAll();
+	}
+
+	protected override void Renew(int TmpIndex) {
+        Btn_ComposePet.SetActive(false);
+        if (VC_Function.CheckVersion(3)) {
+            Btn_ComposePet.SetActive(true);
+        }
+
+		Index = TmpIndex;
+		Pet Tmp = GameData.pets[TmpIndex];
+		if (Tmp == null) {
+			return;
+		}
+
+		// Default
+		Lbl_Name.Text = Mng_Text.GetPetName(Tmp.TypeOfHead);
+		PS_Texture.SetUVs(new Rect(0f, 0f, 1f, 1f));
+		string FileName = Mng_Text.CombineString("Txt_Pet", Tmp.TypeOfHead.ToString());
+		string FilePath = Mng_Text.CombineString("AssetBundle/Textures/", FileName);
+		PS_Texture.SetTexture((Texture2D)Manager_AssetBundle.instance.GetObject(FilePath, "Prefabs", FileName, typeof(Texture2D)));
+		int PetClass = AbilityData.GetPetClass(Tmp.TypeOfHead);
+		PS_Class.PlayAnim(PetClass);
+		Lbl_Class.Text = Mng_Text.GetPetClass(PetClass);
+		Lbl_LegType.Text = Mng_Text.GetPetLegType(Tmp.TypeOfLeg.get());
+		if (Tmp.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
+			Lbl_LegType.Text += Localization.instance.Get("MaxEvolution");
+		}
+		// Skill
+		PS_Skill.PlayAnim(Tmp.Skill.get());
+
+		// Purchase Skill
+		Btn_PurchaseSkill.SetActive(false);
+		if (Tmp.Level.get() >= 29) {
+			Btn_PurchaseSkill.SetActive(true);
+			if (Tmp.Skill.get() == 0) {
+				// Purchase
+				Lbl_PurchaseSkill.Text = Localization.instance.Get("PurchaseSkill");
+			} else {
+				// Re Purchase
+				Lbl_PurchaseSkill.Text = Localization.instance.Get("RePurchaseSkill");
+			}
+			Lbl_PurchaseSkillPrice.Text = GetPriceOfPurchaseSkill(Tmp.PurchaseSkillCount.get()).ToString("N0");
+		}
+
+		// Condition
+		Lbl_Condition.Text = Localization.instance.Get(Mng_Text.CombineString("Condition", Tmp.Condition.get().ToString()));
+		PS_Condition.PlayAnim(Tmp.Condition.get());
+
+		// Up Condition
+		Btn_UpCondition.SetActive(false);
+		if (Tmp.Condition.get() < 4) {
+			Btn_UpCondition.SetActive(true);
+		}
+
+		Lbl_Level.Text = (Tmp.Level.get() + 1).ToString();
+		if (Tmp.Level.get() >= 29) {
+			Btn_RandomLevelUp.SetActive(false);
+			Btn_EatRune.SetActive(false);
+			Btn_SitRune.SetActive(false);
+			if (VC_Function.CheckVersion(3)) {
+				if (Tmp.EatRune.get() < 5) {
+					Btn_EatRune.SetActive(true);
+					Lbl_RemainEatRune.Text = string.Format(Localization.instance.Get("RemainEatRune"), (5 - Tmp.EatRune.get()).ToString("N0"));
+				} else {
+					Btn_SitRune.SetActive(true);
+				}
+			}
+			Btn_Vaporize.SetActive(true);
+		} else {
+			Btn_RandomLevelUp.SetActive(true);
+			Btn_EatRune.SetActive(false);
+			Btn_SitRune.SetActive(false);
+			Btn_Vaporize.SetActive(false);
+		}
+
+		// 진화
+		Btn_Evolve.SetActive(false);
+		if (Tmp.TypeOfLeg.get() < VC_Function.GetMaxPetLegType()) {
+			Btn_Evolve.SetActive(true);
+		}
+
+		// 능력
+		int Abilities1 = 0;
+		int Abilities2 = 0;
+		int Abilities3 = 0;
+		AbilityData.GetPetDefaultAbilities(Tmp.TypeOfHead, Tmp.Level.get(), Tmp.TypeOfLeg.get(), Tmp.GrowthRate,
+											Tmp.RateDamage, Tmp.RateAttackSpeed, Tmp.RateCriticalRate,
+											ref Abilities1, ref Abilities2, ref Abilities3);
+
+		float GrowthRate = 0f;
+		GrowthRate = (float)(Abilities1 + Abilities2 + Abilities3) / (float)Tmp.Level.get();
+		if (GrowthRate > 0f) {
+			Lbl_GrowthRate.Text = string.Format(Localization.instance.Get("PetGrowthRate"), (GrowthRate * 6f).ToString("N2"));
+		} else {
+			Lbl_GrowthRate.Text = string.Empty;
+		}
+
+		//==========
+		// Bonus
+		//==========
+		int BonusDamage = 0;
+		int BonusAttackSpeed = 0;
+		int BonusCriticalRate = 0;
+		Uniform TmpUniform = null;
+		if (GameData.GetUniformIndex(GameData.SelectedUniformType) >= 0) {
+			TmpUniform = GameData.uniforms[GameData.GetUniformIndex(GameData.SelectedUniformType)];
+		}
+		Wrist TmpWrist = null;
+		if (GameData.GetWristIndex(GameData.SelectedWristType) >= 0) {
+			TmpWrist = GameData.wrists[GameData.GetWristIndex(GameData.SelectedWristType)];
+		}
+		AbilityData.GetPetBonusAbilities(TmpUniform, TmpWrist,
+											Abilities1, Abilities2, Abilities3,
+											ref BonusDamage, ref BonusAttackSpeed, ref BonusCriticalRate);
+
+		//==========
+		// Final
+		//==========
+		// Character
+		float RealDamage = 0f;
+		float RealAttackSpeed = 0f;
+		float RealCriticalRate = 0f;
+		AbilityData.GetPetRealAbilities(Abilities1 + BonusDamage, Abilities2 + BonusAttackSpeed, Abilities3 + BonusCriticalRate, ref RealDamage, ref RealAttackSpeed, ref RealCriticalRate);
+
+		// Rune
+		float RunePoint = 0f;
+		for (int i=0; i<3; i++) {
+			int RuneIndex = GameData.GetRuneIndex(GameData.GetSelectedRuneCode(i));
+			if (RuneIndex >= 0) {
+				Rune TmpRune = GameData.runes[RuneIndex];
+				float TmpValue = AbilityData.GetRuneAbilities(TmpRune.Type.get(), TmpRune.Class.get(), TmpRune.Level.get());
+				RunePoint += TmpValue;
+			}
+		}
+		RealDamage += RunePoint;
+
+		// Real
+		Lbl_Abilities.Text = string.Format(Localization.instance.Get("WeaponAbilities"), RealDamage, RealAttackSpeed.ToString("N2"), (RealCriticalRate * 100f).ToString("N2"));
+
+		Abilities1 = Mathf.CeilToInt((float)Abilities1 * 6f);
+		Abilities2 = Mathf.CeilToInt((float)Abilities2 * 6f);
+		Abilities3 = Mathf.CeilToInt((float)Abilities3 * 6f);
+		BonusDamage = Mathf.CeilToInt((float)BonusDamage * 6f);
+		BonusAttackSpeed = Mathf.CeilToInt((float)BonusAttackSpeed * 6f);
+		BonusCriticalRate = Mathf.CeilToInt((float)BonusCriticalRate * 6f);
+
+		Lbl_Damage.Text = (Abilities1 + BonusDamage).ToString();
+		if (Tmp.GetRateRuneDamage() > 0f) {
+			int RuneValue = Mathf.CeilToInt((float)AbilityData.GetTotalAbilities(Tmp.TypeOfHead, Tmp.Level.get(), Tmp.TypeOfLeg.get(), Tmp.GrowthRate) * Tmp.GetRateRuneDamage());
+            RuneValue = Mathf.CeilToInt((float)RuneValue * 6f);
+			Lbl_RuneDamage.Text = string.Format(Localization.instance.Get("FormatRuneDamge"), RuneValue.ToString());
+		} else {
+			Lbl_RuneDamage.Text = string.Empty;
+		}
+		Lbl_AttackSpeed.Text = (Abilities2 + BonusAttackSpeed).ToString();
+		Lbl_CriticalRate.Text = (Abilities3 + BonusCriticalRate).ToString();
+		
+		if (BonusDamage > 0) {
+			Lbl_BonusDamage.Text = string.Format(Localization.instance.Get("BonusPoint"), BonusDamage.ToString());
+		} else {
+			Lbl_BonusDamage.Text = string.Empty;
+		}
+		if (BonusAttackSpeed > 0) {
+			Lbl_BonusAttackSpeed.Text = string.Format(Localization.instance.Get("BonusPoint"), BonusAttackSpeed.ToString());
+		} else {
+			Lbl_BonusAttackSpeed.Text = string.Empty;
+		}
+		if (BonusCriticalRate > 0) {
+			Lbl_BonusCriticalRate.Text = string.Format(Localization.instance.Get("BonusPoint"), BonusCriticalRate.ToString());
+		} else {
+			Lbl_BonusCriticalRate.Text = string.Empty;
+		}
+		// Pet
+		bool IsEquiped = false;
+		for (int i=0; i<2; i++) {
+			if (Tmp.Code == GameData.GetSelectedPetCode(i)) {
+				IsEquiped = true;
+				break;
+			}
+		}
+		Popup_Equiped.SetActive(IsEquiped);
+		Popup_Unequiped.SetActive(!IsEquiped);
+
+		// Preview
+		preview.CreatePet(Tmp.TypeOfHead, Tmp.TypeOfLeg.get(), GameData.SelectedUniformType, Tmp.GetRateRuneDamage());
+	}
+
+	void Click_BtnSlot1() {
+		FrequentFunction.PlayOneShotAudio("Audio/Etc/PetEquip");
+		GameData.SetSelectedPetCode(0, GameData.pets[Index].Code);
+		Mng_MainUI.instance.MngMainMenu.RenewPreviewPet(0);
+		ClosePopup();
+	}
+
+	void Click_BtnSlot2() {
+		if (GameData.user.GetLevel() <= 0) {
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
+			Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("MissionLimitAbility"), Localization.instance.Get("StageName0")));
+			return;
+		}
+
+		FrequentFunction.PlayOneShotAudio("Audio/Etc/PetEquip");
+		GameData.SetSelectedPetCode(1, GameData.pets[Index].Code);
+		Mng_MainUI.instance.MngMainMenu.RenewPreviewPet(1);
+		ClosePopup();
+	}
+
+	void Click_BtnRelease() {
+		FrequentFunction.PlayOneShotAudio("Audio/Etc/PetUnequip");
+		string TmpCode = GameData.pets[Index].Code;
+		for (int i=0; i<2; i++) {
+			if (TmpCode == GameData.GetSelectedPetCode(i)) {
+				GameData.SetSelectedPetCode(i, string.Empty);
+				Mng_MainUI.instance.MngMainMenu.RenewPreviewPet(i);
+				break;
+			}
+		}
+		ClosePopup();
+	}
+
+	void Click_BtnRemove() {
+		PlayerPrefs.SetInt("RemovePetAudio", 1);
+		Mng_MessageBox.instance.CreateMessageBox_OKCancel(Localization.instance.Get("QRemovePet"), gameObject, "RemovePet");
+	}
+
+	void RemovePet() {
+		if (GameData.pets.Count < 3) {
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("CanNotRemovePet"));
+			return;
+		}
+		if (PlayerPrefs.GetInt("RemovePetAudio", 1) == 1) {
+			int PetClass = AbilityData.GetPetClass(GameData.pets[Index].TypeOfHead);
+			Dictionary<string, string> Parameters = new Dictionary<string, string> ();
+			Parameters.Add ("Class", PetClass.ToString());
+			Manager_Flurry.Instance.LogEvent ("Func_PetRemove", Parameters);
+
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/PetRemove");
+		}
+		PlayerPrefs.SetInt("RemovePetAudio", 1);
+		
+		GameData.RemovePet(GameData.pets[Index].Code);
+		// Renew Preview
+		for (int i=0; i<2; i++) {
+			Mng_MainUI.instance.MngMainMenu.RenewPreviewPet(i);
+		}
+		ClosePopup();
+	}
+
+	void Click_BtnExplanation() {
+		Manager_Flurry.Instance.LogEvent ("Click_PetInfo_Explanation");
+		Mng_MessageBox.instance.CreateMessageBox_Explanation(Localization.instance.Get(Mng_Text.CombineString("PE_", GameData.pets[Index].TypeOfHead.ToString())));
+	}
+
+	void Click_BtnRandomLevelUp() {
+		if (Mng_MainUI.instance.IsEnoughGold(5000)) {
+			Mng_MessageBox.instance.CreateMessageBox_OKCancel(Localization.instance.Get("QRandomLevelUp"), gameObject, "RandomLevelUp");
+		}
+	}
+
+	void RandomLevelUp() {
+		int PetClass = AbilityData.GetPetClass(GameData.pets[Index].TypeOfHead);
+		int Remain = 29 - GameData.pets[Index].Level.get();
+		if (Remain > 0) {
+			Dictionary<string, string> Parameters = new Dictionary<string, string> ();
+			Parameters.Add ("Class", PetClass.ToString());
+			Manager_Flurry.Instance.LogEvent ("Func_PetRandomLevelUp", Parameters);
+
+			Mng_MainUI.instance.MngMainMenu.CreateLevelUpEffect(preview.Tf_Parent, preview.Tf_Parent.position);
+			int RandomValue = Random.Range(5, 11);
+			if (RandomValue > Remain) {
+				RandomValue = Remain;
+			}
+			GameData.pets[Index].Level.Add(RandomValue);
+			GameData.PurchaseGold(-5000);
+			Renew(Index);
+			Mng_MainUI.instance.Renew_Wallet();
+
+			// Renew Preview
+			for (int i=0; i<2; i++) {
+				Mng_MainUI.instance.MngMainMenu.RenewPreviewPet(i);
+			}
+			Lbl_State.SetColor(Color.yellow);
+			Lbl_State.Text = string.Format(Localization.instance.Get("CompleteLevelUp"), RandomValue);
+		} else {
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("MSGPetMaxLevel"));
+		}
+	}
+
+	void Btn_ClickEvolve () {
+		int NeedGem = 2;
+		if (Mng_MainUI.instance.IsEnoughCash(NeedGem)) {
+			Mng_MessageBox.instance.CreateMessageBox_ConsumeMoney(0, NeedGem, Localization.instance.Get("QEvolvePet"), gameObject, "EvolvePet", Index);
+		}
+	}
+
+	void EvolvePet (int Index) {
+		Pet Tmp = GameData.pets[Index];
+		if (Tmp.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
+			return;
+		}
+		FrequentFunction.PlayOneShotAudio("Audio/Etc/Evolution");
+		if (TmpEffect != null) {
+			Destroy(TmpEffect);
+		}
+		TmpEffect = (GameObject)Instantiate(Resources.Load("Prefabs/Etc/Pf_Evolution", typeof(GameObject)), preview.Tf_Parent.position, Quaternion.identity);
+		if (TmpEffect != null) {
+			TmpEffect.transform.parent = preview.Tf_Parent;
+		}
+		bool IsSuccess = false;
+		int Legs = Tmp.TypeOfLeg.get();
+		if (Random.Range(0f, 1f) <= VC_Function.GetSuccessRateEvolvePet(Tmp.TypeOfLeg.get())) {
+			IsSuccess = true;
+			Tmp.TypeOfLeg.Add(1);
+			
+			Lbl_State.SetColor(Color.green);
+			Lbl_State.Text = Localization.instance.Get("EvolutionSuccess");
+		} else {
+			Lbl_State.SetColor(Color.red);
+			Lbl_State.Text = Localization.instance.Get("EvolutionFail");
+		}
+		Dictionary<string, string> Parameters = new Dictionary<string, string> ();
+		Parameters.Add ("Leg Type", Legs.ToString());
+		Parameters.Add ("Success", IsSuccess.ToString());
+		Manager_Flurry.Instance.LogEvent ("Func_PetEvolve", Parameters);
+		if (Tmp.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
+			Tmp.TypeOfLeg.set(VC_Function.GetMaxPetLegType());
+		}
+		Renew(Index);
+		GameData.PurchaseCash(-2);
+		Mng_MainUI.instance.Renew_Wallet();
+		
+		// Renew Preview
+		for (int i=0; i<2; i++) {
+			Mng_MainUI.instance.MngMainMenu.RenewPreviewPet(i);
+		}
+	}
+
+	// ==========
+	// [진화의축복]
+	// ==========
+	void Click_BtnVaporize () {
+		// 레벨 29 펫이 3개 이상이어야 한다.
+		int TmpCount = 0;
+		for (int i=0; i<GameData.pets.Count; i++) {
+			if (GameData.pets[i].Level.get() >= 29) {
+				TmpCount++;
+			}
+		}
+		if (TmpCount <= 2) {
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("CanNotVaporizePetMaxLevelOfPet"));
+			return;
+		}
+		// 펫의 최대일일진화횟수
+		if (GameData.eventData.VaporizePetCount.get() >= 5) {
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("CanNotVaporizePetDaily"));
+			return;
+		}
+		// 펫의 수는 3 이상이어야 한다.
+		if (GameData.pets.Count < 3) {
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("CanNotVaporizePet"));
+			return;
+		}
+		Pet Tmp = GameData.pets[Index];
+		float Ratio = 0.5f;
+		int itemIndex = 0;
+		string Msg = string.Empty;
+		int PetClass = AbilityData.GetPetClass(Tmp.TypeOfHead);
+		switch (PetClass) {
+		case 0:
+			itemIndex = 1;
+			break;
+		case 1:
+			itemIndex = 2;
+			break;
+		case 2:
+			itemIndex = 3;
+			break;
+		case 3:
+			itemIndex = 4;
+			break;
+		case 4:
+			itemIndex = 5;
+			break;
+		case 5:
+			itemIndex = 6;
+			break;
+		case 6:
+			itemIndex = 7;
+			break;
+		case 7:
+			itemIndex = 8;
+			break;
+		}
+		Msg = string.Format(Localization.instance.Get("QVaporizePet"), (Ratio*100f).ToString("N0"), itemIndex.ToString("N0"), (5-GameData.eventData.VaporizePetCount.get()).ToString("N0"));
+		Mng_MessageBox.instance.CreateMessageBox_OKCancel(Msg, gameObject, "VaporizePet");
+	}
+
+	void VaporizePet () {
+		Pet Tmp = GameData.pets[Index];
+		if (Tmp.Level.get() < 29) {
+			return;
+		}
+		float Ratio = 0.5f;
+		int itemIndex = 0;
+		int PetClass = AbilityData.GetPetClass(Tmp.TypeOfHead);
+		switch (PetClass) {
+		case 0:
+			itemIndex = 1;
+			break;
+		case 1:
+			itemIndex = 2;
+			break;
+		case 2:
+			itemIndex = 3;
+			break;
+		case 3:
+			itemIndex = 4;
+			break;
+		case 4:
+			itemIndex = 5;
+			break;
+		case 5:
+			itemIndex = 6;
+			break;
+		case 6:
+			itemIndex = 7;
+			break;
+		case 7:
+			itemIndex = 8;
+			break;
+		}
+
+		bool IsSuccess = false;
+		if (Random.Range(0f, 1f) < Ratio) {
+			IsSuccess = true;
+			string Sender = Localization.instance.Get("Mailbox_Sender_Vaporize");
+			string Msg = string.Format(Localization.instance.Get("Mailbox_Message_Vaporize"), itemIndex.ToString());
+			GameData.AddGift(1, itemIndex, Sender, Msg, 90, string.Empty, Localization.instance.Get("VaporizePetSuccess"));
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
+		} else {
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/FailVaporize");
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/PetRemove");
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("VaporizePetFail"));
+		}
+		Dictionary<string, string> Parameters = new Dictionary<string, string> ();
+		Parameters.Add ("Class", PetClass.ToString());
+		Parameters.Add ("Success", IsSuccess.ToString());
+		Manager_Flurry.Instance.LogEvent ("Func_PetVaporize", Parameters);
+
+		GameData.eventData.VaporizePetCount.Add(1);
+
+		PlayerPrefs.SetInt("RemovePetAudio", 0);
+		RemovePet();
+	}
+
+	// ==========
+	// [열매먹이기]
+	// ==========
+	void Click_BtnEatRune () {
+        if (!VC_Function.CheckVersion(3)) {
+            return;
+        }
+		// 레벨 29 일때만
+		Pet Tmp = GameData.pets[Index];
+		if (Tmp.Level.get() < 29) {
+			return;
+		}
+		Popup_EatRune TmpPopup = (Popup_EatRune)Instantiate(Resources.Load("Prefabs/MainMenu/Popup_EatRune", typeof(Popup_EatRune)), Vector3.zero, Quaternion.identity);
+		if (TmpPopup != null) {
+			TmpPopup.Init(Index);
+		}
+	}
+
+	void Click_ShitRune () {
+        if (!VC_Function.CheckVersion(3)) {
+            return;
+        }
+		// 레벨 29 일때만
+		Pet Tmp = GameData.pets[Index];
+		if (Tmp.Level.get() < 29) {
+			return;
+		}
+		if (Tmp.EatRune.get() < 5) {
+			return;
+		}
+		Mng_MessageBox.instance.CreateMessageBox_OKCancel(Localization.instance.Get("QShitRune"), gameObject, "ShitRune");
+	}
+
+	void ShitRune () {
+		Pet Tmp = GameData.pets[Index];
+		Dictionary<string, string> Parameters = new Dictionary<string, string> ();
+		Parameters.Add ("Class", Tmp.EatRune.get().ToString());
+		Manager_Flurry.Instance.LogEvent ("Func_PetShitRune", Parameters);
+
+		Tmp.EatRune.set(0);
+		Tmp.RemoveRateRuneDamage();
+		GameData.pets[Index] = Tmp;
+		GameData.SaveGameData();
+		Renew(Index);
+		Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("ShitRuneComplete"));
+		FrequentFunction.PlayOneShotAudio("Audio/Etc/ShitRune");
+	}
+
+    // ==========
+    // [펫조합:우주돈까스에그/루벨리에그]
+    // ==========
+    void Click_BtnCompose() {
+        if (!VC_Function.CheckVersion(3)) {
+            return;
+        }
+        // 레벨 29 일때만
+		Pet Tmp = GameData.pets[Index];
+		if (Tmp.Level.get() < 29) {
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("NeedToMaxLevelForCompose"));
+			return;
+		}
+		Manager_Flurry.Instance.LogEvent ("Click_PetInfo_Compose");
+        Popup_ComposePet TmpPopup = (Popup_ComposePet)Instantiate(Resources.Load("Prefabs/MainMenu/Popup_ComposePet", typeof(Popup_ComposePet)), Vector3.zero, Quaternion.identity);
+		if (TmpPopup != null) {
+			TmpPopup.Init(Index);
+		}
+    }
+	// ==========
+	// [스킬재구매]
+	// ==========
+	void Click_BtnPurchaseSkill() {
+		Pet Tmp = GameData.pets[Index];
+		int Price = GetPriceOfPurchaseSkill(Tmp.PurchaseSkillCount.get());
+		if (Mng_MainUI.instance.IsEnoughCash(Price)) {
+			string TmpAsk = string.Format(Localization.instance.Get("QPurchaseSkill"), Price.ToString("N0"));
+			Mng_MessageBox.instance.CreateMessageBox_OKCancel(TmpAsk, gameObject, "PurchaseSkill");
+		}
+	}
+
+	void PurchaseSkill() {
+		Pet Tmp = GameData.pets[Index];
+		Dictionary<string, string> Parameters = new Dictionary<string, string> ();
+		Parameters.Add ("Pet Class", AbilityData.GetPetClass(Tmp.TypeOfHead).ToString());
+		Parameters.Add ("Count", Tmp.PurchaseSkillCount.get().ToString());
+		Manager_Flurry.Instance.LogEvent ("Func_PetPurchaseSkill", Parameters);
+
+		int Price = GetPriceOfPurchaseSkill(Tmp.PurchaseSkillCount.get());
+		GameData.PurchaseCash(-Price);
+		Mng_MainUI.instance.Renew_Wallet();
+
+		int RandomSkill = 0;
+		while (true) {
+			RandomSkill = Random.Range(1, VC_Function.GetMaxTypeOfSkill() + 1);
+			if (RandomSkill != Tmp.Skill.get()) {
+				break;
+			}
+		}
+		Tmp.Skill.set(RandomSkill);
+		Tmp.PurchaseSkillCount.Add(1);
+		GameData.SaveGameData();
+		Renew(Index);
+		// Renew Preview
+		for (int i=0; i<2; i++) {
+			Mng_MainUI.instance.MngMainMenu.RenewPreviewPet(i);
+		}
+
+		FrequentFunction.PlayOneShotAudio("Audio/Etc/LevelUp");
+		RenewPopupPets ();
+	}
+	// ==========
+	// [상태초기화]
+	// ==========
+	void Click_BtnUpCondition() {
+		int Price = 4000;
+		if (Mng_MainUI.instance.IsEnoughGold(Price)) {
+			Mng_MessageBox.instance.CreateMessageBox_OKCancel(Localization.instance.Get("QUpCondition"), gameObject, "UpCondition");
+		}
+	}
+
+	void UpCondition() {
+		Pet Tmp = GameData.pets[Index];
+		if (Tmp.Condition.get() < 4) {
+			Dictionary<string, string> Parameters = new Dictionary<string, string> ();
+			Parameters.Add ("Pet Class", AbilityData.GetPetClass(Tmp.TypeOfHead).ToString());
+			Parameters.Add ("State", Tmp.Condition.get().ToString());
+			Manager_Flurry.Instance.LogEvent ("Func_PetUpCondition", Parameters);
+
+			Tmp.Condition.set(4);
+			GameData.PurchaseGold(-4000);
+			Mng_MainUI.instance.Renew_Wallet();
+			Renew(Index);
+			// Renew Preview
+			for (int i=0; i<2; i++) {
+				Mng_MainUI.instance.MngMainMenu.RenewPreviewPet(i);
+			}
+			FrequentFunction.PlayOneShotAudio("Audio/Etc/Gold");
+			RenewPopupPets ();
+		}
+	}
+	// ==========
+	// [스킬설명]
+	// ==========
+	void Click_BtnSkillExplanation() {
+		Pet Tmp = GameData.pets[Index];
+		if (Tmp.Level.get() < 29) {
+			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("NeedToMaxLevelForSkill"));
+		} else {
+			if (Tmp.Skill.get() > 0) {
+				Mng_MessageBox.instance.CreateMessageBox_Explanation(Localization.instance.Get(Mng_Text.CombineString("SkillExplanation", Tmp.Skill.get().ToString())));
+			} else {
+				Click_BtnPurchaseSkill();
+			}
+		}
+	}
+
+	int GetPriceOfPurchaseSkill (int PurchaseSkillCount) {
+		return (int)Mathf.Pow(2f, PurchaseSkillCount + 2);
+	}
+
+	void RenewPopupPets () {
+		if (Mng_Popup.instance.popupPet.gameObject.activeInHierarchy) {
+			Mng_Popup.instance.popupPet.RenewPopup();
+		}
+	}
+	void ClosePopup() {
+		GameData.SaveGameData();
+		RenewPopupPets();
+		Mng_Popup.instance.HidePopup();
+	}
+}

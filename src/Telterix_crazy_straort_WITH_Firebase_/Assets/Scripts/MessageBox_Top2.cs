@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MessageBox_Top100 : MonoBehaviour
+{
+	void  Click_BtnClose()
+	{
+		Destroy( gameObject);
+	}
+}
