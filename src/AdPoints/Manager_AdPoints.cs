@@ -19,6 +19,7 @@ public class Manager_AdPoints : MonoBehaviour
         }
     }
 
+    public string ServerURL;	// the points server's checkPointReceive; set, it is used instead of the fixed address
     private float GetPointsTime = 0;
 
     void Awake()
@@ -47,6 +48,7 @@ public class Manager_AdPoints : MonoBehaviour
 	private IEnumerator GetPointsInCoroutine(string userid)
 	{
         string url = "http://203.0.113.10:3000/appdriver/checkPointReceive";
+        if (!string.IsNullOrEmpty(ServerURL)) url = ServerURL;
 
         WWWForm form = new WWWForm();
         form.AddField("UserID", userid);

@@ -322,9 +322,9 @@ public class Popup_PetInfo : PopupParent {
 				RandomValue = Remain;
 			}
 			GameData.pets[Index].Level.Add(RandomValue);
-			GameData.PurchaseGold(-5000);
+			GameData.PurchaseGold(-5000, 0);
 			Renew(Index);
-			Mng_MainUI.instance.Renew_Wallet();
+			Mng_MainUI.instance.Renew_Wallet(false);
 
 			// Renew Preview
 			for (int i=0; i<2; i++) {
@@ -379,7 +379,7 @@ public class Popup_PetInfo : PopupParent {
 		}
 		Renew(Index);
 		GameData.PurchaseCash(-2);
-		Mng_MainUI.instance.Renew_Wallet();
+		Mng_MainUI.instance.Renew_Wallet(false);
 		
 		// Renew Preview
 		for (int i=0; i<2; i++) {
@@ -597,7 +597,7 @@ public class Popup_PetInfo : PopupParent {
 
 		int Price = GetPriceOfPurchaseSkill(Tmp.PurchaseSkillCount.get());
 		GameData.PurchaseCash(-Price);
-		Mng_MainUI.instance.Renew_Wallet();
+		Mng_MainUI.instance.Renew_Wallet(false);
 
 		int RandomSkill = 0;
 		while (true) {
@@ -637,8 +637,8 @@ public class Popup_PetInfo : PopupParent {
 			Manager_Flurry.Instance.LogEvent ("Func_PetUpCondition", Parameters);
 
 			Tmp.Condition.set(4);
-			GameData.PurchaseGold(-4000);
-			Mng_MainUI.instance.Renew_Wallet();
+			GameData.PurchaseGold(-4000, 0);
+			Mng_MainUI.instance.Renew_Wallet(false);
 			Renew(Index);
 			// Renew Preview
 			for (int i=0; i<2; i++) {

@@ -15,6 +15,8 @@ public class Mng_quavaRio : MonoBehaviour
 	static Mng_quavaRio s_Instance = null;
 
 	private const string GameCode = "LOM"; // GAMECODE
+	public string ServerURL;	// the account service's base URL; set, it is used instead of the fixed address
+	string URL( string url ) { return string.IsNullOrEmpty( ServerURL ) ? url : ServerURL + url.Substring( url.IndexOf( '?' ) ); }
 	
 	void Awake()
 	{
@@ -49,7 +51,7 @@ public class Mng_quavaRio : MonoBehaviour
 		
 		GameServerManager.Instance.ShowBlock();
 		
-		WWW www = new WWW( url );
+		WWW www = new WWW( URL( url ) );
 		
 		yield return www;
 		
@@ -119,7 +121,7 @@ public class Mng_quavaRio : MonoBehaviour
 			GameServerManager.Instance.ShowBlock();
 		}
 		
-		WWW www = new WWW( url );
+		WWW www = new WWW( URL( url ) );
 		
 		yield return www;
 		
@@ -199,7 +201,7 @@ public class Mng_quavaRio : MonoBehaviour
 		string url = "http://api.gameaccount.example/?action=changepassword&userid="+ Escape( userid ) +"&oldpassword="+ Escape( oldpassword ) +"&newpassword1="+ Escape( newpassword1 ) +"&newpassword2="+ Escape( newpassword2 );
 		GameServerManager.Instance.ShowBlock();
 		
-		WWW www = new WWW( url );
+		WWW www = new WWW( URL( url ) );
 		
 		yield return www;
 		
@@ -261,7 +263,7 @@ public class Mng_quavaRio : MonoBehaviour
 		
 		GameServerManager.Instance.ShowBlock();
 		
-		WWW www = new WWW( url );
+		WWW www = new WWW( URL( url ) );
 		
 		yield return www;
 		

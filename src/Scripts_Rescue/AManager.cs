@@ -35,6 +35,7 @@ public class AManager : MonoBehaviour {
     public ServerType serverType;
 
     public bool OnTestServer;
+    public string ServerURL;	// the game server's a_index.jsp; set, it is used instead of the fixed addresses
 
     public string Version_Android;
     public string Version_IOS;

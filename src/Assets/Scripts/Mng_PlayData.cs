@@ -167,7 +167,7 @@ public class Mng_PlayData : MonoBehaviour
         if (IsValid)
         {
             playerDatas[playerIndex].ValidFireCount += 1;
-            if (targetType != TargetColliderType.None)
+            if (targetType != TargetColliderType.Normal)
             {
                 playerDatas[playerIndex].CriticalFireCount += 1;
             }

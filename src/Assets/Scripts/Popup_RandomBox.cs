@@ -102,7 +102,7 @@ public class Popup_RandomBox : MonoBehaviour {
 			if(TmpGold > 0) {
 				string TmpTitle = Localization.instance.Get("Mailbox_Sender_RandomBox");
 				string TmpExplanation = string.Format(Localization.instance.Get("Mailbox_Message_RandomBox"),TmpGold.ToString());
-				GameData.AddGift(GameData.GiftType.Gold,TmpGold,TmpTitle,TmpExplanation,90,string.Empty,string.Format(Localization.instance.Get("RewardRandomBox"),Localization.instance.Get("Luck"+Type.ToString())));
+				GameData.AddGift((int)GiftType.Gold,TmpGold,TmpTitle,TmpExplanation,90,string.Empty,string.Format(Localization.instance.Get("RewardRandomBox"),Localization.instance.Get("Luck"+Type.ToString())));
 
 				FrequentFunction.PlayOneShotAudio("Audio/Etc/Gold");
 				Dictionary <string,string> TmpData = new Dictionary <string,string>();

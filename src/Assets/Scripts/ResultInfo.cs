@@ -276,9 +276,9 @@ public class ResultInfo : MonoBehaviour {
                 if(GameData.SRankType == SpecialRankType.None)
                 {
                     GameData.eventData.RankGamePlayCount++;
-                    Mng_DailyMission.instance.CountDailyMission((int)DailyMission.RankGame);
+                    Mng_DailyMission.instance.CountDailyMission((int)DailyMissionType.RankGame);
                     if(bIsWin == true)
-                        Mng_DailyMission.instance.CountDailyMission((int)DailyMission.RankGameWin);
+                        Mng_DailyMission.instance.CountDailyMission((int)DailyMissionType.RankGameWin);
                     
                     ////////////////////// 랭킹에서 듀얼 포인트              
                     bool bRenew = false;

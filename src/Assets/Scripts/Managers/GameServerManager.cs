@@ -50,6 +50,7 @@ public class GameServerManager : MonoBehaviour {
 	}
 
 	string GetServerURL() {
+		if(!string.IsNullOrEmpty(AManager.instance.ServerURL)) return AManager.instance.ServerURL;
 		string URL = string.Empty;
 		switch(AManager.instance.serverType) {
 		case ServerType.Indonesia:
@@ -80,10 +81,10 @@ public class GameServerManager : MonoBehaviour {
 	public string GetVersion() {
 		string Version = string.Empty;
 		switch(AManager.instance.gamePlatform) {
-		case GamePlatform.Android:
+		case GamePlatform.OpenStore: case GamePlatform.GoogleStore: case GamePlatform.OneStore:
 			Version = AManager.instance.Version_Android;
 			break;
-		case GamePlatform.IOS:
+		case GamePlatform.IOSAppStore:
 			Version = AManager.instance.Version_IOS;
 			break;
 		}
@@ -1608,12 +1609,12 @@ public class GameServerManager : MonoBehaviour {
 		if(ht != null) {
 			float serverVersion = -1f;
 			switch(AManager.instance.gamePlatform) {
-			case GamePlatform.Android:
+			case GamePlatform.OpenStore: case GamePlatform.GoogleStore: case GamePlatform.OneStore:
 				if(ht["ver"] != null) {
 					serverVersion = (float)Convert.ToDouble(ht["ver"].ToString());
 				}
 				break;
-			case GamePlatform.IOS:
+			case GamePlatform.IOSAppStore:
 				if(ht["verIOS"] != null) {
 					serverVersion = (float)Convert.ToDouble(ht["verIOS"].ToString());
 				}

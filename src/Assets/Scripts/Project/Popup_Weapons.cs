@@ -40,7 +40,7 @@ public class Popup_Weapons : PopupParent {
 
 	protected override void Hide()
 	{
-		Mng_DailyMission.instance.CountDailyMission(EN_DailyList.UPGRADE_OF_WEAPONS);
+		Mng_DailyMission.instance.CountDailyMission((int)DailyMissionType.UpgradeOfWeapons);
 	}
 
 	protected override void	Renew()

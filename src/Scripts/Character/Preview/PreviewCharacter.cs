@@ -54,7 +54,7 @@ public class PreviewCharacter : PreviewParent{
 	}
 	
 	private void PlayAudioVoice(){
-		Mng_DailyMission.instance.CountDailyMission(DailyMissionType.DressUp);
+		Mng_DailyMission.instance.CountDailyMission((int)DailyMissionType.DressUp);
 		if((hType >= 0) && (hType < 10)){
 			FrequentFunction.PlayOneShotAudio("Audio/Voice/Player/" + hType.ToString() + "/" + Random.Range(0, 2).ToString());
 		}

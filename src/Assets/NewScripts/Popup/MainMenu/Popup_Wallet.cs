@@ -45,7 +45,7 @@ public class Popup_Wallet : PopupParent
 		{
 			Btn_BillingIndonesia.SetActive(false);
 		}
-		if(AManager.instance.serverType == ServerManager.ServerType.Indonesia)
+		if(AManager.instance.serverType == ServerType.Indonesia)
 		{
 			RBtn_Item[1].gameObject.SetActive(false);
 			RBtn_Item[3].gameObject.SetActive(false);
@@ -440,7 +440,7 @@ public class Popup_Wallet : PopupParent
 				string Sender = Localization.instance.Get("Mailbox_Sender_Facebook");
 				string Message = string.Format(Localization.instance.Get("Mailbox_Message_ShareLink"), value.ToString());
 				
-				GameData.AddGift(GiftRewardType.Cash, value, Sender, Message, GiftIconType.Icon_Facebook, string.Empty, Localization.instance.Get("Reward_FacebookShareLink"));
+				GameData.AddGift((int)GiftType.Cash, value, Sender, Message, 90, string.Empty, Localization.instance.Get("Reward_FacebookShareLink"));
 				FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 			}
 			
@@ -458,7 +458,7 @@ public class Popup_Wallet : PopupParent
 
 	private void Click_BtnPopupWalletCash()
 	{
-		if (AManager.instance.serverType != ServerManager.ServerType.Indonesia)
+		if (AManager.instance.serverType != ServerType.Indonesia)
 		{
 			return;
 		}
@@ -477,7 +477,7 @@ public class Popup_Wallet : PopupParent
 	
 	private void ShowCashPopup(int TmpItemType)
 	{
-		if (AManager.instance.serverType != ServerManager.ServerType.Indonesia)
+		if (AManager.instance.serverType != ServerType.Indonesia)
 		{
 			return;
 		}

@@ -207,7 +207,7 @@ public class CustomLeaderBoardUI : MonoBehaviour {
 								
 								string Sender = Localization.instance.Get("Mailbox_Sender_Center");
 								string Message = string.Format(Localization.instance.Get("Mailbox_Message_Top100"), RewardCash.ToString());
-								GameData.AddGift(GameData.giftType.Cash, RewardCash, Sender, Message, 90, string.Empty, string.Empty);
+								GameData.AddGift((int)GiftType.Cash, RewardCash, Sender, Message, 90, string.Empty, string.Empty);
 								
 								string msg = string.Format(Localization.instance.Get("Top100Reward"),MyRank.ToString("N0"),RewardCash.ToString("N0"),TopPoint.ToString("N0"));
 								

@@ -107,7 +107,7 @@ public class Mng_Adventure : MonoBehaviour
 				PS_Missions[i].PlayAnim(playAnim);
 
 				Btn_Missions[i].gameObject.SetActive(true);
-				if(GameData.GetMissionType(i) != MissionType.Episode_None) {
+				if(GameData.GetMissionType(i) != SpecialRankType.Normal) {
 					Btn_Missions[i].Text = Localization.instance.Get("SpecialRank");
 					Btn_Missions[i].spriteText.Color = Color.yellow;
 				} else

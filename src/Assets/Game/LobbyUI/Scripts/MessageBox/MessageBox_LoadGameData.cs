@@ -14,7 +14,7 @@ public class MessageBox_LoadGameData : MonoBehaviour
             return;
         }
 
-        if (string.Equals(Txt_Coupon.text, "load") == true)
+        if (string.Equals(Txt_Coupon.Text, "load") == true)
         {
             Mng_Popup.instance.HidePopup();
 

@@ -23,7 +23,7 @@ public class MessageBox_NotEnoughInviteFriend : MonoBehaviour
     {
         Lbl_InviteFriend.Text = string.Format(Localization.instance.Get("ValueInviteFriend"), GameData.user.InviteFriend.ToString("N0"));
 
-        Prg_InviteFriend.Value = (GameData.user.InviteFriend * 1.0f) / MaxInviteFriend;
+        Prg_InviteFriend.Value = (float)(GameData.user.InviteFriend * 1.0f) / MaxInviteFriend;
         Prg_InviteFriend.Text = Mng_Text.CombineString((Prg_InviteFriend.Value * 100.0f).ToString("N0"), "%");
     }
 

@@ -140,7 +140,7 @@ public class Mng_MainUI : MonoBehaviour {
 
                 string Sender = Localization.instance.Get("Mailbox_Sender_Center");
                 string Message = string.Format(Localization.instance.Get("Mailbox_Message_StageClear"), stage.ToString());
-                GameData.AddGift((int)GIFT_TYPE.CASH, stage, Sender, Message, 90, "", Localization.instance.Get("RewardStageClear"));
+                GameData.AddGift((int)GiftType.Cash, stage, Sender, Message, 90, "", Localization.instance.Get("RewardStageClear"));
 
                 FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
                 
@@ -158,7 +158,7 @@ public class Mng_MainUI : MonoBehaviour {
 
                 string Sender = Localization.instance.Get("Mailbox_Sender_Center");
                 string Message = string.Format(Localization.instance.Get("Mailbox_Message_MissionClear"), reward.ToString());
-                GameData.AddGift((int)GIFT_TYPE.GOLD, reward, Sender, Message, 90, "", Localization.instance.Get("RewardMissionClear"));
+                GameData.AddGift((int)GiftType.Gold, reward, Sender, Message, 90, "", Localization.instance.Get("RewardMissionClear"));
 
                 FrequentFunction.PlayOneShotAudio("Audio/Etc/Gold");
             }
@@ -718,7 +718,7 @@ public class Mng_MainUI : MonoBehaviour {
                 int Cash = 1;
                 string Sender = Localization.instance.Get("Mailbox_Sender_Facebook");
                 string Message = string.Format(Localization.instance.Get("Mailbox_Message_ShareLink"), Cash.ToString());
-                GameData.AddGift((int)GIFT_TYPE.CASH, Cash, Sender, Message, 90, "", Localization.instance.Get("Reward_FacebookShareLink"));
+                GameData.AddGift((int)GiftType.Cash, Cash, Sender, Message, 90, "", Localization.instance.Get("Reward_FacebookShareLink"));
 
                 FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
             }
@@ -785,10 +785,10 @@ public class Mng_MainUI : MonoBehaviour {
         int Cash = 1;
         string Sender = Localization.instance.Get("Mailbox_Sender_Center");
         string Message = string.Format(Localization.instance.Get("Mailbox_Message_DailyReward"), Cash.ToString());
-        GameData.AddGift((int)GIFT_TYPE.CASH, Cash, Sender, Message, 90, "", string.Empty);
+        GameData.AddGift((int)GiftType.Cash, Cash, Sender, Message, 90, "", string.Empty);
 
         if(Mng_MessageBox.instance != null) {
-            Mng_MessageBox.instance.CreateMessageBox_GoToMailbox((int)GIFT_TYPE.CASH, Cash, Localization.instance.Get("DailyReward"), this.gameObject, "NormalStart");
+            Mng_MessageBox.instance.CreateMessageBox_GoToMailbox((int)GiftType.Cash, Cash, Localization.instance.Get("DailyReward"), this.gameObject, "NormalStart");
         }
         
         FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
@@ -901,7 +901,7 @@ public class Mng_MainUI : MonoBehaviour {
                     break;
                 }
 
-                GameData.AddGift((int)GIFT_TYPE.CASH, CashValue, Sender, Message, 90, "", Title);
+                GameData.AddGift((int)GiftType.Cash, CashValue, Sender, Message, 90, "", Title);
                 FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
             }
     }
@@ -951,7 +951,7 @@ public class Mng_MainUI : MonoBehaviour {
             int Cash = 10;
             string Sender = Localization.instance.Get("Mailbox_Sender_Facebook");
             string Message = string.Format(Localization.instance.Get("ThankYouLoginFacebook"), Cash);
-            GameData.AddGift((int)GIFT_TYPE.CASH, Cash, Sender, Message, 90, "", Localization.instance.Get("ThankYouLoginFacebook"));
+            GameData.AddGift((int)GiftType.Cash, Cash, Sender, Message, 90, "", Localization.instance.Get("ThankYouLoginFacebook"));
             
             GameData.eventData.LoginFacebook.set(2);
             GameData.SaveGameData();
@@ -980,7 +980,7 @@ public class Mng_MainUI : MonoBehaviour {
     void CheckPresent() {
         int Type = System.Convert.ToInt32(GameData.game.CurrentPresentType);
         int Count = System.Convert.ToInt32(GameData.game.CurrentPresentCount);
-        if(Type >= 0 && Type < (int)GIFT_TYPE.GIFT_TYPE_COUNT && Count >= 0) {
+        if(Type >= 0 && Type < (int)GiftType.Count && Count >= 0) {
             string Code = GameData.game.CurrentPresentCode;
             
             if(!string.IsNullOrEmpty(Code) && !GameData.IsExistInGiftCode(Code) && !string.Equals(GameData.eventData.PresentCode, Code)) {
@@ -1060,7 +1060,7 @@ public class Mng_MainUI : MonoBehaviour {
             int Cash = 1;
             string Sender = Localization.instance.Get("Mailbox_Sender_Center");
             string Message = string.Format(Localization.instance.Get("Mailbox_Message_UpdateGame"), Cash.ToString());
-            GameData.AddGift((int)GIFT_TYPE.CASH, Cash, Sender, Message, 90, "", Localization.instance.Get("UpdateReward"));
+            GameData.AddGift((int)GiftType.Cash, Cash, Sender, Message, 90, "", Localization.instance.Get("UpdateReward"));
             FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
         }
         

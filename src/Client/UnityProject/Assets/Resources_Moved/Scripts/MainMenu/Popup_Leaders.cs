@@ -120,7 +120,7 @@ public class Popup_Leaders : MonoBehaviour
 					int RewardGold = 1;
 					string ReceiverSender = Localization.instance.Get("Mailbox_Sender_Leader");
 					string ReceiverMessage = string.Format(Localization.instance.Get("Mailbox_Message_Leader"), RewardGold.ToString());
-					GameData.AddGift(1, RewardGold, ReceiverSender, ReceiverMessage);
+					GameData.AddGift(1, RewardGold, ReceiverSender, ReceiverMessage, 90, string.Empty, string.Empty);
 					FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 
 					string CharTypeString = "[" + Localization.instance.Get(Mng_Text.CombineString("CharacterName", GameData.user.CharacterIndex.ToString())) + "]";

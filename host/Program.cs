@@ -1,0 +1,48 @@
+// The start (plays the Unity player): builds scene 0_CI, then reads one command a line from standard input (see HostCommands).
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string server = "http://127.0.0.1:18080";
+		string prefs = Path.Combine(Path.GetTempPath(), "host-playerprefs.txt");
+		int width = 1280, height = 720;
+		for(int i = 0; i + 1 < args.Length; i += 2)
+		{
+			string value = args[i + 1];
+			switch(args[i])
+			{
+			case "--server": server = value; break;
+			case "--prefs": prefs = Path.GetFullPath(value); break;
+			case "--fb-id": Manager_Facebook.LocalID = value; break;
+			case "--fb-name": Manager_Facebook.LocalName = value; break;
+			case "--screen":
+				string[] size = value.Split('x');
+				width = int.Parse(size[0]);
+				height = int.Parse(size[1]);
+				break;
+			default:
+				Console.Error.WriteLine("usage: host [--server URL] [--prefs FILE] [--fb-id ID --fb-name NAME] [--screen WxH]");
+				return 2;
+			}
+		}
+		StandIn.PlayerPrefsPath = prefs;
+		StandIn.SetScreen(width, height);
+		Scenes.ServerURL = server;
+		TextWriter output = Console.Out;
+		HostCommands.Attach(output);
+		StandIn.LoadScene(0);
+		HostCommands.Frame(output);
+		string line;
+		while(!StandIn.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			if(!HostCommands.Execute(line, output))
+				break;
+		}
+		PlayerPrefs.Save();
+		return 0;
+	}
+}

@@ -1,0 +1,127 @@
+// Stand-in for the Facebook SDK (Manager_Facebook, the game's wrapper of Facebook login, profile, friends' scores, app requests and sharing): logged out until Login(), which logs in as the local identity the host sets (LocalID, LocalName, LocalGender); friends are only those a test adds; requests and shares send nothing.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FriendData
+{
+	public string ID;
+	public string Name;
+	public int League;
+	public int Stage;
+	public int BestDamage;
+}
+
+public class Manager_Facebook : MonoBehaviour
+{
+	public static string LocalID = "100000000000001";
+	public static string LocalName = "Local Player";
+	public static int LocalGender = 1;
+
+	static Manager_Facebook _instance;
+	public static Manager_Facebook instance { get { return ServiceSupport.Get(ref _instance); } }
+
+	public List<FriendData> friends = new List<FriendData>();
+	public string ID { get; private set; }
+	public string Name { get; private set; }
+	public int Gender { get; private set; }
+	public bool OnPermissionPublishAction { get { return loggedIn; } }
+	bool loggedIn;
+
+	void Awake()
+	{
+		ID = "none";
+		Name = "none";
+		ServiceSupport.Claim(ref _instance, this);
+	}
+
+	public void Init()
+	{
+		// no saved Facebook session on this device: stays logged out
+	}
+
+	public bool IsLogIn()
+	{
+		return loggedIn;
+	}
+
+	public void Login()
+	{
+		loggedIn = true;
+		ID = LocalID;
+		LoadUserData();
+	}
+
+	public void LogOut()
+	{
+		loggedIn = false;
+		ID = "none";
+		Name = "none";
+		Gender = 0;
+		friends.Clear();
+		ServiceSupport.Send("Mng_MainUI", "Renew_User", null);
+	}
+
+	// the profile (/me): name and gender of the local identity; the player joins the game server, then the main menu shows the login
+	public void LoadUserData()
+	{
+		if (!loggedIn)
+		{
+			return;
+		}
+		Name = LocalName;
+		Gender = LocalGender;
+		ServiceSupport.Call(ServiceSupport.Find("GameServerManager"), "Join", ID, ID, Name, Gender, string.Empty, string.Empty);
+		if (checkIDName())
+		{
+			ServiceSupport.Send("Mng_MainUI", "Renew_User", null);
+		}
+	}
+
+	public bool checkIDName()
+	{
+		return IsKnown(ID) && IsKnown(Name);
+	}
+
+	static bool IsKnown(string value)
+	{
+		return !string.IsNullOrEmpty(value) && value != "none";
+	}
+
+	// friends' scores, best first (the friends list holds only the friends a test added)
+	public void GetFriendsScore()
+	{
+		friends.Sort((a, b) => b.BestDamage.CompareTo(a.BestDamage));
+	}
+
+	public bool IsMyFriend(string id)
+	{
+		return friends.Exists(f => f.ID == id);
+	}
+
+	public void SaveMyData()
+	{
+		// the score is not posted to Facebook here (the game server keeps it through RenewMyData)
+	}
+
+	public void AppRequest()
+	{
+		// the invite dialog sends no request: nobody is invited
+	}
+
+	public void ShareDownLoadURL()
+	{
+		// the share dialog posts nothing
+	}
+
+	// profile pictures cannot be downloaded here: the default picture is shown
+	public void SetImage(PackedSprite PS, string FBID, int width, int height, bool IgnoreSaveData, int TrainerType)
+	{
+		SetFacebookDefaultImage(PS);
+	}
+
+	public void SetFacebookDefaultImage(PackedSprite PS)
+	{
+		PS.SetUVs(new Rect(0, 0, 1, 1));
+		PS.SetTexture((Texture2D)Resources.Load("Textures/FacebookDefault", typeof(Texture2D)));
+	}
+}
