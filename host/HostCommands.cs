@@ -1,6 +1,7 @@
 // The start: the host's commands (taps, typing, touches, time, the app paused, what is on screen) and its reports of scene loads and message boxes as they open.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -31,7 +32,7 @@ public static class HostCommands
 		}
 		catch(Exception e)
 		{
-			Debug.LogException(e);
+			Console.Error.WriteLine("Exception: " + e);
 			result = 1;
 		}
 		return result < 0 ? false : result > 0 ? Frame(output) : true;
@@ -70,13 +71,13 @@ public static class HostCommands
 				field.Text = words.Length > 2 ? line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries)[2] : string.Empty;
 			break;
 		case "touch":
-			StandIn.SetTouches(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
+			StandIn.SetTouches(new Vector2(Number(words[1]), Number(words[2])));
 			break;
 		case "release":
 			StandIn.ClearTouches();
 			break;
 		case "wait":
-			int frames = Math.Max(1, (int)Math.Round(float.Parse(words[1]) / StandIn.FixedStep));
+			int frames = Math.Max(1, (int)Math.Round(Number(words[1]) / StandIn.FixedStep));
 			for(int i = 0; i < frames; i++)
 				if(!Frame(output))
 					return -1;
@@ -100,6 +101,11 @@ public static class HostCommands
 			break;
 		}
 		return 1;
+	}
+
+	static float Number(string text)
+	{
+		return float.Parse(text, CultureInfo.InvariantCulture);
 	}
 
 	// One frame, then what it opened; false once the game asked to quit.

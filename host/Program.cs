@@ -8,7 +8,6 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string server = "http://127.0.0.1:18080";
-		string prefs = Path.Combine(Path.GetTempPath(), "host-playerprefs.txt");
 		int width = 1280, height = 720;
 		for(int i = 0; i + 1 < args.Length; i += 2)
 		{
@@ -16,7 +15,7 @@ public static class Program
 			switch(args[i])
 			{
 			case "--server": server = value; break;
-			case "--prefs": prefs = Path.GetFullPath(value); break;
+			case "--prefs": StandIn.PlayerPrefsPath = Path.GetFullPath(value); break;
 			case "--fb-id": Manager_Facebook.LocalID = value; break;
 			case "--fb-name": Manager_Facebook.LocalName = value; break;
 			case "--screen":
@@ -29,7 +28,6 @@ public static class Program
 				return 2;
 			}
 		}
-		StandIn.PlayerPrefsPath = prefs;
 		StandIn.SetScreen(width, height);
 		Scenes.ServerURL = server;
 		TextWriter output = Console.Out;

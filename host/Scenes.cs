@@ -23,16 +23,25 @@ public static class Scenes
 
 	// ---- building blocks ----
 
-	// A scene object carrying T, its inspector values set (by `set`) before its Awake, as an authored scene has them.
-	public static T Root<T>(string name, Action<T> set) where T : Component
+	// A scene object carrying T with its inspector values before its Awake, as an authored scene has them:
+	// `links` sets the fields pointing at other objects or prefabs (before wiring fills the rest), `set` what wiring can't give.
+	public static T Root<T>(string name, Action<T> links, Action<T> set) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
-		T component = StandIn.AddWired<T>(go);
+		T component = go.AddComponent<T>();
+		if(links != null)
+			links(component);
+		StandIn.Wire(component);
 		if(set != null)
 			set(component);
 		go.SetActive(true);
 		return component;
+	}
+
+	public static T Root<T>(string name, Action<T> set) where T : Component
+	{
+		return Root<T>(name, null, set);
 	}
 
 	public static GameObject Child(Transform parent, string name)
@@ -110,6 +119,7 @@ public static class Scenes
 		});
 		Once<GameServerManager>(g =>
 		{
+			g.Lbl_Message.transform.parent = g.BlackCurtain.transform;
 			g.RetryCount = 3;
 			g.RetryTime = 3f;
 		});
@@ -133,11 +143,13 @@ public static class Scenes
 		if(authored.Exists(go => ReferenceEquals(go, prefab.gameObject)))
 			return;
 		authored.Add(prefab.gameObject);
-		set(prefab);
+		if(set != null)
+			set(prefab);
 	}
 
 	static void Prefabs()
 	{
+		authored.RemoveAll(go => go == null);
 		Author<MessageBox_Provision>("MessageBox/MessageBox_Provision", p =>
 		{
 			p.TA_Provision = Prefab<TextAsset>("TextAsset/Provision");
@@ -183,6 +195,54 @@ public static class Scenes
 			Animations(p.PS_Tiers, 2);
 		});
 		Author<Popup_Tip>("MessageBox/Popup_Tip", p => p.GO_Tip = Children<GameObject>(p.transform, "GO_Tip", 3));
+		Author<AIPet>("Prefabs/AIPet", m => Body(m, 3f, 4f));
+		Author<AIAnimal>("Prefabs/AIAnimal", m => Body(m, 3f, 4f));
+		Author<AIEnemy>("Prefabs/AIEnemy", m => Body(m, 0f, 0f));
+		Models();
+	}
+
+	// a moving body of the match: its rigidbody and its inspector speeds (AIEnemy.Init sets its own)
+	static void Body(AIBase body, float movingSpeed, float turningSpeed)
+	{
+		body.gameObject.AddComponent<Rigidbody>();
+		body.MovingSpeed = movingSpeed;
+		body.TurningSpeed = turningSpeed;
+	}
+
+	// The asset bundles' models (ObjectBuilder, CharacterHead, Mng_Control): blank bodies carrying their script and animation clips.
+	static void Models()
+	{
+		for(int i = 0; i <= 5; i++)
+			Author<PetLegs>("AssetBundle/PetLegs/PetLeg" + i, m =>
+			{
+				m.AC_Idle = Clips("Idle", 2);
+				m.AC_Attack = Clips("Attack", 2);
+				m.AC_Die = Clips("Die", 1);
+			});
+		for(int i = 0; i < 165; i++)
+			Author<PetHead>("AssetBundle/PetHeads/PetHead" + i, null);
+		for(int i = 0; i <= 9; i++)
+			Author<AnimationAnimal>("AssetBundle/Animals/Animal" + i, m => m.AC_Idle = Clips("Idle", 4));
+		for(int i = 0; i <= 7; i++)
+			Author<AnimationAnimal>("AssetBundle/Birds/Bird" + i, m => m.AC_Idle = Clips("Idle", 4));
+		for(int i = 0; i <= 7; i++)
+			Author<AnimationEnemy>("AssetBundle/Enemies/Enemy" + i, m =>
+			{
+				m.AC_Idle = Clips("Idle", 2);
+				m.AC_Damaged = Clips("Damaged", 2);
+				m.AC_Die = Clips("Die", 2);
+			});
+		Author<CharacterHead>("Prefabs/CharacterHeads/0", m => m.AC_Idle = Clips("Idle", 2));
+		for(int i = 0; i <= 12; i++)
+			Author<Transform>("AssetBundle/WeaponC/WeaponC" + i, m => Child<Muzzle>(m, "Muzzle"));
+	}
+
+	static AnimationClip[] Clips(string name, int count)
+	{
+		AnimationClip[] clips = new AnimationClip[count];
+		for(int i = 0; i < count; i++)
+			clips[i] = Prefab<AnimationClip>("Animations/" + name + i);
+		return clips;
 	}
 
 	// ---- 1_Title ----
@@ -238,12 +298,11 @@ public static class Scenes
 			p.popupFriendInfo = Root<Popup_FriendInfo>("Popup_FriendInfo", o => PreviewPets(o.previewFriend));
 			p.popupFriendList = Root<Popup_FriendList>("Popup_FriendList", null);
 			p.popupMissionInfo = Root<Popup_MissionInfo>("Popup_MissionInfo", o => PreviewPets(o.userPreview));
-			p.popupRunes = Root<Popup_Runes>("Popup_Runes", o =>
+			p.popupRunes = Root<Popup_Runes>("Popup_Runes", o => o.Pf_PopupRuneInfo = Prefab<Popup_RuneInfo>("Prefabs/MainMenu/Popup_RuneInfo"), o =>
 			{
 				o.EquipedSlots = Children<RuneSlot>(o.transform, "EquipedSlot", 3);
 				o.Slots = Children<RuneSlot>(o.transform, "Slot", 10);
 				o.GO_Bling = Children<GameObject>(o.transform, "GO_Bling", 3);
-				o.Pf_PopupRuneInfo = Prefab<Popup_RuneInfo>("Prefabs/MainMenu/Popup_RuneInfo");
 			});
 			p.popupMailbox = Root<Popup_Mailbox>("Popup_Mailbox", o => ListItems(o.scrollList, o, 0));
 		});
@@ -257,7 +316,7 @@ public static class Scenes
 			m.PS_Skills = Children<PackedSprite>(m.transform, "PS_Skills", 2);
 			m.PS_Condition = Children<PackedSprite>(m.transform, "PS_Condition", 2);
 			Animations(m.PS_Class, CountOfPetClasses());
-			Animations(m.PS_Skills, Enum.GetValues(typeof(SkillType)).Length);
+			Animations(m.PS_Skills, (int)SkillType.Sleep + 1);
 			Animations(m.PS_Condition, (int)PET_CONDITION.PET_CONDITION_COUNT);
 		});
 		Mng_Adventure adventure = Root<Mng_Adventure>("Mng_Adventure", a =>
@@ -277,6 +336,8 @@ public static class Scenes
 			m.MngMainMenu = mainMenu;
 			m.MngAdventure = adventure;
 			m.MngRankGame = rankGame;
+		}, m =>
+		{
 			m.Background.AddComponent<MeshRenderer>();
 			m.GO_InviteBonus.transform.parent = Child(m.transform, "UI_InviteBonus").transform;
 			Animations(m.PS_League, (int)LEAGUE.COUNT);
@@ -284,9 +345,16 @@ public static class Scenes
 		});
 	}
 
-	// A list's item containers (each with the button a tap reaches), the list reporting taps to owner.Click_ScrollListItem.
+	// A list's item containers (each with the button a tap reaches), the list reporting taps to owner.Click_ScrollListItem;
+	// the shop's price labels sit on their buttons (Lbl_PriceX on Btn_X).
 	static GameObject[] ListItems(UIScrollList list, MonoBehaviour owner, int count)
 	{
+		foreach(System.Reflection.FieldInfo f in owner.GetType().GetFields())
+		{
+			System.Reflection.FieldInfo button = owner.GetType().GetField("Btn_" + f.Name.Replace("Lbl_Price", string.Empty));
+			if(f.Name.StartsWith("Lbl_Price") && button != null && button.GetValue(owner) is GameObject go)
+				((SpriteText)f.GetValue(owner)).transform.parent = go.transform;
+		}
 		list.scriptWithMethodToInvoke = owner;
 		list.methodToInvoke = "Click_ScrollListItem";
 		GameObject[] items = Children<GameObject>(owner.transform, "Item", count);
@@ -361,9 +429,9 @@ public static class Scenes
 			e.Pf_SpecialHit = Prefab<GameObject>("Prefabs/Particles/SpecialHit");
 			e.Pf_CriticalHit = Prefab<GameObject>("Prefabs/Particles/CriticalHit");
 			e.Pf_BoosterHit = Prefab<GameObject>("Prefabs/Particles/BoosterHit");
-		});
-		Root<Mng_Weapon>("Mng_Weapon", w => w.Pf_Grenade = Prefab<Weapon_Grenade>("Prefabs/Weapon/Grenade"));
-		Root<Mng_Spawner>("Mng_Spawner", s => s.Pf_Enemy = Prefab<AIEnemy>("Prefabs/AIEnemy"));
+		}, null);
+		Root<Mng_Weapon>("Mng_Weapon", w => w.Pf_Grenade = Prefab<Weapon_Grenade>("Prefabs/Weapon/Grenade"), null);
+		Root<Mng_Spawner>("Mng_Spawner", s => s.Pf_Enemy = Prefab<AIEnemy>("Prefabs/AIEnemy"), null);
 		Root<Mng_Skills>("Mng_Skills", s =>
 		{
 			s.skill_Berserker = Skill<Skill_Berserker>("Berserker", b => b.skillType = SkillType.Berserker);
@@ -387,12 +455,11 @@ public static class Scenes
 			s.skill_Sleep = Skill<Skill_Sleep>("Sleep", null);
 			s.skill_Arrow = Skill<Skill_Missile>("Arrow", null);
 			s.skill_Fireball = Skill<Skill_Missile>("Fireball", null);
-		});
+		}, null);
 		Root<Mng_Audio>("Mng_Audio", null);
 		Root<Mng_Weather>("Mng_Weather", null);
-		Root<Mng_Control>("Mng_Control", c =>
+		Root<Mng_Control>("Mng_Control", c => c.MyPlayer = players[0], c =>
 		{
-			c.MyPlayer = players[0];
 			c.layerMask = -1;
 			c.RotSpeedInNormalMode = 8f;
 		});
@@ -421,9 +488,8 @@ public static class Scenes
 	static void Race()
 	{
 		GameObject camera = MainCamera();
-		Root<RaceManager>("RaceManager", r =>
+		Root<RaceManager>("RaceManager", r => r.Tf_Camera = camera.transform, r =>
 		{
-			r.Tf_Camera = camera.transform;
 			r.racer = new Racer[4];
 			for(int i = 0; i < r.racer.Length; i++)
 			{

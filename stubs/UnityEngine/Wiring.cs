@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -39,11 +40,73 @@ namespace UnityEngine
 			return componentTypes.FirstOrDefault(t => t.Name == name && !t.IsAbstract) ?? componentTypes.FirstOrDefault(t => t.Name == name);
 		}
 
+		static HashSet<FieldInfo> assigned = new HashSet<FieldInfo>();
+		static HashSet<Type> foundByFind = new HashSet<Type>();
+		static int assignedAssemblyCount;
+		static Dictionary<short, OperandType> opcodes;
+
+		// the game's code, read once: fields it stores into (outside constructors) it sets itself at run time, and the types it
+		// looks up with FindObjectOfType(s) are scene objects of their own; neither is a part of a prefab
+		static void ScanCode()
+		{
+			ScanTypes();
+			if (assignedAssemblyCount != assemblyCount)
+			{
+				assignedAssemblyCount = assemblyCount;
+				assigned = new HashSet<FieldInfo>();
+				foundByFind = new HashSet<Type>();
+				foreach (Type t in componentTypes.Select(c => c.Assembly).Distinct().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } }))
+					foreach (MethodInfo m in t.GetMethods(Members)) ScanMethod(m);
+			}
+		}
+
+		static void ScanMethod(MethodInfo m)
+		{
+			if (opcodes == null)
+				opcodes = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value, o => o.OperandType);
+			byte[] il;
+			try { il = m.GetMethodBody()?.GetILAsByteArray(); } catch (Exception) { return; }
+			if (il == null) return;
+			Type[] typeArgs = m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, methodArgs = m.IsGenericMethod ? m.GetGenericArguments() : null;
+			Type lastToken = null;
+			for (int i = 0; i < il.Length;)
+			{
+				short code = il[i] == 0xFE && i + 1 < il.Length ? (short)(0xFE00 | il[i + 1]) : il[i];
+				i += code > 0xFF || code < 0 ? 2 : 1;
+				if (!opcodes.TryGetValue(code, out OperandType operand)) return;
+				if (i + 4 <= il.Length && (code == OpCodes.Stfld.Value || code == OpCodes.Ldtoken.Value || code == OpCodes.Call.Value || code == OpCodes.Callvirt.Value))
+				{
+					try
+					{
+						MemberInfo member = m.Module.ResolveMember(BitConverter.ToInt32(il, i), typeArgs, methodArgs);
+						if (member is FieldInfo stored && code == OpCodes.Stfld.Value) assigned.Add(stored);
+						else if (member is Type token) lastToken = token;
+						else if (member is MethodBase call && lastToken != null && (call.Name == "FindObjectOfType" || call.Name == "FindObjectsOfType")) foundByFind.Add(lastToken);
+					}
+					catch (Exception) { }
+				}
+				switch (operand)
+				{
+					case OperandType.InlineNone: break;
+					case OperandType.ShortInlineBrTarget: case OperandType.ShortInlineI: case OperandType.ShortInlineVar: i += 1; break;
+					case OperandType.InlineVar: i += 2; break;
+					case OperandType.InlineI8: case OperandType.InlineR: i += 8; break;
+					case OperandType.InlineSwitch: i += 4 + 4 * (i + 4 <= il.Length ? BitConverter.ToInt32(il, i) : 0); break;
+					default: i += 4; break;
+				}
+			}
+		}
+
 		static bool IsLeaf(Type t) { ScanTypes(); return !t.IsAbstract && !baseTypes.Contains(t); }
 
-		// a singleton manager (a static field/property of its own type) lives in the scene, it is never a prefab's own child
-		static bool IsSingleton(Type t)
+		static bool AssignedInCode(FieldInfo f) { ScanCode(); return assigned.Contains(f); }
+
+		// a manager (Mng_/Manager_ by the game's naming, a singleton with a static field/property of its own type, or a type the code
+		// finds with FindObjectOfType) lives in the scene on its own: it is never a prefab's part
+		static bool IsSceneObject(Type t)
 		{
+			ScanCode();
+			if (t.Name.StartsWith("Mng_") || t.Name.StartsWith("Manager_") || foundByFind.Contains(t)) return true;
 			const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 			Func<Type, bool> own = ft => ft != typeof(MonoBehaviour) && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.IsAssignableFrom(t);
 			for (Type b = t; b != null && b != typeof(MonoBehaviour); b = b.BaseType)
@@ -79,7 +142,15 @@ namespace UnityEngine
 					asset.name = f.Name;
 					value = asset;
 				}
-				else if (depth < MaxDepth && (ft == typeof(GameObject) || ft == typeof(Transform) || (typeof(Component).IsAssignableFrom(ft) && IsLeaf(ft) && !IsSingleton(ft))))
+				else if (f.Name.StartsWith("Pf_") && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && IsLeaf(ft))))
+				{
+					// a prefab reference: a blank prefab asset (not in the scene) carrying that component
+					GameObject prefab = new GameObject(f.Name);
+					prefab.isPrefab = true;
+					value = ft == typeof(GameObject) ? prefab : (object)Engine.AddComponent(prefab, ft, true, depth + 1);
+				}
+				else if (depth < MaxDepth && (ft == typeof(GameObject) || ft == typeof(Transform)
+					|| (typeof(Component).IsAssignableFrom(ft) && IsLeaf(ft) && !ft.IsAssignableFrom(component.GetType()) && !IsSceneObject(ft) && !AssignedInCode(f))))
 				{
 					GameObject child = new GameObject(f.Name);
 					child.transform.parent = component.transform;
