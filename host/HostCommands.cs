@@ -174,9 +174,8 @@ public static class HostCommands
 			string name = t.name == "spriteText" && t.parent != null ? t.parent.name : t.name;
 			output.WriteLine(name + ": " + label.Text.Replace("\n", " "));
 		}
-		if(under == null)
-			foreach(MonoBehaviour mb in OpenBoxes())
-				output.WriteLine("open: " + mb.name + " [" + mb.GetType().Name + "] " + Texts(mb.gameObject));
+		foreach(MonoBehaviour mb in OpenBoxes())
+			output.WriteLine("open: " + mb.name + " [" + mb.GetType().Name + "] " + Texts(mb.gameObject));
 	}
 
 	// An active object by name ("Name(Clone)" answers to "Name") or by the end of its path ("Parent/Child").

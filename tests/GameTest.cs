@@ -1,0 +1,67 @@
+// The tests' common start: a fresh engine stand-in, PlayerPrefs in a temp file, the servers stand-in in-process on a free
+// port, and the host's scene builders, so each test drives the game as the host does.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly GameServers Server = new GameServers();
+	protected readonly StringWriter Output = new StringWriter();
+	readonly string prefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".txt");
+
+	protected GameTest()
+	{
+		Scenes.ServerURL = Server.Start(0).TrimEnd('/');
+		StandIn.PlayerPrefsPath = prefsPath;
+		StandIn.Reset();
+		UnityEngine.Random.seed = 7;
+		typeof(GameData).TypeInitializer.Invoke(null, null);
+		HostCommands.Attach(Output);
+	}
+
+	public void Dispose()
+	{
+		StandIn.Reset();
+		Server.Stop();
+		File.Delete(prefsPath);
+	}
+
+	// one host command line, as typed at the host; returns what it printed
+	protected string Run(string line)
+	{
+		int start = Output.GetStringBuilder().Length;
+		HostCommands.Execute(line, Output);
+		return Output.ToString().Substring(start);
+	}
+
+	protected static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	// Boots from 0_CI with the provision accepted: a new player stops at the first tutorial step in 1_Title.
+	protected void BootNewPlayer()
+	{
+		PlayerPrefs.SetInt("Provision", 1);
+		StandIn.LoadScene(0);
+		Assert.True(StandIn.RunUntil(() => Find<Mng_Tutorial>() != null, 30), Output.ToString());
+	}
+
+	// A player past the tutorial (character 0, the new player's wallet; `edit` changes the saved game first),
+	// reaching 2_MainMenu the way the title does.
+	protected void BootToMainMenu(Action edit = null)
+	{
+		BootNewPlayer();
+		GameData.user.Tutorial = 6;
+		if(edit != null)
+			edit();
+		GameData.SaveGameData();
+		Find<Mng_Title>().GoToMainMenu();
+		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 2 && Find<Mng_MainUI>() != null, 30), Output.ToString());
+		StandIn.RunSeconds(2);
+	}
+}
