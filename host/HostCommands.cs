@@ -70,6 +70,14 @@ public static class HostCommands
 			else
 				field.Text = words.Length > 2 ? line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries)[2] : string.Empty;
 			break;
+		case "gui":
+			StandIn.PressGuiButton(line.Trim().Substring(3).Trim());
+			break;
+		case "guitype":
+			string[] parts = line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
+			if(parts.Length > 1)
+				StandIn.TypeGuiText(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
+			break;
 		case "touch":
 			StandIn.SetTouches(new Vector2(Number(words[1]), Number(words[2])));
 			break;
@@ -174,6 +182,9 @@ public static class HostCommands
 			string name = t.name == "spriteText" && t.parent != null ? t.parent.name : t.name;
 			output.WriteLine(name + ": " + label.Text.Replace("\n", " "));
 		}
+		if(under == null)
+			foreach(string text in StandIn.GuiTexts)
+				output.WriteLine("gui " + text.Replace("\n", " | "));
 		foreach(MonoBehaviour mb in OpenBoxes())
 			output.WriteLine("open: " + mb.name + " [" + mb.GetType().Name + "] " + Texts(mb.gameObject));
 	}
@@ -185,7 +196,8 @@ public static class HostCommands
 		{
 			string path = go.name;
 			for(Transform t = go.transform.parent; t != null; t = t.parent)
-				path = t.name + "/" + path;
+				path = t.name.Replace("(Clone)", string.Empty) + "/" + path;
+			path = "/" + path;
 			if(go.name == name || go.name == name + "(Clone)" || path.EndsWith("/" + name) || path.EndsWith("/" + name + "(Clone)"))
 				return go;
 		}

@@ -1,4 +1,4 @@
-// The start (plays the Unity player): builds scene 0_CI, then reads one command a line from standard input (see HostCommands).
+// The start (plays the Unity player): builds scene 0_CI (or the --scene named, e.g. the admin form SendGCM), then reads one command a line from standard input (see HostCommands).
 using System;
 using System.IO;
 using UnityEngine;
@@ -9,6 +9,7 @@ public static class Program
 	{
 		string server = "http://127.0.0.1:18080";
 		int width = 1280, height = 720;
+		int scene = 0;
 		for(int i = 0; i + 1 < args.Length; i += 2)
 		{
 			string value = args[i + 1];
@@ -18,13 +19,14 @@ public static class Program
 			case "--prefs": StandIn.PlayerPrefsPath = Path.GetFullPath(value); break;
 			case "--fb-id": Manager_Facebook.LocalID = value; break;
 			case "--fb-name": Manager_Facebook.LocalName = value; break;
+			case "--scene": scene = Array.IndexOf(StandIn.SceneNames, value); break;
 			case "--screen":
 				string[] size = value.Split('x');
 				width = int.Parse(size[0]);
 				height = int.Parse(size[1]);
 				break;
 			default:
-				Console.Error.WriteLine("usage: host [--server URL] [--prefs FILE] [--fb-id ID --fb-name NAME] [--screen WxH]");
+				Console.Error.WriteLine("usage: host [--server URL] [--prefs FILE] [--fb-id ID --fb-name NAME] [--screen WxH] [--scene NAME]");
 				return 2;
 			}
 		}
@@ -32,7 +34,7 @@ public static class Program
 		Scenes.ServerURL = server;
 		TextWriter output = Console.Out;
 		HostCommands.Attach(output);
-		StandIn.LoadScene(0);
+		StandIn.LoadScene(Math.Max(0, scene));
 		HostCommands.Frame(output);
 		string line;
 		while(!StandIn.QuitRequested && (line = Console.ReadLine()) != null)

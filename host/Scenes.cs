@@ -11,6 +11,7 @@ public static class Scenes
 	{
 		Persistent();
 		Prefabs();
+		UICamera();
 		switch(name)
 		{
 		case "0_CI": Root<Mng_CI>("Mng_CI", null); break;
@@ -18,6 +19,7 @@ public static class Scenes
 		case "2_MainMenu": MainMenu(); break;
 		case "3_Play": Play(); break;
 		case "4_Race": Race(); break;
+		case "SendGCM": Root<Manager_SendGCM>("Manager_SendGCM", null); break;
 		}
 	}
 
@@ -154,13 +156,22 @@ public static class Scenes
 		{
 			p.TA_Provision = Prefab<TextAsset>("TextAsset/Provision");
 			p.TA_GetInformation = Prefab<TextAsset>("TextAsset/GetInformation");
+			foreach(AutoSpriteControlBase control in new AutoSpriteControlBase[] { p.TBtn_AgreeProvision, p.TBtn_AgreeGetInformation, p.Btn_OK })
+			{
+				control.scriptWithMethodToInvoke = p;
+				control.methodToInvoke = control == p.Btn_OK ? "Click_BtnOK" : "ClickToggleBtn";
+			}
 		});
 		Author<Popup_SelectCharacter>("Prefabs/MainMenu/Popup_SelectCharacter", p =>
 		{
 			p.Btns_Characters = Children<UIButton>(p.transform, "Btn_Character", 10);
 			p.PS_Characters = Children<PackedSprite>(p.transform, "PS_Character", 10);
 		});
-		Author<MessageBox_SpecialRank>("MessageBox/MessageBox_SpecialRank", p => p.RBtn_SpecialRank = Children<UIRadioBtn>(Child(p.transform, "RBtn_SpecialRanks").transform, "RBtn_SpecialRank", 5));
+		Author<MessageBox_SpecialRank>("MessageBox/MessageBox_SpecialRank", p =>
+		{
+			p.RBtn_SpecialRank = Children<UIRadioBtn>(Child(p.transform, "RBtn_SpecialRanks").transform, "RBtn_SpecialRank", 5);
+			p.leaderboard = Board(p.transform, "leaderboard", LeaderBoardType.Speical0, false);
+		});
 		Author<MessageBox_DailyMission>("MessageBox/MessageBox_DailyMission", p =>
 		{
 			p.missionUI = new DailyMissionUI[3];
@@ -176,7 +187,8 @@ public static class Scenes
 				p.missionUI[i] = ui;
 			}
 		});
-		Author<Popup_ComposePet>("Prefabs/MainMenu/Popup_ComposePet", p => p.Slots = Children<PetSlot>(p.transform, "Slot", 10));
+		Author<Popup_ComposePet>("Prefabs/MainMenu/Popup_ComposePet", p => p.Slots = PetSlots(p.transform, "Slot", 10));
+		Author<Popup_GetPet>("Prefabs/MainMenu/Popup_GetPet", p => Animations(p.PS_Class, CountOfPetClasses()));
 		Author<Popup_ComposeRune>("Prefabs/MainMenu/Popup_ComposeRune", p => p.Slots = Children<RuneSlot>(p.transform, "Slot", 10));
 		Author<Popup_EatRune>("Prefabs/MainMenu/Popup_EatRune", p => p.Slots = Children<RuneSlot>(p.transform, "Slot", 10));
 		Author<Popup_WalletCash>("Prefabs/MainMenu/Popup_WalletCash", p =>
@@ -188,6 +200,19 @@ public static class Scenes
 				p.Lbl_Event[i] = Child<SpriteText>(p.WalletSlots[i].transform, "Lbl_Event");
 		});
 		Author<Popup_Leaders>("Prefabs/Etc/Popup_Leaders", p => p.leaderInfos = Children<LeaderInfo>(p.transform, "leaderInfo", 10));
+		Author<Popup_Top100>("Prefabs/Etc/Popup_NewTop100", p =>
+		{
+			p.leaderboardCurrent = Board(p.transform, "leaderboardCurrent", LeaderBoardType.Current, true);
+			p.leaderboardLastWeek = Board(p.transform, "leaderboardLastWeek", LeaderBoardType.LastWeek, false);
+		});
+		Author<MessageBox_Tower>("MessageBox/MessageBox_Tower", p => Board(p.transform, "leaderboardTower", LeaderBoardType.Tower, true));
+		Author<FriendInfoInTotal>("Prefabs/MainMenu/FriendInfoInTotal", f => Animations(f.PS_League, (int)LEAGUE.COUNT));
+		Author<RankUserInfo>("Prefabs/Etc/RankUserInfo", r =>
+		{
+			Animations(r.PS_RankIcon, 3);
+			Animations(r.PS_BG, 4);
+			Animations(r.PS_Arrow, 5);
+		});
 		Author<Popup_GameResult>("Prefabs/Play/UI/Popup_GameResult", p => p.resultInfos = Children<ResultInfo>(p.transform, "resultInfo", 2));
 		Author<Popup_LeagueInfo>("Prefabs/Play/UI/Popup_LeagueInfo", p =>
 		{
@@ -195,10 +220,37 @@ public static class Scenes
 			Animations(p.PS_Tiers, 2);
 		});
 		Author<Popup_Tip>("MessageBox/Popup_Tip", p => p.GO_Tip = Children<GameObject>(p.transform, "GO_Tip", 3));
+		Author<LIC_PostBox>("Prefabs/MainMenu/LIC_PostBox", p =>
+		{
+			StandIn.AddWired<UIListItemContainer>(p.gameObject);
+			Child<UIButton>(p.transform, "Btn_Item");
+			Animations(p.PS_IconReward, (int)GiftType.Count);
+		});
+		Author<Text_Damage>("Prefabs/Play/Text_Damage", t => t.gameObject.AddComponent<LookAtCamera>());
+		foreach(string shot in new string[] { "Text_ShotBack", "Text_ShotEgg", "Text_ShotMilk" })
+			Author<Text_SpecialShot>("Prefabs/Play/UI/" + shot, t => t.PS_Image = Children<PackedSprite>(t.transform, "PS_Image", 1));
+		foreach(string effect in new string[] { "AssaultHit", "SniperHit", "SpecialHit", "CriticalHit", "BoosterHit", "groundImpact", "GroundHit", "PetHit", "GrenadeExplosion" })
+			Author<AutoDestroy>("Prefabs/Particles/" + effect, a =>
+			{
+				a.DieTime = 2f;
+				a.gameObject.AddComponent<ParticleSystem>();
+				a.gameObject.AddComponent<SetParticle>();
+			});
 		Author<AIPet>("Prefabs/AIPet", m => Body(m, 3f, 4f));
 		Author<AIAnimal>("Prefabs/AIAnimal", m => Body(m, 3f, 4f));
 		Author<AIEnemy>("Prefabs/AIEnemy", m => Body(m, 0f, 0f));
 		Models();
+	}
+
+	// a leaderboard tab (CustomLeaderBoardUI) of a popup: its type, whether it loads on opening, its rank arrow's 5 states
+	static CustomLeaderBoardUI Board(Transform parent, string name, LeaderBoardType type, bool autoDownload)
+	{
+		CustomLeaderBoardUI board = Child<CustomLeaderBoardUI>(parent, name);
+		board.leaderboardType = type;
+		board.OnAutoDownload = autoDownload;
+		board.OnRenewMyScore = true;
+		Animations(board.PS_Arrow, 5);
+		return board;
 	}
 
 	// a moving body of the match: its rigidbody and its inspector speeds (AIEnemy.Init sets its own)
@@ -218,6 +270,7 @@ public static class Scenes
 				m.AC_Idle = Clips("Idle", 2);
 				m.AC_Attack = Clips("Attack", 2);
 				m.AC_Die = Clips("Die", 1);
+				m.gameObject.AddComponent<PetAnimation>();
 			});
 		for(int i = 0; i < 165; i++)
 			Author<PetHead>("AssetBundle/PetHeads/PetHead" + i, null);
@@ -231,8 +284,18 @@ public static class Scenes
 				m.AC_Idle = Clips("Idle", 2);
 				m.AC_Damaged = Clips("Damaged", 2);
 				m.AC_Die = Clips("Die", 2);
+				// the body the shots hit (AIEnemy.ConnectWithCollider links its TargetCollider parts)
+				TargetCollider part = Child<TargetCollider>(m.transform, "Body");
+				part.gameObject.tag = "TargetCollider";
+				SphereCollider body = part.gameObject.AddComponent<SphereCollider>();
+				body.center = Vector3.up;
+				body.radius = 1f;
 			});
-		Author<CharacterHead>("Prefabs/CharacterHeads/0", m => m.AC_Idle = Clips("Idle", 2));
+		Author<CharacterHead>("Prefabs/CharacterHeads/0", m =>
+		{
+			m.AC_Idle = Clips("Idle", 2);
+			m.gameObject.AddComponent<BeOrthoToonShader>();
+		});
 		for(int i = 0; i <= 12; i++)
 			Author<Transform>("AssetBundle/WeaponC/WeaponC" + i, m => Child<Muzzle>(m, "Muzzle"));
 	}
@@ -245,6 +308,21 @@ public static class Scenes
 		return clips;
 	}
 
+	// the EZ GUI camera of every scene, fitted to the screen
+	static void UICamera()
+	{
+		GameObject go = new GameObject("UI Camera");
+		go.AddComponent<Camera>();
+		go.AddComponent<SetCamera>();
+	}
+
+	// a full-screen background quad
+	static void FitToScreen(GameObject background)
+	{
+		ResizeToScreenSize resize = background.AddComponent<ResizeToScreenSize>();
+		resize.IsCube = resize.ResizeWidth = resize.ResizeHeight = true;
+	}
+
 	// ---- 1_Title ----
 
 	static void Title()
@@ -252,6 +330,7 @@ public static class Scenes
 		Root<Mng_Title>("Mng_Title", t =>
 		{
 			t.Background.AddComponent<MeshRenderer>();
+			FitToScreen(t.Background);
 			t.Lbl_State.transform.parent = Child(t.transform, "UI_State").transform;
 			t.NextSceneName = "2_MainMenu";
 		});
@@ -274,17 +353,17 @@ public static class Scenes
 			}
 			p.popupPet = Root<Popup_Pets>("Popup_Pets", o =>
 			{
-				o.EquipedSlots = Children<PetSlot>(o.transform, "EquipedSlot", 2);
-				o.Slots = Children<PetSlot>(o.transform, "Slot", 10);
+				o.EquipedSlots = PetSlots(o.transform, "EquipedSlot", 2);
+				o.Slots = PetSlots(o.transform, "Slot", 10);
 				o.GO_Bling = Children<GameObject>(o.transform, "GO_Bling", 2);
 			});
-			p.popupPetInfo = Root<Popup_PetInfo>("Popup_PetInfo", null);
-			p.popupWeapon = Root<Popup_Weapons>("Popup_Weapons", o => o.items = ListItems(o.scrollList, o, 13));
-			p.popupWrist = Root<Popup_Wrists>("Popup_Wrists", o => o.items = ListItems(o.scrollList, o, 12));
-			p.popupFinger = Root<Popup_Fingers>("Popup_Fingers", o => o.items = ListItems(o.scrollList, o, 12));
-			p.popupUniform = Root<Popup_Uniforms>("Popup_Uniforms", o => o.items = ListItems(o.scrollList, o, 10));
-			p.popupAnimal = Root<Popup_Animals>("Popup_Animals", o => o.items = ListItems(o.scrollList, o, 10));
-			p.popupBird = Root<Popup_Birds>("Popup_Birds", o => o.items = ListItems(o.scrollList, o, 8));
+			p.popupPetInfo = Root<Popup_PetInfo>("Popup_PetInfo", o => PetSprites(o.PS_Class, o.PS_Skill, o.PS_Condition));
+			p.popupWeapon = Root<Popup_Weapons>("Popup_Weapons", o => { o.items = ListItems(o.scrollList, o, 13); Animations(o.PS_Image, 13); });
+			p.popupWrist = Root<Popup_Wrists>("Popup_Wrists", o => { o.items = ListItems(o.scrollList, o, 12); Animations(o.PS_Image, 12); });
+			p.popupFinger = Root<Popup_Fingers>("Popup_Fingers", o => { o.items = ListItems(o.scrollList, o, 12); Animations(o.PS_Image, 12); });
+			p.popupUniform = Root<Popup_Uniforms>("Popup_Uniforms", o => { o.items = ListItems(o.scrollList, o, 10); Animations(o.PS_Image, 10); });
+			p.popupAnimal = Root<Popup_Animals>("Popup_Animals", o => { o.items = ListItems(o.scrollList, o, 10); Animations(o.PS_Image, 10); });
+			p.popupBird = Root<Popup_Birds>("Popup_Birds", o => { o.items = ListItems(o.scrollList, o, 8); Animations(o.PS_Image, 8); });
 			p.popupWallet = Root<Popup_Wallet>("Popup_Wallet", o =>
 			{
 				o.RBtn_Item = Children<UIRadioBtn>(Child(o.transform, "RBtn_Items").transform, "RBtn_Item", 4);
@@ -294,7 +373,11 @@ public static class Scenes
 					o.Lbl_Event[i] = Child<SpriteText>(o.WalletSlots[i].transform, "Lbl_Event");
 			});
 			p.popupSetting = Root<Popup_Setting>("Popup_Setting", null);
-			p.popupIllustratedBook = Root<Popup_IllustratedBook>("Popup_IllustratedBook", o => o.Slots = Children<IllustratedBookSlot>(o.transform, "Slot", 10));
+			p.popupIllustratedBook = Root<Popup_IllustratedBook>("Popup_IllustratedBook", o =>
+			{
+				o.Slots = Children<IllustratedBookSlot>(o.transform, "Slot", 10);
+				Animations(o.PS_Class, CountOfPetClasses());
+			});
 			p.popupFriendInfo = Root<Popup_FriendInfo>("Popup_FriendInfo", o => PreviewPets(o.previewFriend));
 			p.popupFriendList = Root<Popup_FriendList>("Popup_FriendList", null);
 			p.popupMissionInfo = Root<Popup_MissionInfo>("Popup_MissionInfo", o => PreviewPets(o.userPreview));
@@ -339,6 +422,7 @@ public static class Scenes
 		}, m =>
 		{
 			m.Background.AddComponent<MeshRenderer>();
+			FitToScreen(m.Background);
 			m.GO_InviteBonus.transform.parent = Child(m.transform, "UI_InviteBonus").transform;
 			Animations(m.PS_League, (int)LEAGUE.COUNT);
 			Child<FreeGoldIcon>(m.transform, "FreeGoldIcon");
@@ -373,6 +457,22 @@ public static class Scenes
 		preview.PS_Image.gameObject.AddComponent<MeshRenderer>();
 	}
 
+	// a pet's class, skill and condition sprites with their sheets' animations
+	static void PetSprites(PackedSprite petClass, PackedSprite skill, PackedSprite condition)
+	{
+		Animations(petClass, CountOfPetClasses());
+		Animations(skill, (int)SkillType.Sleep + 1);
+		Animations(condition, (int)PET_CONDITION.PET_CONDITION_COUNT);
+	}
+
+	static PetSlot[] PetSlots(Transform parent, string name, int count)
+	{
+		PetSlot[] slots = Children<PetSlot>(parent, name, count);
+		foreach(PetSlot slot in slots)
+			PetSprites(slot.PS_Class, slot.PS_Skill, slot.PS_Condition);
+		return slots;
+	}
+
 	static int CountOfPetClasses()
 	{
 		int count = 0;
@@ -399,8 +499,9 @@ public static class Scenes
 			{
 				p.Index = index;
 				p.layerMask = -1;
-				p.transform.position = new Vector3(0f, 1.5f, index == 0 ? -22f : 22f);
-				p.transform.eulerAngles = new Vector3(0f, index == 0 ? 0f : 180f, 0f);
+				// the hunters' stands, above the ground's ends, looking down at its middle
+				p.transform.position = new Vector3(0f, 6.3f, index == 0 ? -22f : 22f);
+				p.transform.eulerAngles = new Vector3(15f, index == 0 ? 0f : 180f, 0f);
 			});
 		}
 		Root<Mng_PlayData>("Mng_PlayData", d =>
@@ -458,6 +559,8 @@ public static class Scenes
 		}, null);
 		Root<Mng_Audio>("Mng_Audio", null);
 		Root<Mng_Weather>("Mng_Weather", null);
+		Root<Weapon_Missile>("Weapon_Missile", null);
+		Root<Skill_Shot>("Skill_Shot", null);
 		Root<Mng_Control>("Mng_Control", c => c.MyPlayer = players[0], c =>
 		{
 			c.layerMask = -1;

@@ -333,6 +333,7 @@ public class Popup_Setting : PopupParent
 	void Click_OnTutorial()
 	{
 		PlayerPrefs.SetInt( "Tutorial", -1 );
+		Mng_MessageBox.instance.ShowTutorial( 1 );
 	}
 	
 	#region Save And Load Data

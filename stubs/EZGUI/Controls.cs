@@ -91,13 +91,15 @@ public class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 		return true;
 	}
 
-	// A whole tap (press, then release on the control).
+	// A whole tap (press, the finger held a frame: NO_CHANGE, then release on the control).
 	public bool Tap()
 	{
 		POINTER_INFO ptr = new POINTER_INFO();
 		ptr.evt = POINTER_INFO.INPUT_EVENT.PRESS;
 		if (!OnInput(ptr))
 			return false;
+		ptr.evt = POINTER_INFO.INPUT_EVENT.NO_CHANGE;
+		OnInput(ptr);
 		ptr.evt = POINTER_INFO.INPUT_EVENT.TAP;
 		return OnInput(ptr);
 	}

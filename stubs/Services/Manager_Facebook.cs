@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Manager_Facebook, the game's wrapper of Facebook login, profile, friends' scores, app requests and sharing): logged out until Login(), which logs in as the local identity the host sets (LocalID, LocalName, LocalGender); friends are only those a test adds; requests and shares send nothing.
+// Stand-in for the Facebook SDK (Manager_Facebook, the game's wrapper of Facebook login, profile, friends' scores, app requests and sharing): logged out until Login(), which logs in as the local identity the host sets (LocalID, LocalName, LocalGender); friends are only those a test adds; the invite dialog invites those friends, shares post nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -103,9 +103,24 @@ public class Manager_Facebook : MonoBehaviour
 		// the score is not posted to Facebook here (the game server keeps it through RenewMyData)
 	}
 
+	// the invite dialog: the player invites each friend not invited yet today; the game keeps their ids, counts the day's
+	// invites (its invite bonus) and the player's invited friends, then shows the bonus left
 	public void AppRequest()
 	{
-		// the invite dialog sends no request: nobody is invited
+		foreach (FriendData friend in friends)
+		{
+			if ((bool)ServiceSupport.CallStatic("GameData", "IsExistInFBInviteID", friend.ID))
+			{
+				continue;
+			}
+			object eventData = ServiceSupport.StaticField("GameData", "eventData");
+			ServiceSupport.Call(eventData.GetType().GetField("InviteCount").GetValue(eventData), "Add", 1);
+			object user = ServiceSupport.StaticField("GameData", "user");
+			System.Reflection.FieldInfo invited = user.GetType().GetField("InviteFriend");
+			invited.SetValue(user, (double)invited.GetValue(user) + 1);
+			ServiceSupport.CallStatic("GameData", "AddFBInviteID", friend.ID);
+		}
+		ServiceSupport.Send("Mng_MainUI", "RenewInviteBonusUI", null);
 	}
 
 	public void ShareDownLoadURL()

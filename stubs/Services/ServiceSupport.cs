@@ -77,12 +77,23 @@ public static class ServiceSupport
 
 	public static object CallStatic(string typeName, string method, params object[] args)
 	{
+		Type type = FindType(typeName);
+		return type == null ? null : Call(type, method, args);
+	}
+
+	public static object StaticField(string typeName, string field)
+	{
+		return FindType(typeName).GetField(field, BindingFlags.Public | BindingFlags.Static).GetValue(null);
+	}
+
+	static Type FindType(string typeName)
+	{
 		foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 		{
 			Type type = assembly.GetType(typeName);
 			if (type != null)
 			{
-				return Call(type, method, args);
+				return type;
 			}
 		}
 		return null;

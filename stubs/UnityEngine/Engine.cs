@@ -143,6 +143,7 @@ namespace UnityEngine
 			Animation.AdvanceAll();
 			AudioSource.AdvanceAll();
 			CallEach(2);
+			GUI.NewFrame();
 			CallEach(3);
 			stamp++;
 			ResumeCoroutines(Coroutine.Phase.EndOfFrame);

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public static class StandIn
 	{
 		public static Action<int, string> SceneBuilder;
-		public static string[] SceneNames = { "0_CI", "1_Title", "2_MainMenu", "3_Play", "4_Race" };
+		public static string[] SceneNames = { "0_CI", "1_Title", "2_MainMenu", "3_Play", "4_Race", "SendGCM" };
 		public static float FixedStep = 1f / 30f;
 		public static string PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "unity-standin", "PlayerPrefs.txt");
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -64,5 +64,6 @@ namespace UnityEngine
 
 		public static void PressGuiButton(string text) { GUI.pressed.Add(text); }
 		public static void TypeGuiText(string label, string text) { GUI.typed[label] = text; }
+		public static IReadOnlyList<string> GuiTexts { get { return GUI.drawn; } }
 	}
 }

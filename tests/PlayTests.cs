@@ -1,0 +1,147 @@
+// Playing a stage (3_Play) from the main menu: the start, the match, the player's controls and the result.
+using UnityEngine;
+using Xunit;
+
+public class PlayTests : GameTest
+{
+	// a pet of the given level equipped in the first slot, as bought in the pets popup
+	static void EquipPet(int level)
+	{
+		Pet pet = new Pet();
+		pet.TypeOfHead = 0;
+		pet.Code = GameData.GetSpecialCode("P", pet.TypeOfHead, GameData.pets.Count);
+		GameData.PurchasePet(pet, 0, 0);
+		pet.Level.set(level);
+		GameData.SetSelectedPetCode(0, pet.Code);
+	}
+
+	// the adventure map's mission button, its info popup and the start button
+	string StartMission(int mission)
+	{
+		Run("click Mng_MainUI ShowAdventure");
+		Run("click Btn_Missions" + mission);
+		return Run("click Popup_MissionInfo Click_BtnGameStart");
+	}
+
+	void StartMatch(int mission)
+	{
+		StartMission(mission);
+		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 3 && GameManager.gameState == GameState.Play, 30), Output.ToString());
+	}
+
+	void PlayToResult()
+	{
+		Assert.True(StandIn.RunUntil(() => Find<Popup_GameResult>() != null, 75), Output.ToString());
+		StandIn.RunSeconds(1.5f);
+	}
+
+	[Fact]
+	public void StartTakesCoinAndLoadsPlay()
+	{
+		BootToMainMenu(() => EquipPet(1));
+		StartMission(0);
+		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 3, 10), Output.ToString());
+		Assert.Equal(5, GameData.user.Coin.get());
+		Assert.Equal(0, PlayerPrefs.GetInt("StageIndex"));
+		Assert.Equal(0, PlayerPrefs.GetInt("MissionIndex"));
+	}
+
+	[Fact]
+	public void StartNeedsPetThenCoin()
+	{
+		BootToMainMenu();
+		Assert.Contains(Localization.instance.Get("NeedToOnePetForGame"), StartMission(0));
+		Run("click MessageBox_OK Click_BtnOK");
+		EquipPet(1);
+		GameData.user.Coin.set(0);
+		Assert.Contains(Localization.instance.Get("WarnNotEnoughCoin"), Run("click Popup_MissionInfo Click_BtnGameStart"));
+		StandIn.RunSeconds(1);
+		Assert.Equal(2, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void MatchRunsWithBothSidesAndEndsAtSixtySeconds()
+	{
+		BootToMainMenu(() => EquipPet(29));
+		StartMatch(0);
+		Assert.Equal(2, Object.FindObjectsOfType(typeof(AIPet)).Length);
+		StandIn.RunSeconds(30);
+		Assert.NotEmpty(Object.FindObjectsOfType(typeof(AIEnemy)));
+		UserPlayData[] players = Mng_PlayData.instance.playerDatas;
+		Assert.True(players[0].GetTotalDamage() > 0 && players[1].GetTotalDamage() > 0 && players[1].TotalFireCount > 0);
+		Assert.True(players[0].DamagePet0Skill > 0);
+		Assert.True(StandIn.RunUntil(() => GameManager.gameState == GameState.Finish, 31));
+		Assert.Equal(60f, Mng_Timer.PlayTime);
+	}
+
+	[Fact]
+	public void PlayerAimsAndShootsAnEnemy()
+	{
+		BootToMainMenu(() => EquipPet(1));
+		StartMatch(0);
+		Transform player = Find<Mng_Control>().MyPlayer.transform;
+		float yaw = player.eulerAngles.y;
+		Run("touch 640 360");
+		Run("touch 700 360");
+		Run("release");
+		Assert.NotEqual(yaw, player.eulerAngles.y);
+
+		AIEnemy enemy = Find<AIEnemy>();
+		float hp = enemy.GetCurrentHP();
+		player.LookAt(enemy.transform.position + Vector3.up);
+		Run("click Btn_Fire");
+		Assert.True(enemy.GetCurrentHP() < hp || enemy.IsDead);
+		Assert.True(Mng_PlayData.instance.playerDatas[0].DamagePlayer > 0);
+		Assert.Equal(1, Mng_PlayData.instance.playerDatas[0].ValidFireCount);
+	}
+
+	[Fact]
+	public void PauseStopsTheClockUntilContinued()
+	{
+		BootToMainMenu(() => EquipPet(1));
+		StartMatch(0);
+		Assert.Contains("[MessageBox_Pause]", Run("click GameManager Btn_Pause"));
+		float time = Mng_Timer.PlayTime;
+		Run("wait 2");
+		Assert.Equal(time, Mng_Timer.PlayTime);
+		Run("click MessageBox_Pause Click_BtnContinue");
+		Run("wait 1");
+		Assert.True(Mng_Timer.PlayTime > time + 0.9f);
+		Run("click GameManager Btn_Pause");
+		Assert.Contains("== scene 2_MainMenu ==", Run("click MessageBox_Pause Click_BtnGoToMain"));
+	}
+
+	[Fact]
+	public void WonStagePaysGoldAndMovesTheStageOn()
+	{
+		BootToMainMenu(() => EquipPet(20));
+		StartMatch(0);
+		PlayToResult();
+		float share = Mng_PlayData.instance.playerDatas[0].GetTotalDamage() / Mng_PlayData.instance.DamageTotal;
+		Assert.True(share > 0.5f);
+		int gold = Mathf.CeilToInt(1000f * (1f + Mathf.Min(share - 0.5f, 0.5f)));
+		Assert.Equal(5000 + gold, GameData.user.Gold.get());
+		Assert.Contains("+" + gold.ToString("N0"), Run("show Popup_GameResult"));
+		Assert.Equal(1, GameData.user.Stage.get());
+		Assert.True(1 == GameData.pets[0].LevelUp, GameData.GetSelectedPetCode(0) + " " + GameData.pets[0].Code + " " + GameData.pets.Count + " " + GameData.pets[0].Level.get());
+		Assert.Contains("== scene 2_MainMenu ==", Run("click Popup_GameResult Click_BtnOK"));
+	}
+
+	[Fact]
+	public void LostStagePaysTheLossShare()
+	{
+		BootToMainMenu(() =>
+		{
+			EquipPet(1);
+			GameData.user.Stage.set(16 * 5 + 15);
+			GameData.user.LoseCount = 3;
+		});
+		StartMatch(15);
+		PlayToResult();
+		Assert.True(Mng_PlayData.instance.playerDatas[0].GetTotalDamage() < Mng_PlayData.instance.DamageTotal * 0.5f);
+		Assert.Equal(5000 + Mathf.CeilToInt((1000f + 5 * 500 + 15 * 10) * 0.33f), GameData.user.Gold.get());
+		Assert.Equal(16 * 5 + 15, GameData.user.Stage.get());
+		Assert.NotNull(Find<Popup_HowToWin>());
+		Assert.Equal(0, GameData.user.LoseCount);
+	}
+}
