@@ -183,6 +183,8 @@ public static class Scenes
 				ui.Lbl_Contents = Child<SpriteText>(t, "Lbl_Contents");
 				ui.Prg_Value = Child<UIProgressBar>(t, "Prg_Value");
 				ui.Btn_State = Child<UIButton>(t, "Btn_State");
+				ui.Btn_State.scriptWithMethodToInvoke = p;
+				ui.Btn_State.methodToInvoke = "GetReward" + i;
 				ui.Lbl_Complete = Child<SpriteText>(t, "Lbl_Complete");
 				p.missionUI[i] = ui;
 			}
@@ -218,6 +220,7 @@ public static class Scenes
 		{
 			p.PS_Tiers = Children<PackedSprite>(p.transform, "PS_Tier", 3);
 			Animations(p.PS_Tiers, 2);
+			Animations(p.PS_CurrentLeague, (int)LEAGUE.COUNT);
 		});
 		Author<Popup_Tip>("MessageBox/Popup_Tip", p => p.GO_Tip = Children<GameObject>(p.transform, "GO_Tip", 3));
 		Author<LIC_PostBox>("Prefabs/MainMenu/LIC_PostBox", p =>
@@ -539,14 +542,14 @@ public static class Scenes
 			s.skill_DragonTendon = Skill<Skill_Berserker>("DragonTendon", b => b.skillType = SkillType.DragonTendon);
 			s.skill_MovingOfLight = Skill<Skill_MovingOfLight>("MovingOfLight", b => b.skillType = SkillType.MovingOfLight);
 			s.skill_MovingOfWind = Skill<Skill_MovingOfLight>("MovingOfWind", b => b.skillType = SkillType.MovingOfWind);
-			s.skill_Archer = Skill<Skill_Archer>("Archer", b => b.skillType = SkillType.Archer);
-			s.skill_Wolf = Skill<Skill_Warrior>("Wolf", b => b.skillType = SkillType.Wolf);
-			s.skill_Ninja = Skill<Skill_Warrior>("Ninja", b => b.skillType = SkillType.Ninja);
+			s.skill_Archer = Skill<Skill_Archer>("Archer", b => Creature(b, SkillType.Archer));
+			s.skill_Wolf = Skill<Skill_Warrior>("Wolf", b => Creature(b, SkillType.Wolf));
+			s.skill_Ninja = Skill<Skill_Warrior>("Ninja", b => Creature(b, SkillType.Ninja));
 			s.skill_FireWard = Skill<Skill_FireWard>("FireWard", null);
-			s.skill_Tornado = Skill<Skill_Tornado>("Tornado", b => b.skillType = SkillType.Tornado);
+			s.skill_Tornado = Skill<Skill_Tornado>("Tornado", b => Creature(b, SkillType.Tornado));
 			s.skill_ThunderClap = Skill<Skill_ThunderClap>("ThunderClap", null);
 			s.skill_EarthQuake = Skill<Skill_EarthQuake>("EarthQuake", null);
-			s.skill_ChaingLightning = Skill<Skill_ChainLightning>("ChainLightning", null);
+			s.skill_ChaingLightning = Skill<Skill_ChainLightning>("ChainLightning", c => c.Speed = 20f);
 			s.skill_FireBall = Skill<Skill_FireBall>("FireBall", null);
 			s.skill_Thunder = Skill<Skill_Thunder>("Thunder", null);
 			s.skill_Bomb = Skill<Skill_Bomb>("Bomb", null);
@@ -554,8 +557,8 @@ public static class Scenes
 			s.skill_Net = Skill<Skill_Net>("Net", null);
 			s.skill_Farming = Skill<Skill_Farming>("Farming", f => f.Pf_Plants = new GameObject[] { Prefab<GameObject>("Prefabs/Skills/Plant0"), Prefab<GameObject>("Prefabs/Skills/Plant1"), Prefab<GameObject>("Prefabs/Skills/Plant2") });
 			s.skill_Sleep = Skill<Skill_Sleep>("Sleep", null);
-			s.skill_Arrow = Skill<Skill_Missile>("Arrow", null);
-			s.skill_Fireball = Skill<Skill_Missile>("Fireball", null);
+			s.skill_Arrow = Skill<Skill_Missile>("Arrow", m => m.Speed = 20f);
+			s.skill_Fireball = Skill<Skill_Missile>("Fireball", m => m.Speed = 20f);
 		}, null);
 		Root<Mng_Audio>("Mng_Audio", null);
 		Root<Mng_Weather>("Mng_Weather", null);
@@ -567,6 +570,14 @@ public static class Scenes
 			c.RotSpeedInNormalMode = 8f;
 		});
 		Root<GameManager>("GameManager", g => g.GO_Wall.tag = "Wall");
+	}
+
+	// a summoned creature's skill prefab: its type and its inspector speeds, as the pets' (Body)
+	static void Creature(CreatureParent creature, SkillType type)
+	{
+		creature.skillType = type;
+		creature.MovingSpeed = 3f;
+		creature.TurningSpeed = 4f;
 	}
 
 	// a skill prefab (not in the scene) of Mng_Skills

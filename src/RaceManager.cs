@@ -177,7 +177,7 @@ public class RaceManager : MonoBehaviour {
 	{
 		for(int i=0; i<racer.Length; i++)
 		{
-			if(racer[i].transform.position.z > Distance)
+			if(racer[i].transform.position.z > Distance && GetRank(i) == 1)
 			{
 				FinishRace(i);
 				break;

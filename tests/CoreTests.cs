@@ -59,7 +59,7 @@ public class CoreTests : GameTest
 	{
 		PlayerPrefs.SetString("GameData", "R2FyYmFnZQ==");
 		BootNewPlayer();
-		Assert.Contains(Localization.instance.Get("ErrorDecode"), Output.ToString());
+		Assert.Contains(Localization.instance.Get("ErrorDecode"), Run("show"));
 		Assert.Equal(new[] { 5000, 10, 6 }, new[] { GameData.user.Gold.get(), GameData.user.Cash.get(), GameData.user.Coin.get() });
 		Assert.Equal(0, GameData.user.Tutorial);
 	}

@@ -2,6 +2,7 @@
 // port, and the host's scene builders, so each test drives the game as the host does.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,7 +20,9 @@ public abstract class GameTest : IDisposable
 		StandIn.PlayerPrefsPath = prefsPath;
 		StandIn.Reset();
 		UnityEngine.Random.seed = 7;
-		typeof(GameData).TypeInitializer.Invoke(null, null);
+		// GameData's statics as their initializers set them (a new instance, or the default), so no test sees another's data
+		foreach(FieldInfo field in typeof(GameData).GetFields(BindingFlags.Public | BindingFlags.Static))
+			field.SetValue(null, field.FieldType.IsValueType || field.FieldType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(field.FieldType) : null);
 		HostCommands.Attach(Output);
 	}
 

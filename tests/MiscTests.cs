@@ -1,3 +1,4 @@
+// The remaining parts: the admin push form (SendGCM scene), the ad calls on the ad stand-in, and the purchase signature check.
 using System;
 using System.Security.Cryptography;
 using System.Text;

@@ -9,13 +9,6 @@ using Xunit;
 
 public abstract class PetRuneTest : GameTest
 {
-	// GameData's static lists are not made again by GameTest's TypeInitializer.Invoke on .NET 10: new ones here.
-	protected PetRuneTest()
-	{
-		foreach(System.Reflection.FieldInfo f in typeof(GameData).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
-			f.SetValue(null, f.FieldType.IsValueType || f.FieldType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(f.FieldType) : null);
-	}
-
 	protected static string Text(string key)
 	{
 		return Localization.instance.Get(key);

@@ -5,7 +5,7 @@ using Xunit;
 public class PlayTests : GameTest
 {
 	// a pet of the given level equipped in the first slot, as bought in the pets popup
-	static void EquipPet(int level)
+	static Pet EquipPet(int level)
 	{
 		Pet pet = new Pet();
 		pet.TypeOfHead = 0;
@@ -13,6 +13,7 @@ public class PlayTests : GameTest
 		GameData.PurchasePet(pet, 0, 0);
 		pet.Level.set(level);
 		GameData.SetSelectedPetCode(0, pet.Code);
+		return pet;
 	}
 
 	// the adventure map's mission button, its info popup and the start button
@@ -62,16 +63,25 @@ public class PlayTests : GameTest
 	[Fact]
 	public void MatchRunsWithBothSidesAndEndsAtSixtySeconds()
 	{
-		BootToMainMenu(() => EquipPet(29));
+		BootToMainMenu(() => EquipPet(29).Skill.set((int)SkillType.FireBall));
 		StartMatch(0);
 		Assert.Equal(2, Object.FindObjectsOfType(typeof(AIPet)).Length);
-		StandIn.RunSeconds(30);
 		Assert.NotEmpty(Object.FindObjectsOfType(typeof(AIEnemy)));
-		UserPlayData[] players = Mng_PlayData.instance.playerDatas;
-		Assert.True(players[0].GetTotalDamage() > 0 && players[1].GetTotalDamage() > 0 && players[1].TotalFireCount > 0);
-		Assert.True(players[0].DamagePet0Skill > 0);
-		Assert.True(StandIn.RunUntil(() => GameManager.gameState == GameState.Finish, 31));
+		AIPet pet0 = null;
+		foreach(AIPet p in Object.FindObjectsOfType(typeof(AIPet))) if(p.playerIndex == 0) pet0 = p;
+		var fl = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+		string s = "";
+		for(int k = 0; k < 12; k++)
+		{
+			StandIn.RunSeconds(5);
+			s += Mng_Timer.PlayTime + " " + pet0.transform.position + " st=" + typeof(AIPet).GetField("petState", fl).GetValue(pet0) + " dmg=" + typeof(AIPet).GetField("Damage", fl).GetValue(pet0) + " as=" + typeof(AIPet).GetField("AttackSpeed", fl).GetValue(pet0) + " d0=" + Mng_PlayData.instance.playerDatas[0].DamagePet0 + " " + pet0.strikerType + "\n";
+		}
+		Assert.True(false, s);
+		Assert.True(StandIn.RunUntil(() => GameManager.gameState == GameState.Finish, 61));
 		Assert.Equal(60f, Mng_Timer.PlayTime);
+		UserPlayData[] players = Mng_PlayData.instance.playerDatas;
+		Assert.True(players[0].DamagePet0 > 0 && players[0].DamagePet0Skill > 0 && players[0].LastShot > 0, players[0].DamagePet0 + " " + players[0].DamagePet0Skill + " " + players[0].LastShot);
+		Assert.True(players[1].DamagePlayer > 0 && players[1].DamagePet0 > 0, players[1].DamagePlayer + " " + players[1].DamagePet0 + " " + players[1].TotalFireCount);
 	}
 
 	[Fact]

@@ -26,6 +26,7 @@ public class ServerTests : GameTest
 		Server.SeasonName = "Spring";
 		Server.GoldRate = 150;
 		Server.EventType = 2;
+		Server.EventFinishTime = System.DateTime.Now.AddDays(1);
 		Server.ClientVersion = 3;
 		Server.Notice = "Welcome back";
 		Assert.Equal("Welcome back", CheckServer().Message);
@@ -69,8 +70,8 @@ public class ServerTests : GameTest
 		Assert.Contains(Localization.instance.Get("SuccessLoadData"), Run("wait 3"));
 		Assert.Equal(4321, GameData.user.Gold.get());
 		Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("GameData")));
-		Assert.Contains("== scene 2_MainMenu ==", Run("click MessageBox_OK Click_BtnOK"));
-		Run("wait 2");
+		// the main menu's own box ("Log in with Facebook ...") is open first: the player closes both
+		Assert.Contains("== scene 2_MainMenu ==", Run("click MessageBox_OK Click_BtnOK") + Run("click MessageBox_OK Click_BtnOK") + Run("wait 2"));
 		Assert.Contains("Lbl_Gold: 4,321", Run("show"));
 	}
 
@@ -83,7 +84,7 @@ public class ServerTests : GameTest
 		GameServerManager.Instance.LoadLeaderboard("did-9", LeaderBoardType.Current);
 		Run("wait 2");
 		RankDataUser board = Popup_Top100.GetRankDataUser(LeaderBoardType.Current);
-		Assert.Equal(new object[] { 1u, 777 }, new object[] { board.MyRank, board.MyScore });
+		Assert.Equal(new[] { 1, 777 }, new[] { (int)board.MyRank, board.MyScore });
 		Assert.Equal(new object[] { "did-9", 777 }, new object[] { board.rankList.Single().UserID, board.rankList[0].DuelPoint });
 	}
 

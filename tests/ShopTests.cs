@@ -10,14 +10,6 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-	// GameTest's TypeInitializer.Invoke does not run GameData's static initializers again on .NET 10: they are set here
-	// as the initializers set them (a new instance, or the default), so no test sees another's items.
-	public ShopTests()
-	{
-		foreach(System.Reflection.FieldInfo f in typeof(GameData).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
-			f.SetValue(null, f.FieldType.IsValueType || f.FieldType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(f.FieldType) : null);
-	}
-
 	// the main menu, once last week's Top 100 it shows on entry (and its note to log in with Facebook) is closed again
 	void Boot(Action edit = null)
 	{
@@ -28,10 +20,11 @@ public class ShopTests : GameTest
 	}
 
 	// opens a shop from the main menu (Mng_Popup.Click_Btn<shop>) and taps item `type` of its list
-	string Open(string shop, int type)
+	void Open(string shop, int type)
 	{
-		string opened = Run("click Mng_Popup Click_Btn" + shop) + Run("wait 0.5");
-		return opened + Run("click scrollList/Item" + type + "/Btn_Item");
+		Run("click Mng_Popup Click_Btn" + shop);
+		Run("wait 0.5");
+		Run("click scrollList/Item" + type + "/Btn_Item");
 	}
 
 	// a purchase or upgrade asked of the popup, confirmed in MessageBox_ConsumeMoney
@@ -275,15 +268,5 @@ public class ShopTests : GameTest
 			Assert.DoesNotContain("[Popup_", Run("click Mng_Popup Click_Btn" + shop));
 		Open("Weapons", 0);
 		Assert.Equal(5, Find<Popup_Weapons>().scrollList.Count);
-	}
-}
-public class ShopPrefsMaker : GameTest
-{
-	[Fact]
-	public void Make()
-	{
-		BootToMainMenu(() => { GameData.user.Stage.Set(80); GameData.user.Cash.set(100); GameData.user.Gold.set(100000); });
-		PlayerPrefs.Save();
-		System.IO.File.Copy(StandIn.PlayerPrefsPath, "/tmp/jobs-shops-prefs.txt", true);
 	}
 }

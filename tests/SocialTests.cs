@@ -14,18 +14,29 @@ public class SocialTests : GameTest
 			Server.Scores.Add(new Score { Type = scores[i], Period = scores[i + 1], Did = did, Value = scores[i + 2] });
 	}
 
-	// the main menu once the daily login box (and the Top 100 it opens) is closed
-	void MainMenu(bool facebook)
+	// the main menu of a player with a pet, once the daily login box is closed and the day's first Top 100 is open
+	void MainMenu(bool facebook, int loginFacebookReward = 0)
 	{
 		BootToMainMenu(() =>
 		{
 			Pet pet = new Pet();
 			pet.Code = GameData.GetSpecialCode("P", 0, 0);
 			GameData.PurchasePet(pet, 0, 0);
+			GameData.eventData.LoginFacebook.set(loginFacebookReward);
 			if(facebook)
 				Manager_Facebook.instance.Login();
 		});
 		Run("click MessageBox_GoToMailbox Click_BtnOK");
+		Assert.True(StandIn.RunUntil(() => Find<Popup_Top100>() != null, 10));
+		StandIn.RunSeconds(1);
+	}
+
+	// closes the message boxes and the Top 100
+	void Clear()
+	{
+		while(Find<MessageBox_OK>() != null)
+			Run("click MessageBox_OK Click_BtnOK");
+		Run("click Popup_NewTop100 Click_BtnClose");
 	}
 
 	static string[] Rows(CustomLeaderBoardUI board)
@@ -88,20 +99,26 @@ public class SocialTests : GameTest
 	{
 		AddPlayer("u1", 1);
 		Server.Users["u1"]["userNick"] = "Hunter";
-		MainMenu(false);
-		Assert.Contains("Hunter", Run("click Mng_MainUI ShowRandomUser") + Run("wait 2"));
-		Assert.Equal("Hunter", GameData.opponentInfo.Name);
+		MainMenu(true, 2);
+		Assert.True(StandIn.RunUntil(() => Find<Mng_MainUI>().PS_RandomUser.gameObject.activeSelf, 10));
+		Clear();
+		Run("click Mng_MainUI ShowRandomUser");
+		Run("wait 2");
+		Assert.Contains("Lbl_Name: Hunter", Run("show Popup_FriendInfo"));
+		Assert.Equal("Hunter", GameData.opponentInfo.NickName);
 
 		Run("click Mng_Popup HidePopup");
 		Find<Mng_MainUI>().SetTargetUser("u1", string.Empty);
+		Run("wait 1");
 		Assert.Contains("Please wait", Run("click Mng_Popup Show_PopupFriendInfo"));
-		Assert.False(Find<Popup_FriendInfo>().gameObject.activeSelf);
+		Assert.Null(Find<Popup_FriendInfo>());
 	}
 
 	[Fact]
 	public void UnknownPlayerOrNoRandomUserGivesAMessage()
 	{
 		MainMenu(false);
+		Clear();
 		Assert.Contains(Localization.instance.Get("Error"), Run("click Mng_MainUI ShowRandomUser"));
 		Find<Mng_MainUI>().SetTargetUser("nobody", string.Empty);
 		Run("click Mng_Popup Show_PopupFriendInfo");
@@ -114,15 +131,16 @@ public class SocialTests : GameTest
 		AddPlayer("u2", 0);
 		Manager_Facebook.instance.friends.Add(new FriendData { ID = "fbu1", Name = "Ann", League = 2, Stage = 0, BestDamage = 900 });
 		Manager_Facebook.instance.friends.Add(new FriendData { ID = "fbu2", Name = "Bob", League = 1, Stage = 1, BestDamage = 1900 });
-		MainMenu(true);
+		MainMenu(true, 2);
+		Clear();
 		string list = Run("click Mng_MainUI Click_BtnFriendList");
 		Assert.Contains("1 | Bob | 1,900 | " + Localization.instance.Get("StageName1") + " | 2 | Ann | 900", list);
+		Run("wait 1");
 
-		Run("click FriendInfoInTotal(Clone) Click_Btn");
-		Assert.Contains("Nicku2", Run("wait 2"));
+		Object.FindObjectsOfType(typeof(FriendInfoInTotal)).Cast<FriendInfoInTotal>().First(f => f.Lbl_UserName.Text == "Bob").SendMessage("Click_Btn");
+		Run("wait 2");
+		Assert.Contains("Lbl_Name: Nicku2", Run("show Popup_FriendInfo"));
 
-		Run("click Mng_Popup HidePopup");
-		Run("click Mng_Popup HidePopup");
 		Run("click Mng_MainUI ShowAdventure");
 		Assert.Single(Find<Mng_Adventure>().SL_Friends.GetComponentsInChildren<FriendInfo>());
 	}
@@ -131,6 +149,7 @@ public class SocialTests : GameTest
 	public void FacebookLoginGivesItsPetAndCashOnceThenLogsOut()
 	{
 		MainMenu(false);
+		Clear();
 		Run("click Mng_MainUI Click_BtnLogin");
 		Run("click MessageBox_OK Click_BtnOK");
 		Assert.Contains(Localization.instance.Get("ThankYouLoginFacebook"), Run("wait 2"));
@@ -155,15 +174,12 @@ public class SocialTests : GameTest
 	{
 		Manager_Facebook.instance.friends.Add(new FriendData { ID = "fbu1", Name = "Ann" });
 		Manager_Facebook.instance.friends.Add(new FriendData { ID = "fbu2", Name = "Bob" });
-		MainMenu(false);
+		MainMenu(false, 2);
+		Clear();
 		Assert.Contains(Localization.instance.Get("NeedToFBLogin2"), Run("click Mng_MainUI Click_BtnInvite"));
-		Run("click MessageBox_OK Click_BtnCancel");
-
-		Manager_Facebook.instance.Login();
-		Run("wait 1");
 		Run("click MessageBox_OK Click_BtnOK");
-		Run("wait 11");
-		Run("click Popup_GetPet Click_BtnClose");
+		Run("wait 2");
+		Assert.True(Manager_Facebook.instance.IsLogIn());
 		Assert.Contains(Localization.instance.Get("ShowFBAppRequest0"), Run("click Mng_MainUI Click_BtnInvite"));
 		Run("click MessageBox_OK Click_BtnOK");
 		Run("click Mng_MainUI Click_BtnInvite");
@@ -177,7 +193,8 @@ public class SocialTests : GameTest
 	public void OtherPlayerPopupsOpenTheirPagesAndBoards()
 	{
 		AddPlayer("u1", 0, 2, 0, 12);
-		MainMenu(true);
+		MainMenu(true, 2);
+		Clear();
 		Run("click Mng_MainUI Click_BtnTower");
 		StandIn.RunSeconds(2);
 		Assert.Equal(new[] { "Nicku1:" + string.Format(Localization.instance.Get("TowerCount"), 12) }, Rows(Find<MessageBox_Tower>().GetComponentInChildren<CustomLeaderBoardUI>()));
