@@ -242,6 +242,9 @@ public static class Scenes
 		Author<AIPet>("Prefabs/AIPet", m => Body(m, 3f, 4f));
 		Author<AIAnimal>("Prefabs/AIAnimal", m => Body(m, 3f, 4f));
 		Author<AIEnemy>("Prefabs/AIEnemy", m => Body(m, 0f, 0f));
+		Author<Weapon_Bullet>("Prefabs/Weapon/Bullet", b => b.Speed = 100f);
+		Author<Weapon_Bullet>("Prefabs/Weapon/MyBullet", b => b.Speed = 100f);
+		Author<Weapon_Grenade>("Prefabs/Weapon/Grenade", g => g.FireDistance = 5f);
 		Models();
 	}
 
@@ -568,6 +571,7 @@ public static class Scenes
 		{
 			c.layerMask = -1;
 			c.RotSpeedInNormalMode = 8f;
+			StandIn.AddWired<Muzzle>(c.GO_Muzzle);
 		});
 		Root<GameManager>("GameManager", g => g.GO_Wall.tag = "Wall");
 	}

@@ -67,21 +67,11 @@ public class PlayTests : GameTest
 		StartMatch(0);
 		Assert.Equal(2, Object.FindObjectsOfType(typeof(AIPet)).Length);
 		Assert.NotEmpty(Object.FindObjectsOfType(typeof(AIEnemy)));
-		AIPet pet0 = null;
-		foreach(AIPet p in Object.FindObjectsOfType(typeof(AIPet))) if(p.playerIndex == 0) pet0 = p;
-		var fl = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
-		string s = "";
-		for(int k = 0; k < 12; k++)
-		{
-			StandIn.RunSeconds(5);
-			s += Mng_Timer.PlayTime + " " + pet0.transform.position + " st=" + typeof(AIPet).GetField("petState", fl).GetValue(pet0) + " dmg=" + typeof(AIPet).GetField("Damage", fl).GetValue(pet0) + " as=" + typeof(AIPet).GetField("AttackSpeed", fl).GetValue(pet0) + " d0=" + Mng_PlayData.instance.playerDatas[0].DamagePet0 + " " + pet0.strikerType + "\n";
-		}
-		Assert.True(false, s);
 		Assert.True(StandIn.RunUntil(() => GameManager.gameState == GameState.Finish, 61));
 		Assert.Equal(60f, Mng_Timer.PlayTime);
 		UserPlayData[] players = Mng_PlayData.instance.playerDatas;
-		Assert.True(players[0].DamagePet0 > 0 && players[0].DamagePet0Skill > 0 && players[0].LastShot > 0, players[0].DamagePet0 + " " + players[0].DamagePet0Skill + " " + players[0].LastShot);
-		Assert.True(players[1].DamagePlayer > 0 && players[1].DamagePet0 > 0, players[1].DamagePlayer + " " + players[1].DamagePet0 + " " + players[1].TotalFireCount);
+		Assert.True(players[0].DamagePet0 > 0 && players[0].DamagePet0Skill > 0 && players[0].LastShot > 0);
+		Assert.True(players[1].TotalFireCount > 0 && players[1].DamagePet0 > 0);
 	}
 
 	[Fact]
@@ -149,6 +139,7 @@ public class PlayTests : GameTest
 		StartMatch(15);
 		PlayToResult();
 		Assert.True(Mng_PlayData.instance.playerDatas[0].GetTotalDamage() < Mng_PlayData.instance.DamageTotal * 0.5f);
+		Assert.True(Mng_PlayData.instance.playerDatas[1].DamagePlayer > 0);
 		Assert.Equal(5000 + Mathf.CeilToInt((1000f + 5 * 500 + 15 * 10) * 0.33f), GameData.user.Gold.get());
 		Assert.Equal(16 * 5 + 15, GameData.user.Stage.get());
 		Assert.NotNull(Find<Popup_HowToWin>());

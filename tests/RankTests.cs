@@ -18,7 +18,7 @@ public class RankTests : GameTest
 			pet.Code = GameData.GetSpecialCode("P", pet.TypeOfHead, i);
 			GameData.PurchasePet(pet, 0, 0);
 			pet.Level.set(29);
-			pet.AddRateRuneDamage(3f);
+			pet.AddRateRuneDamage(2f);
 			GameData.SetSelectedPetCode(i, pet.Code);
 		}
 	}
@@ -35,6 +35,7 @@ public class RankTests : GameTest
 	{
 		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 3 && Find<GameManager>() != null, 40), Output.ToString());
 		Assert.True(StandIn.RunUntil(() => Find<T>() != null, 200), Output.ToString());
+		Run("wait 1");
 	}
 
 	Score Posted(int type)
@@ -163,7 +164,6 @@ public class RankTests : GameTest
 		Assert.Contains("Challenge Tower floor 1?", Run("click MessageBox_Tower Click_BtnGoToTower"));
 		Run("click MessageBox_OKCancel Click_BtnOK");
 		PlayToResult<Popup_GameResult>();
-		Console.WriteLine("DMG " + Mng_PlayData.instance.playerDatas[0].GetTotalDamage() + " vs " + Mng_PlayData.instance.playerDatas[1].GetTotalDamage());
 		Assert.Equal("Tower Guard 1", Mng_PlayData.instance.playerDatas[1].Lbl_Name.Text);
 		Assert.Equal(1, GameData.user.TowerCount.get());
 		Assert.Equal(1, Posted(2).Value);
@@ -215,4 +215,5 @@ public class RankTests : GameTest
 		Run("click Popup_LeagueInfo ClosePopup");
 		Assert.Null(Find<Popup_LeagueInfo>());
 	}
+
 }

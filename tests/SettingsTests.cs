@@ -18,10 +18,10 @@ public class SettingsTests : GameTest
 		Run("wait 1");
 	}
 
-	// frames until the host printed text (at most 10 s)
-	void WaitFor(string text)
+	// a host command, then frames until the host printed text (at most 10 s)
+	void Expect(string command, string text)
 	{
-		string seen = string.Empty;
+		string seen = Run(command);
 		for(int i = 0; i < 100 && !seen.Contains(text); i++)
 			seen += Run("wait 0.1");
 		Assert.Contains(text, seen);
@@ -58,12 +58,10 @@ public class SettingsTests : GameTest
 
 		Run("wait 1");
 		Run("click Mng_Popup Show_PopupSetting");
-		Run("click Popup_Setting Click_BtnFaceBook");
-		WaitFor(Localization.instance.Get("DontUpdateFacebook"));
+		Expect("click Popup_Setting Click_BtnFaceBook", Localization.instance.Get("DontUpdateFacebook"));
 		Run("click MessageBox_OK Click_BtnOK");
 		Run("wait 2");
 		Run("click Mng_Popup Show_PopupSetting");
-		System.IO.File.WriteAllText("/tmp/js/out2.txt", Output.ToString());
 		Assert.Contains("( Facebook : " + Manager_Facebook.LocalID + " )", Run("show Lbl_DeviceID"));
 		Assert.Contains(Localization.instance.Get("LogOutFacebook"), Run("show Lbl_FaceBook"));
 	}
@@ -141,19 +139,16 @@ public class SettingsTests : GameTest
 		Assert.Contains(Localization.instance.Get("Error_Mirilio_Register_103"), Run("click MessageBox_Login Click_BtnRegister"));
 		Run("click MessageBox_OK Click_BtnOK");
 		Run("type Txt_Register_Password1 secret");
-		Run("click MessageBox_Login Click_BtnRegister");
-		WaitFor(Localization.instance.Get("Success_Mirilio_Register"));
+		Expect("click MessageBox_Login Click_BtnRegister", Localization.instance.Get("Success_Mirilio_Register"));
 		Run("click MessageBox_OK Click_BtnOK");
 		Assert.Equal("secret", Server.Accounts["hunter"].Password);
 		Assert.Equal("hunter", Find<MessageBox_Login>().Txt_Login_ID.Text);
 
 		Run("type Txt_Login_PW wrong");
-		Run("click MessageBox_Login Click_BtnLogin");
-		WaitFor("The password is wrong.");
+		Expect("click MessageBox_Login Click_BtnLogin", "The password is wrong.");
 		Run("click MessageBox_OK Click_BtnOK");
 		Run("type Txt_Login_PW secret");
-		Run("click MessageBox_Login Click_BtnLogin");
-		WaitFor(Localization.instance.Get("Success_Mirilio_Login"));
+		Expect("click MessageBox_Login Click_BtnLogin", Localization.instance.Get("Success_Mirilio_Login"));
 		Run("click MessageBox_OK Click_BtnOK");
 		Assert.True(Manager_Account.Instance.IsLogIn());
 		Assert.DoesNotContain("secret", PlayerPrefs.GetString("UserPassword"));
@@ -164,19 +159,16 @@ public class SettingsTests : GameTest
 		Run("type Txt_ChangePassword_PasswordOld secret");
 		Run("type Txt_ChangePassword_Password0 newer");
 		Run("type Txt_ChangePassword_Password1 newer");
-		Run("click MessageBox_Login Click_BtnChangePassword");
-		WaitFor(Localization.instance.Get("Success_Mirilio_ChangePassword"));
+		Expect("click MessageBox_Login Click_BtnChangePassword", Localization.instance.Get("Success_Mirilio_ChangePassword"));
 		Assert.Equal("newer", Server.Accounts["hunter"].Password);
 		Run("click MessageBox_OK Click_BtnOK");
 
 		Run("click MessageBox_Login Show_ForgotPassword");
 		Run("type Txt_ForgotPassword_Email nobody@example.com");
-		Run("click MessageBox_Login Click_BtnForgotPassword");
-		WaitFor("There is no account with this e-mail.");
+		Expect("click MessageBox_Login Click_BtnForgotPassword", "There is no account with this e-mail.");
 		Run("click MessageBox_OK Click_BtnOK");
 		Run("type Txt_ForgotPassword_Email hunter@example.com");
-		Run("click MessageBox_Login Click_BtnForgotPassword");
-		WaitFor(Localization.instance.Get("Success_Mirilio_ForgotPassword"));
+		Expect("click MessageBox_Login Click_BtnForgotPassword", Localization.instance.Get("Success_Mirilio_ForgotPassword"));
 		Assert.NotEqual("newer", Server.Accounts["hunter"].Password);
 	}
 
@@ -195,7 +187,10 @@ public class SettingsTests : GameTest
 		Assert.True(StandIn.RunUntil(() => Manager_Account.Instance != null && Manager_Account.Instance.IsLogIn(), 30));
 		Assert.Equal("hunter", Manager_Account.Instance.UserID);
 
-		BootToMainMenu();
+		Assert.True(StandIn.RunUntil(() => GameData.SuccessLoadGameData, 10));
+		Find<Mng_Title>().GoToMainMenu();
+		Assert.True(StandIn.RunUntil(() => Find<Mng_MainUI>() != null, 10));
+		Run("wait 2");
 		Run("click Mng_Popup Show_PopupSetting");
 		Run("click Popup_Setting Click_BtnquavaRio");
 		Assert.False(Manager_Account.Instance.IsLogIn());
@@ -243,7 +238,7 @@ public class SettingsTests : GameTest
 		FrequentFunction.PlayOneShotAudio("Audio/Etc/ClickOn");
 		Assert.Equal("ClickOn", StandIn.PlayedAudio.Last());
 
-		Find<Mng_MainUI>().ReadyToRankGame();
+		Run("click Mng_MainUI ShowRankGame");
 		Assert.False(BGM()[0].isPlaying);
 		Assert.True(BGM()[1].isPlaying);
 
@@ -254,7 +249,6 @@ public class SettingsTests : GameTest
 
 		Application.LoadLevel("4_Race");
 		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 4, 10));
-		System.IO.File.WriteAllText("/tmp/js/out.txt", string.Join(",", BGM().Select(a => a.clip + " " + a.isPlaying)) + " " + Application.loadedLevel + " " + string.Join(",", StandIn.PlayedAudio));
 		Assert.All(BGM(), a => Assert.False(a.isPlaying));
 	}
 }

@@ -48,7 +48,7 @@ public class WalletTests : GameTest
 		Assert.True(StandIn.RunUntil(() => Server.Wallets.ContainsKey(Manager_Facebook.LocalID), 10));
 		Assert.Equal(new[] { 60000, 50 }, new[] { Server.Wallets[Manager_Facebook.LocalID].Gold, Server.Wallets[Manager_Facebook.LocalID].Cash });
 
-		Run("click RBtn_Item2");
+		Run("click Popup_Wallet/RBtn_Items/RBtn_Item2");
 		Run("click Popup_Wallet Click_Slot0");
 		Assert.Equal(new[] { 11, 45 }, new[] { GameData.user.Coin.get(), GameData.user.Cash.get() });
 
