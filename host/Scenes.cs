@@ -297,6 +297,8 @@ public static class Scenes
 				body.center = Vector3.up;
 				body.radius = 1f;
 			});
+		for(int i = 0; i <= 7; i++)
+			Author<RagDoll>("AssetBundle/RagDoll/RagDoll" + i, null);
 		Author<CharacterHead>("Prefabs/CharacterHeads/0", m =>
 		{
 			m.AC_Idle = Clips("Idle", 2);

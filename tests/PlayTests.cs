@@ -85,6 +85,11 @@ public class PlayTests : GameTest
 		Run("touch 700 360");
 		Run("release");
 		Assert.NotEqual(yaw, player.eulerAngles.y);
+		Run("click Mng_Control Btn_SniperMode");
+		float zoom = Camera.main.fieldOfView;
+		Find<Mng_Control>().SD_Zoom.Value = 1f;
+		Run("click SD_Zoom");
+		Assert.True(Camera.main.fieldOfView < zoom && zoom < 60f);
 
 		AIEnemy enemy = Find<AIEnemy>();
 		float hp = enemy.GetCurrentHP();
@@ -114,17 +119,22 @@ public class PlayTests : GameTest
 	[Fact]
 	public void WonStagePaysGoldAndMovesTheStageOn()
 	{
-		BootToMainMenu(() => EquipPet(20));
-		StartMatch(0);
+		BootToMainMenu(() =>
+		{
+			EquipPet(20);
+			GameData.user.Stage.set(3);
+		});
+		StartMatch(3);
 		PlayToResult();
 		float share = Mng_PlayData.instance.playerDatas[0].GetTotalDamage() / Mng_PlayData.instance.DamageTotal;
 		Assert.True(share > 0.5f);
-		int gold = Mathf.CeilToInt(1000f * (1f + Mathf.Min(share - 0.5f, 0.5f)));
+		int gold = Mathf.CeilToInt((1000f + 3 * 10) * (1f + Mathf.Min(share - 0.5f, 0.5f)));
 		Assert.Equal(5000 + gold, GameData.user.Gold.get());
 		Assert.Contains("+" + gold.ToString("N0"), Run("show Popup_GameResult"));
-		Assert.Equal(1, GameData.user.Stage.get());
-		Assert.True(1 == GameData.pets[0].LevelUp, GameData.GetSelectedPetCode(0) + " " + GameData.pets[0].Code + " " + GameData.pets.Count + " " + GameData.pets[0].Level.get());
-		Assert.Contains("== scene 2_MainMenu ==", Run("click Popup_GameResult Click_BtnOK"));
+		Assert.Equal(4, GameData.user.Stage.get());
+		Assert.Equal(1, GameData.pets[0].LevelUp);
+		Assert.Contains("== scene 2_MainMenu ==", Run("click Popup_GameResult Click_BtnOK") + Run("wait 2"));
+		Assert.Contains(string.Format(Localization.instance.Get("Mailbox_Message_MissionClear"), 1500), PlayerPrefs.GetString("Mailbox"));
 	}
 
 	[Fact]

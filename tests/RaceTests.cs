@@ -34,6 +34,7 @@ public class RaceTests : GameTest
 		Assert.Contains("Get ready!", Run("show RaceManager"));
 		Assert.True(StandIn.RunUntil(() => !Find<RaceManager>().OnRace && Find<RaceManager>().racer[0].MovingSpeed > 0f, 70));
 		string end = Run("wait 1");
+		Assert.Contains("Lbl_Distance: 0 m to go", Run("show RaceManager"));
 		Run(end.Contains("MessageBox_GoToMailbox") ? "click MessageBox_GoToMailbox Click_BtnOK" : "click MessageBox_OK Click_BtnOK");
 		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 2 && Find<Mng_MainUI>() != null, 10));
 		return end;

@@ -215,5 +215,4 @@ public class RankTests : GameTest
 		Run("click Popup_LeagueInfo ClosePopup");
 		Assert.Null(Find<Popup_LeagueInfo>());
 	}
-
 }

@@ -1,41 +1,98 @@
+// The tutorial of a new player (Mng_Tutorial steps 0-5), the character choice and the short tutorial.
 using UnityEngine;
 using Xunit;
+
 public class TutorialTests : GameTest
 {
-	[Fact]
-	public void Debug1()
+	// taps the tutorial box on (the step's texts); returns what the host printed
+	string Next(int taps)
 	{
-		string s = "";
-		BootToMainMenu(() => { Pet pet = new Pet(); pet.Code = GameData.GetSpecialCode("P", 0, 0); GameData.PurchasePet(pet, 0, 0); pet.Level.set(1); GameData.SetSelectedPetCode(0, pet.Code); GameData.user.Stage.set(16 * 6); });
-		Run("click Mng_MainUI ShowAdventure");
-		Run("click Btn_Missions0");
-		Run("click Popup_MissionInfo Click_BtnGameStart");
-		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 3 && GameManager.gameState == GameState.Play, 30), Output.ToString());
-		Mng_Control c = Find<Mng_Control>();
-		Player p = c.MyPlayer;
-		s += "level " + GameData.user.GetLevel() + " gren " + p.CountGrenade + " boost " + p.CountBooster + " btnG " + c.Btn_Grenade.gameObject.activeInHierarchy + " btnB " + c.Btn_Booster.gameObject.activeInHierarchy + " auto " + c.Btn_AutoFire.gameObject.activeInHierarchy + " fov " + Camera.main.fieldOfView + " self " + c.Btn_AutoFire.gameObject.activeSelf + " stage " + PlayerPrefs.GetInt("StageIndex", -5) + "\n";
-		s += Run("click Btn_Zoom");
-		s += Run("click Mng_Control Btn_SniperMode");
-		StandIn.RunSeconds(1);
-		s += "aim " + c.OnAim + " fov " + Camera.main.fieldOfView + " slider " + c.SD_Zoom.gameObject.activeInHierarchy + "\n";
-		c.SD_Zoom.Value = 1f;
-		s += Run("click SD_Zoom");
-		s += "fov " + Camera.main.fieldOfView + "\n";
-		AIEnemy enemy = Find<AIEnemy>();
-		p.transform.LookAt(enemy.transform.position + Vector3.up);
-		float d = Mng_PlayData.instance.playerDatas[0].DamagePlayer;
-		s += Run("click Mng_Control Btn_ThrowGrenade");
-		StandIn.RunSeconds(4);
-		s += "gren " + p.CountGrenade + " dmg " + (Mng_PlayData.instance.playerDatas[0].DamagePlayer - d) + " btn " + c.Btn_Grenade.Text + "\n";
-		s += Run("click Mng_Control Btn_StartBooster");
-		s += "booster " + p.OnBooster + " " + p.CountBooster + " ps " + c.PS_Booster.gameObject.activeInHierarchy + "\n";
-		StandIn.RunSeconds(11);
-		s += "booster " + p.OnBooster + " ps " + c.PS_Booster.gameObject.activeInHierarchy + "\n";
-		d = Mng_PlayData.instance.playerDatas[0].DamagePlayer;
-		s += Run("click Mng_Control ClickBtn_Auto");
-		int shots = Mng_PlayData.instance.playerDatas[0].TotalFireCount;
-		StandIn.RunSeconds(10);
-		s += "bot " + p.IsBot + " shots " + (Mng_PlayData.instance.playerDatas[0].TotalFireCount - shots) + " dmg " + (Mng_PlayData.instance.playerDatas[0].DamagePlayer - d) + "\n";
-		Assert.True(false, s);
+		string printed = string.Empty;
+		for(int i = 0; i < taps; i++)
+			printed += Run("click Mng_Tutorial Click_BtnNext");
+		return printed;
+	}
+
+	string ChooseCharacter(int index)
+	{
+		Run("click Btn_Character" + index);
+		Run("click Popup_SelectCharacter Click_BtnConfirm");
+		return Run("click MessageBox_OKCancel Click_BtnOK");
+	}
+
+	[Fact]
+	public void NewPlayerIsLedThroughTheTutorialToTheMainMenu()
+	{
+		BootNewPlayer();
+		Assert.Contains(Localization.instance.Get("CharacterName0"), Next(5));
+		Run("click Btn_Character3");
+		Assert.Contains(Localization.instance.Get("CharacterExplanation3"), Run("show Popup_SelectCharacter"));
+		ChooseCharacter(3);
+		Assert.Equal(1, GameData.user.Tutorial);
+		Assert.True(StandIn.RunUntil(() => Find<Mng_Tutorial>() != null && Application.loadedLevel == 2, 10), Output.ToString());
+
+		Next(1);
+		Assert.Equal(2, GameData.user.Tutorial);
+		Run("click Popup_Pets Click_BtnPurchase0");
+		Assert.True(StandIn.RunUntil(() => Find<Popup_GetPet>() != null && !Find<Popup_GetPet>().Lbl_TouchAnyScreen.IsHidden(), 15));
+		Assert.Contains(Localization.instance.Get("Tutorial2_0"), Run("click Popup_GetPet Click_BtnClose"));
+		Next(2);
+		Assert.True(StandIn.RunUntil(() => Find<Mng_Tutorial>() != null && Application.loadedLevel == 3, 10), Output.ToString());
+		Assert.Single(Object.FindObjectsOfType(typeof(Player)));
+		Assert.Equal(GameState.WaitingStart, GameManager.gameState);
+
+		AIEnemy ahead = null;
+		foreach(AIEnemy enemy in Object.FindObjectsOfType(typeof(AIEnemy)))
+			if(enemy.transform.position == new Vector3(0.5f, 0f, 21f))
+				ahead = enemy;
+		float hp = ahead.GetCurrentHP();
+		Next(2);
+		Assert.True(ahead.GetCurrentHP() < hp);
+		Assert.Contains(Localization.instance.Get("Tutorial4_0"), Run("show Mng_Tutorial"));
+		Next(2);
+		Assert.Equal(5, GameData.user.Tutorial);
+		Assert.Equal(GameState.Play, GameManager.gameState);
+		Assert.True(StandIn.RunUntil(() => Find<Popup_GameResult>() != null, 75));
+		StandIn.RunSeconds(1.5f);
+		Run("click Popup_GameResult Click_BtnOK");
+		Assert.True(StandIn.RunUntil(() => Find<Mng_Tutorial>() != null && Application.loadedLevel == 2, 10), Output.ToString());
+		Assert.Contains(Localization.instance.Get("Tutorial5_0"), Run("show Mng_Tutorial"));
+
+		Next(1);
+		Assert.Equal(6, GameData.user.Tutorial);
+		Assert.Equal(3, GameData.user.CharacterIndex);
+		Assert.Single(GameData.pets);
+		Assert.Equal(GameData.pets[0].Code, GameData.GetSelectedPetCode(0));
+		Assert.Equal(1, GameData.user.Stage.get());
+	}
+
+	[Fact]
+	public void ShortTutorialGivesThePetAndGold()
+	{
+		BootNewPlayer();
+		Run("click Mng_Title StartTutorialShort");
+		Assert.Contains("== scene 2_MainMenu ==", ChooseCharacter(1) + Run("wait 1"));
+		Assert.Equal(6, GameData.user.Tutorial);
+		Assert.Equal(1, GameData.user.CharacterIndex);
+		Assert.Equal(10000, GameData.user.Gold.get());
+		Assert.Single(GameData.pets);
+		Assert.Equal(0, (int)AbilityData.GetPetClass(GameData.pets[0].TypeOfHead));
+		Assert.Equal(GameData.pets[0].Code, GameData.GetSelectedPetCode(0));
+	}
+
+	[Fact]
+	public void SettingReplaysTheTutorial()
+	{
+		BootToMainMenu(() =>
+		{
+			Pet pet = new Pet();
+			pet.Code = GameData.GetSpecialCode("P", pet.TypeOfHead, 0);
+			GameData.PurchasePet(pet, 0, 0);
+		});
+		Run("click Mng_Popup Show_PopupSetting");
+		Assert.Contains(Localization.instance.Get("Tutorial2_0"), Run("click Popup_Setting Click_OnTutorial"));
+		Next(2);
+		Assert.Equal(3, GameData.user.Tutorial);
+		Assert.True(StandIn.RunUntil(() => Find<Mng_Tutorial>() != null && Application.loadedLevel == 3, 10), Output.ToString());
 	}
 }
