@@ -578,9 +578,10 @@ public static class Scenes
 		Root<GameManager>("GameManager", g => g.GO_Wall.tag = "Wall");
 	}
 
-	// a summoned creature's skill prefab: its type and its inspector speeds, as the pets' (Body)
+	// a summoned creature's skill prefab: its type, its rigidbody and its inspector speeds, as the pets' (Body)
 	static void Creature(CreatureParent creature, SkillType type)
 	{
+		creature.gameObject.AddComponent<Rigidbody>();
 		creature.skillType = type;
 		creature.MovingSpeed = 3f;
 		creature.TurningSpeed = 4f;
