@@ -1,8 +1,11 @@
 // The tests' common start: a fresh engine stand-in, PlayerPrefs in a temp file, the servers stand-in in-process on a free
 // port, and the host's scene builders, so each test drives the game as the host does.
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
+using System.Text;
+using Procurios.Public;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +42,13 @@ public abstract class GameTest : IDisposable
 		int start = Output.GetStringBuilder().Length;
 		HostCommands.Execute(line, Output);
 		return Output.ToString().Substring(start);
+	}
+
+	// the list `key` ("Pets", "Weapons", ...) of the saved game in PlayerPrefs, decoded as the game loads it
+	protected static ArrayList Saved(string key)
+	{
+		string inEncode = Encoding.UTF8.GetString(Convert.FromBase64String(PlayerPrefs.GetString("GameData")));
+		return (ArrayList)((Hashtable)JSON.JsonDecode(Mng_Encryption.Instance.GetDecodeData(inEncode)))[key];
 	}
 
 	protected static T Find<T>() where T : UnityEngine.Object

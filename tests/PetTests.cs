@@ -30,13 +30,6 @@ public abstract class PetRuneTest : GameTest
 		return rune;
 	}
 
-	// the list `key` ("Pets", "Runes") of the saved game in PlayerPrefs, decoded as the game loads it
-	protected static ArrayList Saved(string key)
-	{
-		string inEncode = Encoding.UTF8.GetString(Convert.FromBase64String(PlayerPrefs.GetString("GameData")));
-		return (ArrayList)((Hashtable)JSON.JsonDecode(Mng_Encryption.Instance.GetDecodeData(inEncode)))[key];
-	}
-
 	// a tap on a button that asks first, then OK in the box it opened
 	protected string Confirm(string popup, string button)
 	{

@@ -39,11 +39,9 @@ public class ShopTests : GameTest
 	}
 
 	// "type:level" of each item of `key` in the saved game in PlayerPrefs, decoded as the game loads it
-	static string Saved(string key)
+	static string SavedItems(string key)
 	{
-		string inEncode = Encoding.UTF8.GetString(Convert.FromBase64String(PlayerPrefs.GetString("GameData")));
-		Hashtable table = (Hashtable)JSON.JsonDecode(Mng_Encryption.Instance.GetDecodeData(inEncode));
-		return string.Join(",", ((ArrayList)table[key]).Cast<Hashtable>().Select(i => i["Type"] + ":" + (i["Level"] ?? 0)));
+		return string.Join(",", Saved(key).Cast<Hashtable>().Select(i => i["Type"] + ":" + (i["Level"] ?? 0)));
 	}
 
 	static bool Shows(Component preview, string model)
@@ -71,7 +69,7 @@ public class ShopTests : GameTest
 		Assert.Equal(2, PlayerPrefs.GetInt("SelectedWeaponType"));
 		Assert.Equal(6100, GameData.user.Gold.get());
 		Assert.Equal("20", Find<Mng_MainUI>().Lbl_Cash.Text);
-		Assert.Equal("0:0,1:0,2:0", Saved("Weapons"));
+		Assert.Equal("0:0,1:0,2:0", SavedItems("Weapons"));
 		Assert.True(Shows(Find<Mng_MainMenu>().previewCharacter, "WeaponC2"));
 	}
 
@@ -99,7 +97,7 @@ public class ShopTests : GameTest
 			Assert.Equal(level + (success ? 1 : 0), GameData.weapons[0].Level.get());
 			Assert.Equal(gold - price, GameData.user.Gold.get());
 		}
-		Assert.Equal("0:5", Saved("Weapons"));
+		Assert.Equal("0:5", SavedItems("Weapons"));
 		Run("click Mng_Popup HidePopup");
 		Assert.Equal(1, GameData.dailyMissions[2].Mission_Value);
 	}
@@ -113,7 +111,7 @@ public class ShopTests : GameTest
 		Confirm("Popup_Wrists", "Click_BtnPurchaseGold");
 		Confirm("Popup_Wrists", "Click_BtnUpgrade");
 		Assert.Equal(50000 - 22500 - 6600, GameData.user.Gold.get());
-		Assert.Equal("3:" + GameData.wrists[0].Level.get(), Saved("Wrists"));
+		Assert.Equal("3:" + GameData.wrists[0].Level.get(), SavedItems("Wrists"));
 		Assert.True(Shows(Find<Mng_MainMenu>().previewCharacter, "Wrist3"));
 		Run("click Popup_Wrists Click_BtnRelease");
 		Assert.Equal(-1, PlayerPrefs.GetInt("SelectedWristType"));
@@ -124,7 +122,7 @@ public class ShopTests : GameTest
 		Confirm("Popup_Fingers", "Click_BtnUpgrade");
 		Assert.Equal(45, GameData.user.Cash.get());
 		Assert.Equal(50000 - 22500 - 6600 - 2800, GameData.user.Gold.get());
-		Assert.Equal("2:" + GameData.fingers[0].Level.get(), Saved("Fingers"));
+		Assert.Equal("2:" + GameData.fingers[0].Level.get(), SavedItems("Fingers"));
 		Assert.Equal(2, GameData.SelectedFingerType);
 		Run("click Popup_Fingers Click_BtnRelease");
 		Assert.Equal(-1, GameData.SelectedFingerType);
@@ -148,7 +146,7 @@ public class ShopTests : GameTest
 		Run("click Popup_Uniforms Click_BtnPurchaseInviteFriend");
 		Assert.Equal(61, GameData.user.Cash.get());
 		Assert.Equal(2, GameData.SelectedUniformType);
-		Assert.Equal("0:0,1:0,2:0", Saved("Uniforms"));
+		Assert.Equal("0:0,1:0,2:0", SavedItems("Uniforms"));
 	}
 
 	[Fact]
@@ -163,7 +161,7 @@ public class ShopTests : GameTest
 		Confirm("Popup_Animals", "Click_BtnPurchaseCash");
 		Assert.Equal(5500, GameData.user.Gold.get());
 		Assert.Equal(11, GameData.user.Cash.get());
-		Assert.Equal("0:0,1:0", Saved("Animals"));
+		Assert.Equal("0:0,1:0", SavedItems("Animals"));
 		Assert.True(Shows(Find<Mng_MainMenu>().previewAnimal, "Animal1"));
 		Run("click Popup_Animals Click_BtnRelease");
 		Assert.Equal(-1, GameData.SelectedAnimalType);
@@ -181,7 +179,7 @@ public class ShopTests : GameTest
 		Run("click scrollList/Item1/Btn_Item");
 		Confirm("Popup_Birds", "Click_BtnPurchaseCash");
 		Assert.Equal(18, GameData.user.Cash.get());
-		Assert.Equal("0:0,1:0", Saved("Birds"));
+		Assert.Equal("0:0,1:0", SavedItems("Birds"));
 		Assert.True(Shows(Find<Mng_MainMenu>().previewBird, "Bird1"));
 		Run("click Popup_Birds Click_BtnRelease");
 		Assert.Equal(-1, GameData.SelectedBirdType);
@@ -223,7 +221,7 @@ public class ShopTests : GameTest
 		Popup_Wallet wallet = Find<Popup_Wallet>();
 		Assert.True(wallet.gameObject.activeInHierarchy && wallet.RBtn_Item[(int)ITEM_CATEGORY.ITEM_CATEGORY_GOLD].Value);
 		Assert.Equal(5000, GameData.user.Gold.get());
-		Assert.Equal("0:0", Saved("Weapons"));
+		Assert.Equal("0:0", SavedItems("Weapons"));
 	}
 
 	[Fact]
