@@ -6,9 +6,16 @@ public class BootTests : GameTest
 	[Fact]
 	public void ReturningPlayerReachesMainMenuWithWallet()
 	{
-		BootToMainMenu();
-		Assert.Equal(5000, GameData.user.Gold.get());
-		Assert.Contains("5,000", Run("show"));
+		BootToMainMenu(() => GameData.user.Gold.set(1234));
+		PlayerPrefs.Save();
+		StandIn.Reset();
+		ResetGameData();
+
+		StandIn.LoadScene(0);
+		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 2 && Find<Mng_MainUI>() != null, 30), Output.ToString());
+		StandIn.RunSeconds(2);
+		Assert.Equal(1234, GameData.user.Gold.get());
+		Assert.Contains("Lbl_Gold: 1,234", Run("show"));
 	}
 
 	[Fact]

@@ -23,10 +23,15 @@ public abstract class GameTest : IDisposable
 		StandIn.PlayerPrefsPath = prefsPath;
 		StandIn.Reset();
 		UnityEngine.Random.seed = 7;
-		// GameData's statics as their initializers set them (a new instance, or the default), so no test sees another's data
+		ResetGameData();
+		HostCommands.Attach(Output);
+	}
+
+	// GameData's statics as their initializers set them (a new instance, or the default), as at a fresh start of the app
+	protected static void ResetGameData()
+	{
 		foreach(FieldInfo field in typeof(GameData).GetFields(BindingFlags.Public | BindingFlags.Static))
 			field.SetValue(null, field.FieldType.IsValueType || field.FieldType.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(field.FieldType) : null);
-		HostCommands.Attach(Output);
 	}
 
 	public void Dispose()
