@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -6,7 +7,18 @@ public class BootTests : GameTest
 	[Fact]
 	public void ReturningPlayerReachesMainMenuWithWallet()
 	{
-		BootToMainMenu(() => GameData.user.Gold.set(1234));
+		BootToMainMenu(() =>
+		{
+			GameData.user.Gold.set(1234);
+			Pet pet = new Pet();
+			pet.Code = "P1";
+			pet.TypeOfHead = 17;
+			pet.Level.set(3);
+			GameData.pets.Add(pet);
+			GameData.weapons.Add(new Weapon(4));
+			GameData.runes.Add(new Rune("R1", 2, 1, 5));
+			GameData.AddGift((int)GiftType.Cash, 7, "Center", "hello", 30, string.Empty, string.Empty);
+		});
 		PlayerPrefs.Save();
 		StandIn.Reset();
 		ResetGameData();
@@ -14,8 +26,13 @@ public class BootTests : GameTest
 		StandIn.LoadScene(0);
 		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 2 && Find<Mng_MainUI>() != null, 30), Output.ToString());
 		StandIn.RunSeconds(2);
-		Assert.Equal(1234, GameData.user.Gold.get());
+		Assert.Equal(new[] { 1234, 6 }, new[] { GameData.user.Gold.get(), GameData.user.Tutorial });
 		Assert.Contains("Lbl_Gold: 1,234", Run("show"));
+		Pet loaded = GameData.pets.Single(p => p.Code == "P1");
+		Assert.Equal(new[] { 17, 3 }, new[] { loaded.TypeOfHead, loaded.Level.get() });
+		Assert.Equal(new[] { 0, 4 }, GameData.weapons.Select(w => w.Type));
+		Assert.Equal(5, GameData.runes.Single(r => r.Code == "R1").Level.get());
+		Assert.Contains(GameData.GetGifts(), g => g.Type == (int)GiftType.Cash && g.Count == 7 && g.Message == "hello");
 	}
 
 	[Fact]
@@ -36,24 +53,6 @@ public class BootTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt("Provision", 0));
 		Assert.True(StandIn.RunUntil(() => Find<Mng_Tutorial>() != null, 30));
 		Assert.True(Server.LastCheckDay.ContainsKey("none"));
-	}
-
-	// SetInitialData's own save is skipped at boot (SuccessLoadGameData is set after it): the new game is first saved
-	// when the character is chosen, and a new game started again until then is the same new game.
-	[Fact]
-	public void NewPlayerReachesTutorialAndSavesWalletWithCharacter()
-	{
-		BootNewPlayer();
-		Assert.Equal(new[] { 5000, 10, 6 }, new[] { GameData.user.Gold.get(), GameData.user.Cash.get(), GameData.user.Coin.get() });
-		Assert.Equal(string.Empty, PlayerPrefs.GetString("GameData", string.Empty));
-		for(int i = 0; i < 5; i++)
-			Run("click Mng_Tutorial Click_BtnNext");
-		Run("click Popup_SelectCharacter Click_BtnConfirm");
-		Assert.Contains("== scene 2_MainMenu ==", Run("click MessageBox_OKCancel Click_BtnOK") + Run("wait 2"));
-
-		GameData.user.Gold.set(0);
-		GameData.LoadGameData(PlayerPrefs.GetString("GameData"));
-		Assert.Equal(new[] { 5000, 10, 6, 1 }, new[] { GameData.user.Gold.get(), GameData.user.Cash.get(), GameData.user.Coin.get(), GameData.user.Tutorial });
 	}
 
 	[Fact]

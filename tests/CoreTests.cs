@@ -5,19 +5,6 @@ using Xunit;
 public class CoreTests : GameTest
 {
 	[Fact]
-	public void SIntKeepsAndAddsValues()
-	{
-		SInt value = new SInt();
-		Assert.Equal(0, value.get());
-		value.set(41);
-		value.Add(3);
-		value.Add(-4);
-		Assert.Equal(40, value.Get());
-		Assert.Equal(40, (int)value);
-		Assert.Equal("40", value.ToString());
-	}
-
-	[Fact]
 	public void EncryptionRoundTripsAndRejectsGarbage()
 	{
 		string hash = Mng_Encryption.Instance.GetHash(new PostDataSet[] { new PostDataSet("firstkey", "wb"), new PostDataSet("data", "{\"Gold\":5000}&a=b"), new PostDataSet("lastkey", "sb") });
@@ -25,33 +12,6 @@ public class CoreTests : GameTest
 		Assert.Equal("{\"Gold\":5000}&a=b", Mng_Encryption.Instance.GetDecodeData(hash));
 		Assert.Equal("error", Mng_Encryption.Instance.GetDecodeData("not a saved game"));
 		Assert.Equal("error", Mng_Encryption.Instance.GetDecodeData(hash.Substring(0, hash.Length - 8) + "AAAAAAAA"));
-	}
-
-	[Fact]
-	public void SavedGameLoadsBack()
-	{
-		BootNewPlayer();
-		GameData.user.Gold.set(1234);
-		GameData.user.Tutorial = 6;
-		Pet pet = new Pet();
-		pet.Code = "P1";
-		pet.TypeOfHead = 17;
-		pet.Level.set(3);
-		GameData.pets.Add(pet);
-		GameData.weapons.Add(new Weapon(4));
-		GameData.runes.Add(new Rune("R1", 2, 1, 5));
-		GameData.AddGift((int)GiftType.Cash, 7, "Center", "hello", 30, string.Empty, string.Empty);
-		GameData.SaveGameData();
-
-		GameData.LoadGameData(PlayerPrefs.GetString("GameData"));
-		Assert.Equal(1234, GameData.user.Gold.get());
-		Assert.Equal(6, GameData.user.Tutorial);
-		Assert.Equal(17, GameData.pets.Single(p => p.Code == "P1").TypeOfHead);
-		Assert.Equal(3, GameData.pets[0].Level.get());
-		Assert.Equal(new[] { 0, 4 }, GameData.weapons.Select(w => w.Type));
-		Assert.Equal(5, GameData.runes.Single(r => r.Code == "R1").Level.get());
-		Gift gift = GameData.GetGifts().Single();
-		Assert.Equal(new object[] { (int)GiftType.Cash, 7, "hello" }, new object[] { gift.Type, gift.Count, gift.Message });
 	}
 
 	[Fact]

@@ -57,25 +57,6 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
-	public void SaveDataThenLoadDataBringsSaveBack()
-	{
-		BootToMainMenu(() => GameData.user.Gold.set(4321));
-		Manager_Facebook.instance.Login();
-		GameServerManager.Instance.SaveData(false);
-		Assert.True(StandIn.RunUntil(() => Server.Saves.ContainsKey(Manager_Facebook.LocalID), 10));
-
-		PlayerPrefs.DeleteAll();
-		GameData.user.Gold.set(0);
-		GameServerManager.Instance.LoadData(Manager_Facebook.LocalID, false);
-		Assert.Contains(Localization.instance.Get("SuccessLoadData"), Run("wait 3"));
-		Assert.Equal(4321, GameData.user.Gold.get());
-		Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("GameData")));
-		// the main menu's own box ("Log in with Facebook ...") is open first: the player closes both
-		Assert.Contains("== scene 2_MainMenu ==", Run("click MessageBox_OK Click_BtnOK") + Run("click MessageBox_OK Click_BtnOK") + Run("wait 2"));
-		Assert.Contains("Lbl_Gold: 4,321", Run("show"));
-	}
-
-	[Fact]
 	public void PostedScoreIsListedInLeaderboard()
 	{
 		BootToMainMenu();
@@ -86,25 +67,5 @@ public class ServerTests : GameTest
 		RankDataUser board = Popup_Top100.GetRankDataUser(LeaderBoardType.Current);
 		Assert.Equal(new[] { 1, 777 }, new[] { (int)board.MyRank, board.MyScore });
 		Assert.Equal(new object[] { "did-9", 777 }, new object[] { board.rankList.Single().UserID, board.rankList[0].DuelPoint });
-	}
-
-	[Fact]
-	public void CouponGivesGiftOnceAndUnknownIsRefused()
-	{
-		BootToMainMenu();
-		Server.Coupons["HUNT30"] = new Coupon { Item = (int)GiftType.Cash, Quantity = "30" };
-		int before = GameData.GetGifts().Length;
-		GameServerManager.Instance.CheckCoupon("did-1", "HUNT30");
-		Run("wait 2");
-		Gift gift = GameData.GetGifts().Skip(before).Single();
-		Assert.Equal(new object[] { (int)GiftType.Cash, 30 }, new object[] { gift.Type, gift.Count });
-		Assert.True(Server.Coupons["HUNT30"].Used);
-
-		GameServerManager.Instance.CheckCoupon("did-1", "HUNT30");
-		Assert.Contains(Localization.instance.Get("UsedCoupon"), Run("wait 2"));
-		Run("click MessageBox_OK Click_BtnOK");
-		GameServerManager.Instance.CheckCoupon("did-1", "NOPE");
-		Assert.Contains(Localization.instance.Get("NotCoupon"), Run("wait 2"));
-		Assert.Equal(before + 1, GameData.GetGifts().Length);
 	}
 }

@@ -220,13 +220,6 @@ public class SettingsTests : GameTest
 		Run("type Txt_Coupon load");
 		Run("click MessageBox_LoadGameData Click_BtnOK");
 		Assert.Null(Find<MessageBox_LoadGameData>());
-
-		// logged in, the save goes to the server when its copy is not newer
-		Manager_Facebook.instance.Login();
-		int saves = GameData.eventData.CloudSaveCount;
-		GameServerManager.Instance.SaveData(false);
-		Assert.True(StandIn.RunUntil(() => Server.Saves.ContainsKey(Manager_Facebook.LocalID), 10));
-		Assert.Equal(saves + 1, GameData.eventData.CloudSaveCount);
 	}
 
 	[Fact]

@@ -24,11 +24,16 @@ public class TutorialTests : GameTest
 	public void NewPlayerIsLedThroughTheTutorialToTheMainMenu()
 	{
 		BootNewPlayer();
+		Assert.Equal(new[] { 5000, 10, 6 }, new[] { GameData.user.Gold.get(), GameData.user.Cash.get(), GameData.user.Coin.get() });
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("GameData", string.Empty));
 		Assert.Contains(Localization.instance.Get("CharacterName0"), Next(5));
 		Run("click Btn_Character3");
 		Assert.Contains(Localization.instance.Get("CharacterExplanation3"), Run("show Popup_SelectCharacter"));
 		ChooseCharacter(3);
-		Assert.Equal(1, GameData.user.Tutorial);
+		// SetInitialData's own save is skipped at boot (SuccessLoadGameData is set after it): the new game is first saved with the character
+		GameData.user.Gold.set(0);
+		GameData.LoadGameData(PlayerPrefs.GetString("GameData"));
+		Assert.Equal(new[] { 5000, 10, 6, 1, 3 }, new[] { GameData.user.Gold.get(), GameData.user.Cash.get(), GameData.user.Coin.get(), GameData.user.Tutorial, GameData.user.CharacterIndex });
 		Assert.True(StandIn.RunUntil(() => Find<Mng_Tutorial>() != null && Application.loadedLevel == 2, 10), Output.ToString());
 
 		Next(1);

@@ -142,6 +142,21 @@ public class WalletTests : GameTest
 		Run("click Mng_Popup Show_PopupWallet 3");
 		Assert.Contains(Head("TimeLimit"), Run("click Popup_Wallet Click_BtnCoupon"));
 		Assert.Null(Find<MessageBox_Coupon>());
+		Run("click MessageBox_OK Click_BtnOK");
+
+		// five minutes on: a used code and an unknown one give nothing
+		int gifts = Gifts().Length;
+		foreach(string[] coupon in new[] { new[] { "HUNT30", "UsedCoupon" }, new[] { "NOPE", "NotCoupon" } })
+		{
+			PlayerPrefs.DeleteKey("CheckCouponTime");
+			Run("click Mng_Popup Show_PopupWallet 3");
+			Run("click Popup_Wallet Click_BtnCoupon");
+			Run("type Txt_Coupon " + coupon[0]);
+			Run("click MessageBox_Coupon Click_BtnOK");
+			Assert.Contains(Text(coupon[1]), Run("wait 2"));
+			Run("click MessageBox_OK Click_BtnOK");
+		}
+		Assert.Equal(gifts, Gifts().Length);
 	}
 
 	[Fact]
@@ -151,8 +166,13 @@ public class WalletTests : GameTest
 		Manager_Facebook.instance.Login();
 		Server.Coupons["LOAD"] = new Coupon { Item = (int)GiftType.LoadData, Quantity = "0" };
 		GameData.user.Cash.set(999);
-		Server.Saves[Manager_Facebook.LocalID] = GameData.GetSavingData().Replace("=", "$$@#PWB#@$$");
+		// logged in, the save goes to the server when its copy is not newer
+		int saves = GameData.eventData.CloudSaveCount;
+		GameServerManager.Instance.SaveData(false);
+		Assert.True(StandIn.RunUntil(() => Server.Saves.ContainsKey(Manager_Facebook.LocalID), 10));
+		Assert.Equal(saves + 1, GameData.eventData.CloudSaveCount);
 		GameData.user.Cash.set(3);
+		PlayerPrefs.DeleteKey("GameData");
 		Run("click Mng_Popup Show_PopupWallet 3");
 		Run("click Popup_Wallet Click_BtnCoupon");
 		Run("type Txt_Coupon LOAD");
@@ -160,6 +180,7 @@ public class WalletTests : GameTest
 		Assert.Contains(Text("SuccessLoadData"), Run("wait 2"));
 		Assert.Contains("== scene 2_MainMenu ==", Run("click MessageBox_OK Click_BtnOK"));
 		Assert.Contains("Lbl_Cash: 999", Run("wait 1") + Run("show Mng_MainUI"));
+		Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("GameData")));
 	}
 
 	[Fact]
