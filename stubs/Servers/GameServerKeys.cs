@@ -56,7 +56,7 @@ public partial class GameServers
 			r["newUser"] = Users.ContainsKey(did) ? 0 : 1;
 			r["dayFirst"] = lastDay == day ? 0 : 1;
 			r["clientVersion"] = ClientVersion;
-			if(!r.ContainsKey("sevmsg")) r["sevmsg"] = Notice;
+			if(!Fix) r["sevmsg"] = Notice;
 			break;
 		case "daycount":
 			string today = ServerTime.ToString("yyyyMMdd");

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -228,7 +229,34 @@ public partial class GameServers
 			switch(args[i]) {
 			case "--port": port = int.Parse(next); i++; break;
 			case "--version": servers.Version = next; i++; break;
-			case "--fix": servers.Fix = true; break;
+			case "--fix":
+				servers.Fix = true;
+				if(next.Length > 0 && !next.StartsWith("--")) { servers.FixMessage = next; i++; }
+				break;
+			case "--notice": servers.Notice = next; i++; break;
+			case "--image": servers.EventImage = next; i++; break;
+			case "--link": servers.EventLink = next; i++; break;
+			case "--client-version": servers.ClientVersion = int.Parse(next); i++; break;
+			case "--event":
+				string[] evnt = next.Split(':');
+				servers.EventType = int.Parse(evnt[0]);
+				servers.EventLevel = float.Parse(evnt[1], CultureInfo.InvariantCulture);
+				servers.EventFinishTime = servers.ServerTime.AddHours(double.Parse(evnt[2], CultureInfo.InvariantCulture));
+				i++;
+				break;
+			case "--present":
+				string[] present = next.Split(':');
+				servers.PresentCode = present[0];
+				servers.PresentType = int.Parse(present[1]);
+				servers.PresentCount = int.Parse(present[2]);
+				i++;
+				break;
+			case "--score":
+				string[] score = next.Split(':');
+				int type = int.Parse(score[1]);
+				servers.Scores.Add(new Score { Did = score[0], Type = type, Value = int.Parse(score[2]), Period = servers.Period(type, servers.WeekCount) - (score.Length > 3 ? int.Parse(score[3]) : 0) });
+				i++;
+				break;
 			case "--coupon":
 				string[] coupon = next.Split(':');
 				servers.Coupons[coupon[0]] = new Coupon { Item = int.Parse(coupon[1]), Quantity = coupon[2] };
@@ -240,7 +268,7 @@ public partial class GameServers
 				i++;
 				break;
 			default:
-				Console.Error.WriteLine("usage: Servers [--port n] [--version v] [--fix] [--coupon CODE:cp_item:quantity]... [--points ADID:n]...");
+				Console.Error.WriteLine("usage: Servers [--port n] [--version v] [--fix [MESSAGE]] [--notice TEXT] [--image URL --link URL] [--event TYPE:LEVEL:HOURS] [--client-version n] [--present CODE:TYPE:COUNT] [--coupon CODE:cp_item:quantity]... [--points ADID:n]... [--score ID:TYPE:VALUE[:PERIODS_AGO]]...");
 				return;
 			}
 		}
