@@ -1,4 +1,4 @@
-// The start: the host's commands (taps, typing, touches, time, the app paused, what is on screen) and its reports of scene loads and message boxes as they open.
+// The start: the host's commands (taps, typing, touches, sliders, time, the app paused, what is on screen) and its reports of scene loads and message boxes as they open.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -69,6 +69,22 @@ public static class HostCommands
 				output.WriteLine("error: " + words[1] + " is no text field");
 			else
 				field.Text = words.Length > 2 ? line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries)[2] : string.Empty;
+			break;
+		case "slide":
+			if(words.Length < 3 || (go = FindActive(words[1], output)) == null)
+				break;
+			UISlider slider = go.GetComponent<UISlider>();
+			if(slider == null)
+			{
+				output.WriteLine("error: " + words[1] + " is no slider");
+				break;
+			}
+			slider.Value = Number(words[2]);
+			POINTER_INFO drag = new POINTER_INFO();
+			drag.evt = POINTER_INFO.INPUT_EVENT.DRAG;
+			slider.OnInput(drag);
+			if(Camera.main != null)
+				output.WriteLine("camera field of view: " + Camera.main.fieldOfView.ToString(CultureInfo.InvariantCulture));
 			break;
 		case "gui":
 			StandIn.PressGuiButton(line.Trim().Substring(3).Trim());

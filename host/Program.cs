@@ -19,6 +19,13 @@ public static class Program
 			case "--prefs": StandIn.PlayerPrefsPath = Path.GetFullPath(value); break;
 			case "--fb-id": Manager_Facebook.LocalID = value; break;
 			case "--fb-name": Manager_Facebook.LocalName = value; break;
+			case "--fb-gender": Manager_Facebook.LocalGender = int.Parse(value); break;
+			case "--fb-friend":
+				string[] friend = value.Split(':');
+				Manager_Facebook.LocalFriends.Add(new FriendData { ID = friend[0], Name = friend[1] });
+				break;
+			case "--ad-id": Manager_Android.LocalAdID = value; break;
+			case "--server-type": Scenes.ServerType = (ServerType)Enum.Parse(typeof(ServerType), value); break;
 			case "--scene": scene = Array.IndexOf(StandIn.SceneNames, value); break;
 			case "--screen":
 				string[] size = value.Split('x');
@@ -26,7 +33,7 @@ public static class Program
 				height = int.Parse(size[1]);
 				break;
 			default:
-				Console.Error.WriteLine("usage: host [--server URL] [--prefs FILE] [--fb-id ID --fb-name NAME] [--screen WxH] [--scene NAME]");
+				Console.Error.WriteLine("usage: host [--server URL] [--prefs FILE] [--fb-id ID --fb-name NAME] [--fb-gender N] [--fb-friend ID:NAME]... [--ad-id ID] [--server-type NAME] [--screen WxH] [--scene NAME]");
 				return 2;
 			}
 		}

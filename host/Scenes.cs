@@ -6,6 +6,7 @@ public static class Scenes
 {
 	// The servers stand-in's base address (the host's --server).
 	public static string ServerURL = "http://127.0.0.1:18080";
+	public static ServerType ServerType = ServerType.Global;
 
 	public static void Build(int index, string name)
 	{
@@ -113,7 +114,7 @@ public static class Scenes
 		{
 			a.gamePlatform = GamePlatform.GoogleStore;
 			a.currentLanguage = Language.English;
-			a.serverType = ServerType.Global;
+			a.serverType = ServerType;
 			a.Version_Android = "1.0";
 			a.Version_IOS = "1.0";
 			a.TargetDevice = new Vector2(1280f, 720f);

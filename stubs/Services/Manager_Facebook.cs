@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Manager_Facebook, the game's wrapper of Facebook login, profile, friends' scores, app requests and sharing): logged out until Login(), which logs in as the local identity the host sets (LocalID, LocalName, LocalGender); friends are only those a test adds; the invite dialog invites those friends, shares post nothing.
+// Stand-in for the Facebook SDK (Manager_Facebook, the game's wrapper of Facebook login, profile, friends' scores, app requests and sharing): logged out until Login(), which logs in as the local identity the host sets (LocalID, LocalName, LocalGender) and keeps the session on the device (PlayerPrefs) as the SDK does: Init logs in again, LogOut ends it; the friends are those the host sets (LocalFriends) and any a test adds; the invite dialog invites those friends, shares post nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,6 +16,7 @@ public class Manager_Facebook : MonoBehaviour
 	public static string LocalID = "100000000000001";
 	public static string LocalName = "Local Player";
 	public static int LocalGender = 1;
+	public static List<FriendData> LocalFriends = new List<FriendData>();
 
 	static Manager_Facebook _instance;
 	public static Manager_Facebook instance { get { return ServiceSupport.Get(ref _instance); } }
@@ -36,7 +37,14 @@ public class Manager_Facebook : MonoBehaviour
 
 	public void Init()
 	{
-		// no saved Facebook session on this device: stays logged out
+		// the session Login saved on this device: logged in again as that identity, the profile loaded
+		string session = PlayerPrefs.GetString("FacebookSession", "none");
+		if (IsKnown(session))
+		{
+			loggedIn = true;
+			ID = session;
+			LoadUserData();
+		}
 	}
 
 	public bool IsLogIn()
@@ -48,6 +56,7 @@ public class Manager_Facebook : MonoBehaviour
 	{
 		loggedIn = true;
 		ID = LocalID;
+		PlayerPrefs.SetString("FacebookSession", ID);
 		LoadUserData();
 	}
 
@@ -58,10 +67,11 @@ public class Manager_Facebook : MonoBehaviour
 		Name = "none";
 		Gender = 0;
 		friends.Clear();
+		PlayerPrefs.DeleteKey("FacebookSession");
 		ServiceSupport.Send("Mng_MainUI", "Renew_User", null);
 	}
 
-	// the profile (/me): name and gender of the local identity; the player joins the game server, then the main menu shows the login
+	// the profile (/me): name and gender of the local identity, the friends the host set; the player joins the game server, then the main menu shows the login
 	public void LoadUserData()
 	{
 		if (!loggedIn)
@@ -70,6 +80,7 @@ public class Manager_Facebook : MonoBehaviour
 		}
 		Name = LocalName;
 		Gender = LocalGender;
+		friends.AddRange(LocalFriends.FindAll(f => !IsMyFriend(f.ID)));
 		ServiceSupport.Call(ServiceSupport.Find("GameServerManager"), "Join", ID, ID, Name, Gender, string.Empty, string.Empty);
 		if (checkIDName())
 		{
@@ -87,7 +98,7 @@ public class Manager_Facebook : MonoBehaviour
 		return !string.IsNullOrEmpty(value) && value != "none";
 	}
 
-	// friends' scores, best first (the friends list holds only the friends a test added)
+	// friends' scores, best first
 	public void GetFriendsScore()
 	{
 		friends.Sort((a, b) => b.BestDamage.CompareTo(a.BestDamage));
