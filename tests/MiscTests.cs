@@ -1,4 +1,4 @@
-// The remaining parts: the admin push form (SendGCM scene), the ad calls on the ad stand-in, and the purchase signature check.
+// The remaining parts: the admin push form (SendGCM scene), the ad calls on the ad stand-in, the purchase signature check, and the server's present.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -58,5 +58,17 @@ public class MiscTests : GameTest
 			Assert.True(verify.Verify(purchase, signature));
 			Assert.False(verify.Verify(purchase.Replace("cash_100", "cash_900"), signature));
 		}
+	}
+
+	[Fact]
+	public void ServersPresentGoesToTheMailboxOnce()
+	{
+		Server.PresentCode = "XMAS";
+		Server.PresentType = (int)GiftType.Cash;
+		Server.PresentCount = 30;
+		BootToMainMenu();
+		Application.LoadLevel(2);
+		StandIn.RunSeconds(2);
+		Assert.Single(GameData.GetGifts(), g => g.Code == "XMAS" && g.Count == 30);
 	}
 }

@@ -217,4 +217,20 @@ public class SocialTests : GameTest
 		Run("click MessageBox_Recommend Click_BtnOK");
 		Assert.Equal("u1", PlayerPrefs.GetString("RecommendID"));
 	}
+
+	[Fact]
+	public void LoggedInPlayerStartsLoggedInAndSavesOnTheServerAnHourLater()
+	{
+		BootToMainMenu();
+		Run("click Mng_MainUI LoginFacebook");
+		Run("wait 1");
+		Assert.False(Server.Saves.ContainsKey(Manager_Facebook.LocalID));
+		PlayerPrefs.Save();
+		StandIn.Reset();
+		ResetGameData();
+		Server.ServerTime = System.DateTime.Now.AddHours(2);
+		StandIn.LoadScene(0);
+		Assert.True(StandIn.RunUntil(() => Server.Saves.ContainsKey(Manager_Facebook.LocalID), 30), Output.ToString());
+		Assert.True(Manager_Facebook.instance.IsLogIn());
+	}
 }
