@@ -174,6 +174,7 @@ public static class Scenes
 		});
 		Author<MessageBox_DailyMission>("MessageBox/MessageBox_DailyMission", p =>
 		{
+			p.gameObject.AddComponent<AudioSource>();
 			p.missionUI = new DailyMissionUI[3];
 			for(int i = 0; i < 3; i++)
 			{
@@ -365,7 +366,13 @@ public static class Scenes
 				o.Slots = PetSlots(o.transform, "Slot", 10);
 				o.GO_Bling = Children<GameObject>(o.transform, "GO_Bling", 2);
 			});
-			p.popupPetInfo = Root<Popup_PetInfo>("Popup_PetInfo", o => PetSprites(o.PS_Class, o.PS_Skill, o.PS_Condition));
+			p.popupPetInfo = Root<Popup_PetInfo>("Popup_PetInfo", o =>
+			{
+				PetSprites(o.PS_Class, o.PS_Skill, o.PS_Condition);
+				o.Lbl_PurchaseSkill.transform.parent = o.Btn_PurchaseSkill.transform;
+				o.Lbl_PurchaseSkillPrice.transform.parent = o.Btn_PurchaseSkill.transform;
+				o.Lbl_RemainEatRune.transform.parent = o.Btn_EatRune.transform;
+			});
 			p.popupWeapon = Root<Popup_Weapons>("Popup_Weapons", o => { o.items = ListItems(o.scrollList, o, 13); Animations(o.PS_Image, 13); });
 			p.popupWrist = Root<Popup_Wrists>("Popup_Wrists", o => { o.items = ListItems(o.scrollList, o, 12); Animations(o.PS_Image, 12); });
 			p.popupFinger = Root<Popup_Fingers>("Popup_Fingers", o => { o.items = ListItems(o.scrollList, o, 12); Animations(o.PS_Image, 12); });
