@@ -171,7 +171,9 @@ public static class Scenes
 		{
 			p.RBtn_SpecialRank = Children<UIRadioBtn>(Child(p.transform, "RBtn_SpecialRanks").transform, "RBtn_SpecialRank", 5);
 			p.leaderboard = Board(p.transform, "leaderboard", LeaderBoardType.Speical0, false);
+			Animations(p.PS_Icon, 5);
 		});
+		Author<MessageBox_RewardMission>("MessageBox/MessageBox_RewardMission", p => Animations(p.PS_Icon, 7));
 		Author<MessageBox_DailyMission>("MessageBox/MessageBox_DailyMission", p =>
 		{
 			p.gameObject.AddComponent<AudioSource>();
@@ -216,7 +218,20 @@ public static class Scenes
 			Animations(r.PS_BG, 4);
 			Animations(r.PS_Arrow, 5);
 		});
-		Author<Popup_GameResult>("Prefabs/Play/UI/Popup_GameResult", p => p.resultInfos = Children<ResultInfo>(p.transform, "resultInfo", 2));
+		Author<Popup_GameResult>("Prefabs/Play/UI/Popup_GameResult", p =>
+		{
+			p.resultInfos = Children<ResultInfo>(p.transform, "resultInfo", 2);
+			foreach(ResultInfo info in p.resultInfos)
+			{
+				Animations(info.PS_GameResult, 2);
+				PetSprites(info.PS_Pet0Class, info.PS_Pet0Skill, info.PS_Pet0Condition);
+				PetSprites(info.PS_Pet1Class, info.PS_Pet1Skill, info.PS_Pet1Condition);
+			}
+		});
+		Author<Popup_DuelPoint>("Prefabs/Play/UI/Popup_DuelPoint", p => Animations(p.PS_BestScore, 2));
+		Author<Text_GameResult>("Prefabs/Play/UI/Text_GameResult", t => Animations(t.PS_Text, 2));
+		Author<Text_Ready>("Prefabs/Play/UI/Text_Ready", t => Animations(t.PS_Text, 3));
+		Author<Popup_RandomBox>("Prefabs/MainMenu/Popup_RandomBox", p => Animations(p.PS_Egg, 2));
 		Author<Popup_LeagueInfo>("Prefabs/Play/UI/Popup_LeagueInfo", p =>
 		{
 			p.PS_Tiers = Children<PackedSprite>(p.transform, "PS_Tier", 3);
@@ -426,6 +441,7 @@ public static class Scenes
 		});
 		Mng_RankGame rankGame = Root<Mng_RankGame>("Mng_RankGame", r =>
 		{
+			Animations(r.PS_CountDown, 5);
 			PreviewPets(r.previewMy);
 			PreviewPets(r.previewOpponent);
 		});
@@ -470,6 +486,12 @@ public static class Scenes
 		for(int i = 0; i < preview.previewPets.Length; i++)
 			preview.previewPets[i] = Child<PreviewPet>(preview.transform, "previewPets" + i);
 		preview.PS_Image.gameObject.AddComponent<MeshRenderer>();
+		Animations(preview.PS_League, (int)LEAGUE.COUNT);
+		Animations(preview.PS_Weapon, 13);
+		Animations(preview.PS_Wrist, 12);
+		Animations(preview.PS_Finger, 12);
+		PetSprites(preview.PS_Pet0Class, preview.PS_Pet0Skill, preview.PS_Pet0Condition);
+		PetSprites(preview.PS_Pet1Class, preview.PS_Pet1Skill, preview.PS_Pet1Condition);
 	}
 
 	// a pet's class, skill and condition sprites with their sheets' animations
@@ -535,6 +557,8 @@ public static class Scenes
 			}
 			d.petLastShotUI = Children<PetLastShotUI>(d.transform, "petLastShotUI", 2);
 			d.petSkillUI = Children<PetSkillUI>(d.transform, "petSkillUI", 2);
+			foreach(PetSkillUI ui in d.petSkillUI)
+				Animations(ui.PS_Skill, (int)SkillType.Sleep + 1);
 		});
 		Root<Mng_Timer>("Mng_Timer", null);
 		Root<Mng_Effect>("Mng_Effect", e =>
