@@ -231,7 +231,11 @@ public static class Scenes
 		Author<Popup_DuelPoint>("Prefabs/Play/UI/Popup_DuelPoint", p => Animations(p.PS_BestScore, 2));
 		Author<Text_GameResult>("Prefabs/Play/UI/Text_GameResult", t => Animations(t.PS_Text, 2));
 		Author<Text_Ready>("Prefabs/Play/UI/Text_Ready", t => Animations(t.PS_Text, 3));
-		Author<Popup_RandomBox>("Prefabs/MainMenu/Popup_RandomBox", p => Animations(p.PS_Egg, 2));
+		Author<Popup_RandomBox>("Prefabs/MainMenu/Popup_RandomBox", p =>
+		{
+			Animations(p.PS_Egg, 2);
+			Child<SpriteText>(p.transform, "Lbl_Title").gameObject.AddComponent<UILocalize>().key = "Mailbox_Sender_RandomBox";
+		});
 		Author<Popup_LeagueInfo>("Prefabs/Play/UI/Popup_LeagueInfo", p =>
 		{
 			p.PS_Tiers = Children<PackedSprite>(p.transform, "PS_Tier", 3);
@@ -418,6 +422,7 @@ public static class Scenes
 				o.GO_Bling = Children<GameObject>(o.transform, "GO_Bling", 3);
 			});
 			p.popupMailbox = Root<Popup_Mailbox>("Popup_Mailbox", o => ListItems(o.scrollList, o, 0));
+			p.BlackCurtain.gameObject.AddComponent<ResizeBackground>();
 		});
 		Mng_MainMenu mainMenu = Root<Mng_MainMenu>("Mng_MainMenu", m =>
 		{
@@ -455,6 +460,8 @@ public static class Scenes
 			m.Background.AddComponent<MeshRenderer>();
 			FitToScreen(m.Background);
 			m.GO_InviteBonus.transform.parent = Child(m.transform, "UI_InviteBonus").transform;
+			m.GO_InviteBonus.transform.parent.gameObject.AddComponent<SetPosition>().Anchor = new Vector2(0f, 1f);
+			m.GO_TopDeck.AddComponent<SetUI>().Anchor = new Vector2(0.5f, 1f);
 			Animations(m.PS_League, (int)LEAGUE.COUNT);
 			Child<FreeGoldIcon>(m.transform, "FreeGoldIcon");
 		});

@@ -1,4 +1,5 @@
-// The remaining parts: the admin push form (SendGCM scene), the ad calls on the ad stand-in, and the purchase signature check.
+// The remaining parts: the admin push form (SendGCM scene), the ad calls on the ad stand-in, the scene helpers (UILocalize, SetUI,
+// SetPosition, ResizeBackground) and the purchase signature check.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -45,6 +46,25 @@ public class MiscTests : GameTest
 		Assert.Equal(0, ad.Refresh);
 		Assert.False(ad.IsInterstisialsAdReady);
 		Assert.NotNull(Find<Mng_MainUI>());
+	}
+
+	[Fact]
+	public void SceneHelpers_LocalizeAnchorAndResizeTheirObjects()
+	{
+		StandIn.SetScreen(1920, 1080);
+		try
+		{
+			BootToMainMenu(() => GameData.user.Stage.set(16));
+			Assert.Equal(new Vector3(0f, 540f, 0f), Find<Mng_MainUI>().GO_TopDeck.transform.position);
+			Assert.Equal(new Vector3(1.5f, 1.5f, 1f), Find<Mng_MainUI>().GO_TopDeck.transform.localScale);
+			Assert.Equal(new Vector3(-960f, 540f, 0f), Find<Mng_MainUI>().GO_InviteBonus.transform.position);
+			Assert.Equal(new Vector3(1.5f, 1.5f, 1.5f), Find<Mng_Popup>().BlackCurtain.transform.localScale);
+			Assert.Contains("Lbl_Title: Lucky Egg", Run("click Mng_Popup Show_PopupRandomBox") + Run("show Popup_RandomBox"));
+		}
+		finally
+		{
+			StandIn.SetScreen(1280, 720);
+		}
 	}
 
 	[Fact]
