@@ -240,6 +240,11 @@ public class SettingsTests : GameTest
 		FrequentFunction.PlayOneShotAudio("Audio/Etc/ClickOn");
 		Assert.Equal(played, StandIn.PlayedAudio.Count);
 
+		// the race as GoToRace starts it: with a pet selected
+		Pet pet = new Pet();
+		pet.Code = GameData.GetSpecialCode("P", pet.TypeOfHead, 0);
+		GameData.PurchasePet(pet, 0, 0);
+		GameData.SetSelectedPetCode(0, pet.Code);
 		Application.LoadLevel("4_Race");
 		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 4, 10));
 		Assert.All(BGM(), a => Assert.False(a.isPlaying));
