@@ -56,6 +56,17 @@ public abstract class GameTest : IDisposable
 		return (ArrayList)((Hashtable)JSON.JsonDecode(Mng_Encryption.Instance.GetDecodeData(inEncode)))[key];
 	}
 
+	// a pet bought as the pets popup buys it (head `head`), selected in team slot `slot`
+	protected static Pet SelectNewPet(int head, int slot)
+	{
+		Pet pet = new Pet();
+		pet.TypeOfHead = head;
+		pet.Code = GameData.GetSpecialCode("P", head, GameData.pets.Count);
+		GameData.PurchasePet(pet, 0, 0);
+		GameData.SetSelectedPetCode(slot, pet.Code);
+		return pet;
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;

@@ -7,12 +7,8 @@ public class PlayTests : GameTest
 	// a pet of the given level equipped in the first slot, as bought in the pets popup
 	static Pet EquipPet(int level)
 	{
-		Pet pet = new Pet();
-		pet.TypeOfHead = 0;
-		pet.Code = GameData.GetSpecialCode("P", pet.TypeOfHead, GameData.pets.Count);
-		GameData.PurchasePet(pet, 0, 0);
+		Pet pet = SelectNewPet(0, 0);
 		pet.Level.set(level);
-		GameData.SetSelectedPetCode(0, pet.Code);
 		return pet;
 	}
 

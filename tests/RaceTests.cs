@@ -8,16 +8,7 @@ public class RaceTests : GameTest
 	void Boot(double hour, bool withPet)
 	{
 		Server.ServerTime = DateTime.Today.AddHours(hour);
-		BootToMainMenu(() => { if(withPet) AddPet(); });
-	}
-
-	static void AddPet()
-	{
-		Pet pet = new Pet();
-		pet.TypeOfHead = 3;
-		pet.Code = GameData.GetSpecialCode("P", pet.TypeOfHead, GameData.pets.Count);
-		GameData.PurchasePet(pet, 0, 0);
-		GameData.SetSelectedPetCode(0, pet.Code);
+		BootToMainMenu(() => { if(withPet) SelectNewPet(3, 0); });
 	}
 
 	string EnterRace()
@@ -66,7 +57,7 @@ public class RaceTests : GameTest
 	{
 		Boot(10, false);
 		Assert.Contains("Put a pet in your team to race.", EnterRace());
-		AddPet();
+		SelectNewPet(3, 0);
 		Assert.Contains("Races open at 7:00-9:00", EnterRace());
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.Equal(0, GameData.eventData.RaceCount.Get());

@@ -13,13 +13,9 @@ public class RankTests : GameTest
 	{
 		for(int i = 0; i < 2; i++)
 		{
-			Pet pet = new Pet();
-			pet.TypeOfHead = 162;
-			pet.Code = GameData.GetSpecialCode("P", pet.TypeOfHead, i);
-			GameData.PurchasePet(pet, 0, 0);
+			Pet pet = SelectNewPet(162, i);
 			pet.Level.set(29);
 			pet.AddRateRuneDamage(2f);
-			GameData.SetSelectedPetCode(i, pet.Code);
 		}
 	}
 

@@ -241,10 +241,7 @@ public class SettingsTests : GameTest
 		Assert.Equal(played, StandIn.PlayedAudio.Count);
 
 		// the race as GoToRace starts it: with a pet selected
-		Pet pet = new Pet();
-		pet.Code = GameData.GetSpecialCode("P", pet.TypeOfHead, 0);
-		GameData.PurchasePet(pet, 0, 0);
-		GameData.SetSelectedPetCode(0, pet.Code);
+		SelectNewPet(0, 0);
 		Application.LoadLevel("4_Race");
 		Assert.True(StandIn.RunUntil(() => Application.loadedLevel == 4, 10));
 		Assert.All(BGM(), a => Assert.False(a.isPlaying));
