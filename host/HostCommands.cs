@@ -1,4 +1,4 @@
-// The start: the host's commands (taps, typing, touches, sliders, time, the app paused, what is on screen) and its reports of scene loads and message boxes as they open.
+// The start: the host's commands (taps, typing, touches, sliders, time, the app paused, what is on screen) and its reports of scene loads, message boxes as they open, and the pages and robot voice texts the game hands to the device.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,11 +9,13 @@ using UnityEngine;
 public static class HostCommands
 {
 	static readonly HashSet<MonoBehaviour> shown = new HashSet<MonoBehaviour>();
+	static readonly Dictionary<List<string>, int> reported = new Dictionary<List<string>, int>();
 
 	// Scene loads are printed to the output as they happen ("== scene 2_MainMenu ==").
 	public static void Attach(TextWriter output)
 	{
 		shown.Clear();
+		reported.Clear();
 		StandIn.SceneBuilder = delegate(int index, string name)
 		{
 			output.WriteLine("== scene " + name + " ==");
@@ -162,11 +164,28 @@ public static class HostCommands
 
 	static void ReportOpened(TextWriter output)
 	{
+		ReportNew(StandIn.OpenedURLs, "open url: ", output);
+		EtcPlugInManager device = UnityEngine.Object.FindObjectOfType(typeof(EtcPlugInManager)) as EtcPlugInManager;
+		if(device != null)
+		{
+			ReportNew(device.OpenedUrls, "open url: ", output);
+			ReportNew(device.SpokenTexts, "voice: ", output);
+		}
 		List<MonoBehaviour> open = OpenBoxes();
 		shown.RemoveWhere(mb => !open.Contains(mb));
 		foreach(MonoBehaviour mb in open)
 			if(shown.Add(mb))
 				output.WriteLine("[" + mb.GetType().Name + "] " + Texts(mb.gameObject));
+	}
+
+	// what the game handed to the device since the last report, each once
+	static void ReportNew(List<string> handed, string prefix, TextWriter output)
+	{
+		int count;
+		reported.TryGetValue(handed, out count);
+		for(; count < handed.Count; count++)
+			output.WriteLine(prefix + handed[count]);
+		reported[handed] = count;
 	}
 
 	static string Texts(GameObject root)

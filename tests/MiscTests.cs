@@ -1,5 +1,5 @@
 // The remaining parts: the admin push form (SendGCM scene), the ad calls on the ad stand-in, the scene helpers (UILocalize, SetUI,
-// SetPosition, ResizeBackground), the purchase signature check, and the server's present.
+// SetPosition, ResizeBackground), the purchase signature check, the server's present, and the message box's robot voice.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -90,5 +90,18 @@ public class MiscTests : GameTest
 		Application.LoadLevel(2);
 		StandIn.RunSeconds(2);
 		Assert.Single(GameData.GetGifts(), g => g.Code == "XMAS" && g.Count == 30);
+	}
+
+	[Fact]
+	public void RobotVoiceReadsTheMessageOrSaysThereIsNothingToRead()
+	{
+		BootNewPlayer();
+		Mng_MessageBox.instance.CreateMessageBox_OK("Aim for the head.");
+		Run("click MessageBox_OK Click_BtnRobotVoice");
+		Assert.Equal(new[] { "Aim for the head." }, EtcPlugInManager.instance.SpokenTexts);
+		Run("click MessageBox_OK Click_BtnOK");
+		Mng_MessageBox.instance.CreateMessageBox_OK("");
+		Assert.Contains("[MessageBox_OK] " + Localization.instance.Get("ErrorRobotVoice"), Run("click MessageBox_OK Click_BtnRobotVoice"));
+		Assert.Equal(new[] { "Aim for the head." }, EtcPlugInManager.instance.SpokenTexts);
 	}
 }
