@@ -456,6 +456,7 @@ public static class Scenes
 			m.MngMainMenu = mainMenu;
 			m.MngAdventure = adventure;
 			m.MngRankGame = rankGame;
+			m.GO_StateInLogin = Children<GameObject>(m.transform, "GO_StateInLogin", 1);
 		}, m =>
 		{
 			m.Background.AddComponent<MeshRenderer>();
@@ -612,6 +613,7 @@ public static class Scenes
 		{
 			c.layerMask = -1;
 			c.RotSpeedInNormalMode = 8f;
+			c.Tf_Zoom.localPosition = new Vector3(0f, -0.1f, 0.3f);	// the hands' aiming pose, apart from the normal one
 			StandIn.AddWired<Muzzle>(c.GO_Muzzle);
 		});
 		Root<GameManager>("GameManager", g => g.GO_Wall.tag = "Wall");

@@ -15,9 +15,12 @@ public class AnimationAnimal : MonoBehaviour {
 		if(AC_Idle != null && AC_Idle.Length > 0)
 		{
 			AnimationController[AC_Idle[0].name].wrapMode = WrapMode.Loop;
-			AnimationController[AC_Idle[1].name].wrapMode = WrapMode.Loop;
-			AnimationController[AC_Idle[2].name].wrapMode = WrapMode.Loop;	
-			AnimationController[AC_Idle[3].name].wrapMode = WrapMode.PingPong;	
+			if(AC_Idle.Length > 1)
+				AnimationController[AC_Idle[1].name].wrapMode = WrapMode.Loop;
+			if(AC_Idle.Length > 2)
+				AnimationController[AC_Idle[2].name].wrapMode = WrapMode.Loop;	
+			if(AC_Idle.Length > 3)
+				AnimationController[AC_Idle[3].name].wrapMode = WrapMode.PingPong;	
 		}
 		
 		if(AC_Walk != null)

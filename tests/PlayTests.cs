@@ -57,6 +57,20 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
+	public void MissionInfoFillsAPreviewWithoutNameOrAnimalAndBirdPreviews()
+	{
+		BootToMainMenu(() => EquipPet(1));
+		// set by reflection: a store in code would tell the engine stand-in's wiring that no scene authors these fields
+		UserPreview preview = ((Popup_MissionInfo)Find<Mng_Popup>().popupMissionInfo).userPreview;
+		foreach(string field in new[] { "Lbl_Name", "previewAnimal", "previewBird" })
+			typeof(UserPreview).GetField(field).SetValue(preview, null);
+		Run("click Mng_MainUI ShowAdventure");
+		Run("click Btn_Missions0");
+		Assert.StartsWith(Localization.instance.Get("Level"), preview.Lbl_Pet0Level.Text);
+		Assert.NotEqual("-", preview.Lbl_WeaponLevel.Text);
+	}
+
+	[Fact]
 	public void MatchRunsWithBothSidesAndEndsAtSixtySeconds()
 	{
 		BootToMainMenu(() => EquipPet(29).Skill.set((int)SkillType.FireBall));
@@ -94,6 +108,40 @@ public class PlayTests : GameTest
 		Assert.True(enemy.GetCurrentHP() < hp || enemy.IsDead);
 		Assert.True(Mng_PlayData.instance.playerDatas[0].DamagePlayer > 0);
 		Assert.Equal(1, Mng_PlayData.instance.playerDatas[0].ValidFireCount);
+	}
+
+	[Fact]
+	public void SniperZoomCancelledBeforeTheHandsArriveKeepsTheWeaponCamera()
+	{
+		BootToMainMenu(() => EquipPet(1));
+		StartMatch(0);
+		Mng_Control control = Find<Mng_Control>();
+		Assert.Equal(WeaponType.SniperGun, control.MyPlayer.weaponType);
+		Run("click Mng_Control Btn_SniperMode");
+		Run("click Mng_Control Btn_SniperMode");
+		Run("wait 1");
+		Assert.True(control.CameraWeapon.activeSelf);
+	}
+
+	[Fact]
+	public void OpponentWithoutMuzzleStillShoots()
+	{
+		BootToMainMenu(() => EquipPet(1));
+		StartMatch(0);
+		Player opponent = System.Array.Find(Object.FindObjectsOfType(typeof(Player)), o => ((Player)o).Index == 1) as Player;
+		opponent.muzzle = null;
+		Assert.True(StandIn.RunUntil(() => Mng_PlayData.instance.playerDatas[1].DamagePlayer > 0, 30));
+	}
+
+	[Fact]
+	public void SkillsAppearAroundTheirPetWhereverItStands()
+	{
+		BootToMainMenu(() => EquipPet(1));
+		StartMatch(0);
+		Vector3 center = new Vector3(30f, 0f, 30f);
+		Vector3 pos = Mng_Spawner.GetRandomPosNearBy(center, 5f);
+		Assert.NotEqual(center, pos);
+		Assert.True(Vector3.Distance(pos, center) <= 5f);
 	}
 
 	[Fact]
@@ -150,5 +198,22 @@ public class PlayTests : GameTest
 		Assert.Equal(16 * 5 + 15, GameData.user.Stage.get());
 		Assert.NotNull(Find<Popup_HowToWin>());
 		Assert.Equal(0, GameData.user.LoseCount);
+	}
+
+	[Fact]
+	public void MatchWithNoDamageOnEitherSideIsALoss()
+	{
+		BootToMainMenu(() =>
+		{
+			EquipPet(1);
+			GameData.user.Stage.set(3);
+		});
+		StartMatch(3);
+		Mng_Timer.PlayTime = 60f;
+		PlayToResult();
+		Assert.Equal(0f, Mng_PlayData.instance.DamageTotal);
+		Assert.Equal(5000 + Mathf.CeilToInt((1000f + 3 * 10) * 0.33f), GameData.user.Gold.get());
+		Assert.Equal(3, GameData.user.Stage.get());
+		Assert.Equal(0, GameData.pets[0].LevelUp);
 	}
 }

@@ -91,6 +91,16 @@ public class RankTests : GameTest
 	}
 
 	[Fact]
+	public void BotWithOnlyASecondPetFieldsItInTheFirstSlot()
+	{
+		BootToMainMenu(StrongTeam);
+		PlayerData bot = new PlayerData();
+		bot.pet1 = new Pet("B1", 162, 0f);
+		bot = GameData.SetLevel(bot);
+		Assert.Equal(new[] { 162, -1 }, new[] { bot.pet0.TypeOfHead, bot.pet1.TypeOfHead });
+	}
+
+	[Fact]
 	public void RankModesRefuseWhatTheirGatesRefuse()
 	{
 		BootToMainMenu(() => GameData.record.TotalRankGame.set(5));

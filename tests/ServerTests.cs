@@ -38,6 +38,16 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
+	public void SucceedingLastAttemptShowsNoReconnectBox()
+	{
+		BootNewPlayer();
+		GameServerManager.Instance.RetryCount = 1;
+		Assert.NotNull(CheckServer().Message);
+		Run("wait 2");
+		Assert.DoesNotContain(Localization.instance.Get("Error_Reconnect"), Output.ToString());
+	}
+
+	[Fact]
 	public void FixOrNewerVersionStopsTheGame()
 	{
 		BootNewPlayer();

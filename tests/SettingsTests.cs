@@ -1,4 +1,5 @@
 // Settings, remove all, help pages, the account (Mirilio), cloud save and music, through the game's handlers.
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -130,6 +131,8 @@ public class SettingsTests : GameTest
 	public void AccountRegistersLogsInAndChangesItsPassword()
 	{
 		MainMenu();
+		StringWriter log = new StringWriter();
+		Server.Log = TextWriter.Synchronized(log);
 		Run("click Mng_MainUI LoginquavaRio");
 		Run("click MessageBox_Login Show_Register");
 		Run("type Txt_Register_ID hunter");
@@ -170,6 +173,11 @@ public class SettingsTests : GameTest
 		Run("type Txt_ForgotPassword_Email hunter@example.com");
 		Expect("click MessageBox_Login Click_BtnForgotPassword", Localization.instance.Get("Success_Mirilio_ForgotPassword"));
 		Assert.NotEqual("newer", Server.Accounts["hunter"].Password);
+
+		// the passwords travel in the request's body, never in the address that the service logs
+		Assert.Contains("/?action=changepassword&userid=hunter", log.ToString());
+		Assert.DoesNotContain("secret", log.ToString());
+		Assert.DoesNotContain("newer", log.ToString());
 	}
 
 	[Fact]

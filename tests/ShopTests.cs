@@ -150,6 +150,22 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
+	public void AnimalModelWithTwoIdleClipsStillLoopsItsWalk()
+	{
+		Boot(() => { GameData.user.Stage.Set(80); GameData.user.Gold.set(20000); });
+		// the model set by reflection: a store in code would tell the engine stand-in's wiring that no prefab authors these fields
+		AnimationAnimal model = Resources.Load("AssetBundle/Animals/Animal0", typeof(AnimationAnimal)) as AnimationAnimal;
+		AnimationClip walk = Resources.Load("Animations/Walk0", typeof(AnimationClip)) as AnimationClip;
+		typeof(AnimationAnimal).GetField("AC_Idle").SetValue(model, model.AC_Idle.Take(2).ToArray());
+		typeof(AnimationAnimal).GetField("AC_Walk").SetValue(model, walk);
+		Open("Animal", 0);
+		Confirm("Popup_Animals", "Click_BtnPurchaseGold");
+		Assert.True(Shows(Find<Mng_MainMenu>().previewAnimal, "Animal0"));
+		AnimationAnimal shown = Find<Mng_MainMenu>().previewAnimal.GetComponentInChildren<AnimationAnimal>();
+		Assert.Equal(WrapMode.Loop, shown.AnimationController[walk.name].wrapMode);
+	}
+
+	[Fact]
 	public void AnimalsBoughtInOrderAndReleased()
 	{
 		Boot(() => { GameData.user.Stage.Set(80); GameData.user.Gold.set(20000); GameData.user.Cash.set(30); });

@@ -162,11 +162,13 @@ public class SocialTests : GameTest
 		Assert.Equal(2, GameData.eventData.LoginFacebook.get());
 		Assert.Single(GameData.GetGifts(), g => g.Count == 10 && g.Sender == Localization.instance.Get("Mailbox_Sender_Facebook"));
 		Assert.Equal("Local Player", Find<Mng_MainUI>().Lbl_UserName.Text);
+		Assert.Equal(new[] { true, false }, new[] { Find<Mng_MainUI>().GO_StateInLogin[0].activeSelf, Find<Mng_MainUI>().GO_StateInLogOut.activeSelf });
 
 		Run("click Mng_Popup Show_PopupSetting");
 		Run("click Popup_Setting Click_BtnFaceBook");
 		Assert.False(Manager_Facebook.instance.IsLogIn());
 		Assert.Equal(Localization.instance.Get("NoName"), Find<Mng_MainUI>().Lbl_UserName.Text);
+		Assert.Equal(new[] { false, true }, new[] { Find<Mng_MainUI>().GO_StateInLogin[0].activeSelf, Find<Mng_MainUI>().GO_StateInLogOut.activeSelf });
 	}
 
 	[Fact]

@@ -246,7 +246,6 @@ public class Popup_Setting : PopupParent
     {
 		if( Setting.SaveDataFee == 1 ) {
 			TBtn_SaveDataFee.SetToggleState( 0 );
-			Manager_Flurry.Instance.LogEvent( "Click_Setting_SaveDataFee" );
 		} else {
 			TBtn_SaveDataFee.SetToggleState( 1 );
 		}

@@ -300,7 +300,7 @@ public class Mng_Control : MonoBehaviour {
 				yield return new WaitForFixedUpdate();
 				
 			}
-			if(HideWeaponCam)
+			if(HideWeaponCam && mode == OnAim)
 			{
 				CameraWeapon.SetActive(false);
 			}
@@ -340,7 +340,7 @@ public class Mng_Control : MonoBehaviour {
 					float RestTime = MyPlayer.NextReadyTime - (Mng_Timer.PlayTime + 0.3f + ShakingDelayTime * (UpAndDownCount-1));
 					float TmpSpeed = ShakingDistance / RestTime * UpAndDownCount;
 					float AccumulatedDistance = 0;
-					if((ShakingDistance * UpAndDownCount / TmpSpeed) + ShakingDelayTime * (UpAndDownCount-1) > 0)
+					if(RestTime > 0)
 					{	
 						while(HandAnimState == HandAnimationType.Reload && UpAndDownCount > 0)
 						{

@@ -33,7 +33,7 @@ public class Mng_MessageBox : MonoBehaviour
 		s_Instance = null;
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if( Input.GetKeyDown( KeyCode.Escape ) )
 		{

@@ -47,11 +47,14 @@ public class Mng_quavaRio : MonoBehaviour
 	
 	IEnumerator RegisterInCoroutine( string userid, string email, string password, string repassword )
 	{
-		string url = "http://api.gameaccount.example/?action=register&email="+ Escape( email ) +"&userid="+ Escape( userid ) +"&password="+ Escape( password ) +"&repassword="+ Escape( repassword );
+		string url = "http://api.gameaccount.example/?action=register&email="+ Escape( email ) +"&userid="+ Escape( userid );
+		WWWForm form = new WWWForm();
+		form.AddField( "password", password );
+		form.AddField( "repassword", repassword );
 		
 		GameServerManager.Instance.ShowBlock();
 		
-		WWW www = new WWW( URL( url ) );
+		WWW www = new WWW( URL( url ), form );
 		
 		yield return www;
 		
@@ -114,14 +117,16 @@ public class Mng_quavaRio : MonoBehaviour
 	
 	IEnumerator LoginInCoroutine( string userid, string password, bool autoLogin )
 	{
-		string url = "http://api.gameaccount.example/?action=login&userid="+ Escape( userid ) +"&password="+ Escape( password );
+		string url = "http://api.gameaccount.example/?action=login&userid="+ Escape( userid );
+		WWWForm form = new WWWForm();
+		form.AddField( "password", password );
 		
 		if( autoLogin == false )
 		{
 			GameServerManager.Instance.ShowBlock();
 		}
 		
-		WWW www = new WWW( URL( url ) );
+		WWW www = new WWW( URL( url ), form );
 		
 		yield return www;
 		
@@ -198,10 +203,14 @@ public class Mng_quavaRio : MonoBehaviour
 	
 	IEnumerator ChangePasswordInCoroutine( string userid, string oldpassword, string newpassword1, string newpassword2 )
 	{
-		string url = "http://api.gameaccount.example/?action=changepassword&userid="+ Escape( userid ) +"&oldpassword="+ Escape( oldpassword ) +"&newpassword1="+ Escape( newpassword1 ) +"&newpassword2="+ Escape( newpassword2 );
+		string url = "http://api.gameaccount.example/?action=changepassword&userid="+ Escape( userid );
+		WWWForm form = new WWWForm();
+		form.AddField( "oldpassword", oldpassword );
+		form.AddField( "newpassword1", newpassword1 );
+		form.AddField( "newpassword2", newpassword2 );
 		GameServerManager.Instance.ShowBlock();
 		
-		WWW www = new WWW( URL( url ) );
+		WWW www = new WWW( URL( url ), form );
 		
 		yield return www;
 		

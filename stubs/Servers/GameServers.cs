@@ -142,7 +142,7 @@ public partial class GameServers
 			else if(path.EndsWith("/appdriver/checkPointReceive")) reply = PointServer(form);
 			else if(form["action"] != null) reply = AccountService(form);
 		}
-		if(Log != null) Log.WriteLine(path + " " + (form["action"] ?? form["key"] ?? string.Empty) + " -> " + (reply ?? "404"));
+		if(Log != null) Log.WriteLine(context.Request.RawUrl + " " + (form["action"] ?? form["key"] ?? string.Empty) + " -> " + (reply ?? "404"));
 		if(reply == null) context.Response.StatusCode = 404;
 		byte[] bytes = Encoding.UTF8.GetBytes(reply ?? "not found");
 		context.Response.ContentType = "application/json; charset=utf-8";

@@ -31,7 +31,7 @@ namespace UnityEngine
 		{
 			Type type = systemTypeInstance;
 			string file = Path.Combine(StandIn.ResourcesPath, path + ".txt");
-			if (type == typeof(TextAsset) || (type == typeof(Object) && File.Exists(file))) return ReadText(file);
+			if (type == typeof(TextAsset) || (type == typeof(Object) && File.Exists(file))) return path.Contains("//") ? null : ReadText(file);	// a path names an asset exactly: an empty segment names none
 			if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type)) return Prefab(path, type);
 			string key = type.Name + ":" + path;
 			if (!assets.TryGetValue(key, out Object asset))

@@ -504,7 +504,8 @@ public class Mng_Skills : MonoBehaviour
 
         Mng_PlayData.instance.petSkillUI[petIndex].BlingText();
         yield return new WaitForSeconds(2.5f);
-        Mng_PlayData.instance.petSkillUI[petIndex].Hide();
+        if ((petIndex == 0 ? listPet0Skill : listPet1Skill).Count == 0)
+            Mng_PlayData.instance.petSkillUI[petIndex].Hide();
     }
     #endregion
 }

@@ -97,7 +97,7 @@ public class ResultInfo : MonoBehaviour {
 
         ///////////////////////// 내 데미지가 절반 이상인가?
         bool bIsWin = true;
-        if(dTmpAll < Mng_PlayData.instance.DamageTotal * 0.5f)
+        if(dTmpAll <= 0 || dTmpAll < Mng_PlayData.instance.DamageTotal * 0.5f)
             bIsWin = false;
 
         // 총 데미지 
@@ -250,7 +250,8 @@ public class ResultInfo : MonoBehaviour {
 
             int indexPetLevelUp = 0;
             float fWinRateForDuel = 0.0f;
-            fWinRateForDuel = (dTmpAll / Mng_PlayData.instance.DamageTotal) - 0.5f;
+            if(Mng_PlayData.instance.DamageTotal > 0)
+                fWinRateForDuel = (dTmpAll / Mng_PlayData.instance.DamageTotal) - 0.5f;
 
             if(fWinRateForDuel < -0.5f)
                 fWinRateForDuel = -0.5f;

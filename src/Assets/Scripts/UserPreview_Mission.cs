@@ -48,7 +48,8 @@ public class UserPreview : MonoBehaviour
 	
 	public void Hide()
 	{		
-		Lbl_Name.Text = string.Empty;
+		if(Lbl_Name != null)
+			Lbl_Name.Text = string.Empty;
 		
         if (PS_Image != null) {
             PS_Image.gameObject.renderer.material.mainTexture = null;
@@ -120,8 +121,10 @@ public class UserPreview : MonoBehaviour
 		previewCharacter.RemoveAll();
         for(int i=0; i<previewPets.Length; i++)
             previewPets[i].RemoveAll();
-		previewAnimal.RemoveAll();
-		previewBird.RemoveAll();
+		if(previewAnimal != null)
+			previewAnimal.RemoveAll();
+		if(previewBird != null)
+			previewBird.RemoveAll();
 	}
 	
     public void RenewUI(PlayerData pData, bool DownLoadImage) 

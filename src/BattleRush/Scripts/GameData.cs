@@ -2285,7 +2285,7 @@ public class GameData : MonoBehaviour {
 		
 		if(botInfo.pet0.TypeOfHead < 0 && botInfo.pet1.TypeOfHead >= 0)
 		{
-			botInfo.pet0 = botInfo.pet1;
+			botInfo.pet0 = new Pet(botInfo.pet1);
 			botInfo.pet1.TypeOfHead = -1;
 		}
 

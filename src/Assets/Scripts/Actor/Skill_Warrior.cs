@@ -107,11 +107,11 @@ public class Skill_Warrior : CreatureParent {
                             targetEnemy = null;
                             BeRandomState();
 
-                            if (CheckTargetInAttackRange())
+                            if (targetEnemy != null && CheckTargetInAttackRange())
                             {
                                 DoIdle();
                             }
-                            else
+                            else if (targetEnemy != null)
                             {
                                 DoMove();
                             }

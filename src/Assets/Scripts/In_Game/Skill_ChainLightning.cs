@@ -38,6 +38,11 @@ public class Skill_ChainLightning : SkillParent
 		}
 		
 		Enemy = GetTargetFarEnemy();
+		if (Enemy == null)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		
 		StartingPos = transform.position;
 		HitPos = Enemy.transform.position;

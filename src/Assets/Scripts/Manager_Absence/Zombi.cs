@@ -197,11 +197,11 @@ public class Player : MonoBehaviour
         if (pet != null)
         {
             CharacterHead head = ObjectBuilder.instance.CreateCharacterHead(headType, weaponType, wristType, fingerType, pet.Tf_Head.position, pet.Tf_Head.rotation, true);
-            muzzle = head.Tf_WeaponHandInFight.GetComponentInChildren<Muzzle>();
 
             //	몸에 캐릭터 머리를 붙인다.
             if (head != null)
             {
+                muzzle = head.Tf_WeaponHandInFight.GetComponentInChildren<Muzzle>();
                 pet.SetHead(head.transform);
                 head.PlayFireAnim();
 
@@ -390,7 +390,7 @@ public class Player : MonoBehaviour
 
                 Vector3 dir = (targetEnemy.transform.position - transform.position).normalized;
 
-                Weapon_Bullet bullet = (Weapon_Bullet)Instantiate(Pf_Bullet, muzzle.transform.position, Quaternion.identity);
+                Weapon_Bullet bullet = (Weapon_Bullet)Instantiate(Pf_Bullet, muzzle != null ? muzzle.transform.position : transform.position, Quaternion.identity);
                 if (bullet != null)
                 {
                     bullet.Init(Index, targetEnemy, weaponType, damage, CriticalRate, EnemyParts, targetEnemy.transform.position + Vector3.up, dir);

@@ -1025,6 +1025,8 @@ public class GameServerManager : MonoBehaviour {
         {
             SendLog("saveData_error", www.error);
         }
+
+		www.Dispose();
 	}
 	
 	public void LoadData(string did, bool reserveSave) {
@@ -1433,6 +1435,7 @@ public class GameServerManager : MonoBehaviour {
         }
         else
         {
+            OnGetRandomUser = false;
             SendLog("getRandomUser_error", www.error);
         }
 
@@ -1528,7 +1531,7 @@ public class GameServerManager : MonoBehaviour {
         }
 
         //연결 오류 메세지박스.
-        if (Cnt >= RetryCount && Mng_MessageBox.instance != null)
+        if (Cnt >= RetryCount && IsExistSendDataInfo(dataPack.Key, dataPack.iTime) && Mng_MessageBox.instance != null)
         {
             Mng_MessageBox.instance.CreateMessageBox_OK(
                 Localization.instance.Get("Error_Reconnect") + "\n" + CoroutineName,

@@ -53,12 +53,12 @@ public class Popup_FAQ : MonoBehaviour
 	
 	public string GetPathOfFAQ()
 	{
-		string rtnVal = "TextAsset/FAQ/";
+		string rtnVal = "TextAsset/FAQ";
 		ServerType serverType = AManager.instance.serverType;
 		switch(serverType)
 		{
 		case ServerType.Japan:
-			rtnVal = Mng_Text.CombineString(rtnVal, "Japan");
+			rtnVal = Mng_Text.CombineString(rtnVal, "/Japan");
 			break;
 		}
 		return rtnVal;

@@ -18,9 +18,6 @@ public class PreviewAnimal : PreviewParent
 		
 		Tf_Parent.eulerAngles = new Vector3(0.0f, InitAngle, 0.0f);
 		RemoveAll();
-		if(OnCreateAudio){
-			PlayAudioVoice();
-		}
 		
 		animal = (ObjectBuilder.instance.CreateAnimal(Type, Tf_Parent.position, Tf_Parent.rotation));
 		if(animal != null){
@@ -29,6 +26,9 @@ public class PreviewAnimal : PreviewParent
 			animal.transform.localRotation = Quaternion.identity;
 			
 			PlayRandomAnimPet();
+		}
+		if(OnCreateAudio){
+			PlayAudioVoice();
 		}
 	}
 	private void PlayRandomAnimPet(){

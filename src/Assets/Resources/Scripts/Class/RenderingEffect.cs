@@ -305,6 +305,7 @@ public class RenderingEffect : MonoBehaviour
 		
 		do
 		{
+			error = string.Empty;
 			try
 			{
 				www = new WWW(url);

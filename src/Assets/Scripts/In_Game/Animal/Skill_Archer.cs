@@ -74,9 +74,9 @@ public class Skill_Archer : CreatureParent
 					targetEnemy = null;
 					BeRandomState();
 					
-					if (CheckTargetInAttackRange())
+					if (targetEnemy != null && CheckTargetInAttackRange())
 						DoIdle();
-					else
+					else if (targetEnemy != null)
 						DoMove();
 				}
 			}
@@ -179,7 +179,7 @@ public class Skill_Archer : CreatureParent
 	}
 	private bool CheckTargetInAttackHalfRange()
 	{
-		return Vector3.Distance(transform.position, targetEnemy.transform.position) < AttackRange;
+		return Vector3.Distance(transform.position, targetEnemy.transform.position) < AttackRange * 0.5f;
 	}
 	
 	private void Die()

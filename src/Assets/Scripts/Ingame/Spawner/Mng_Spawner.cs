@@ -197,8 +197,8 @@ public class Mng_Spawner : MonoBehaviour
 
 			Vector2 TmpRandomCircle = Random.insideUnitCircle;
 			TmpRandomCircle *= 15.0f;
-			TmpPos.x = TmpRandomCircle.x;
-			TmpPos.z = TmpRandomCircle.y;
+			TmpPos.x = CenterPos.x + TmpRandomCircle.x;
+			TmpPos.z = CenterPos.z + TmpRandomCircle.y;
 			TmpPos.y = 0.0f;
 
 

@@ -123,6 +123,7 @@ public class MessageBox_DailyMission : MonoBehaviour
             {
                 if (Microphone.devices.Length > 0)
                 {
+                    deviceName = Microphone.devices[0];
                     audio.clip = Microphone.Start(deviceName, true, 1, 44100);
 
                     audio.loop = true;
@@ -521,6 +522,7 @@ public class MessageBox_DailyMission : MonoBehaviour
 
         do
         {
+            error = string.Empty;
             try
             {
                 www = new WWW(url);
@@ -570,6 +572,7 @@ public class MessageBox_DailyMission : MonoBehaviour
 
         do
         {
+            error = string.Empty;
             try
             {
                 www = new WWW(url);

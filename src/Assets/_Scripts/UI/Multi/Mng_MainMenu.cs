@@ -142,6 +142,10 @@ public class Mng_MainMenu : MonoBehaviour
 				Lbl_State[slotIndex].Text = string.Format(Localization.instance.Get("LevelUpPet"), mp.LevelUp.ToString());
 				GameData.LevelUpPet(petIndex);
 			}
+			else
+			{
+				Lbl_State[slotIndex].Text = string.Empty;
+			}
 			previewPet[slotIndex].CreatePet(mp.TypeOfHead, mp.TypeOfLeg.Value, 
 				GameData.SelectedUniformType,
 				mp.GetRateRuneDamage());

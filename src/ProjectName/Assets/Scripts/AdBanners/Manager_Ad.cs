@@ -204,7 +204,7 @@ public class AD_Admob : MonoBehaviour
                 SA_Singleton<AndroidAdMobController>.instance.DestroyBanner(banner.id);
             }
 
-            banner = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
+            banner = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(TextAnchor.UpperCenter, GADBannerSize.SMART_BANNER);
         }
     }
 }

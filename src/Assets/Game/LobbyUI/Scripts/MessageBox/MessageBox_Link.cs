@@ -39,6 +39,7 @@ public class MessageBox_Link : MonoBehaviour
             PS.SetUVs(new Rect(0, 0, 1, 1));
             PS.SetTexture(Txt2D);
         }
+        www.Dispose();
     }
 
     void Close()

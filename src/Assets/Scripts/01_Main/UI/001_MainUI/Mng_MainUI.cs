@@ -324,6 +324,11 @@ public class Mng_MainUI : MonoBehaviour {
         
         if(Manager_Facebook.instance.IsLogIn()) {
             if(Manager_Facebook.instance.checkIDName()) {
+                if(GO_StateInLogin != null) {
+                    for(int i=0;i<GO_StateInLogin.Length;i++) {
+                        GO_StateInLogin[i].SetActive(true);
+                    }
+                }
                 if(Manager_Facebook.instance.OnPermissionPublishAction) {
                     Btn_FriendList.SetActive(true);
                 }
