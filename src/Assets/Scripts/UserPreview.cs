@@ -148,8 +148,8 @@ public class UserPreview : MonoBehaviour
 		
 		if (Lbl_NickName != null) {
             int nickNameIndex = 0;
-            float killCount = 0f;
-            GameData.GetNickNameIndex(pData.KillCount, ref nickNameIndex, ref killCount);
+            float progress = 0f;
+            GameData.GetNickNameIndex(pData.KillCount, ref nickNameIndex, ref progress);
 			Lbl_NickName.Text = string.Format(Localization.instance.Get("NickNameFormat"), Localization.instance.Get(Mng_Text.CombineString("NickName", nickNameIndex.ToString())));
 		}
 
@@ -231,9 +231,9 @@ public class UserPreview : MonoBehaviour
 			if(VC_Function.CheckVersion(2)) {
 				Lbl_RuneDamage.gameObject.SetActive(true);
 				
-				int RD = pData.RuneDamage;
-				if(RD > 0) {
-					Lbl_RuneDamage.Text = string.Format(Localization.instance.Get("RuneDamage"), RD.ToString("N0"));
+				int runeDamage = pData.RuneDamage;
+				if(runeDamage > 0) {
+					Lbl_RuneDamage.Text = string.Format(Localization.instance.Get("RuneDamage"), runeDamage.ToString("N0"));
 				}
 				else {
 					Lbl_RuneDamage.Text = string.Empty;

@@ -103,15 +103,15 @@ public class Popup_Wrists : PopupParent
 		PS_MarkSelected.transform.localPosition = new Vector3(0, 0, -5);
 		
 		int level = 0;
-		float upgrade = 0.0f;
-		float additionOfPureDmg = 0.0f;
-        float additionOfMgcDmg = 0.0f;
+		float damage = 0.0f;
+		float attackSpeed = 0.0f;
+        float criticalRate = 0.0f;
 		
 		PriceOfGold.set(0);
 		PriceOfCash.set(0);
 		
-		int Price1 = 0;
-		int Price2 = 0;
+		int goldPrice = 0;
+		int cashPrice = 0;
 		
 		Btn_PurchaseGold.SetActive(false);
 		Btn_PurchaseCash.SetActive(false);
@@ -120,15 +120,15 @@ public class Popup_Wrists : PopupParent
         // 미구매일경우
         if(SelectedIndex < 0){
 			
-			PriceData.GetPriceOfPurchaseWrist(SelectedType, ref Price1, ref Price2);
+			PriceData.GetPriceOfPurchaseWrist(SelectedType, ref goldPrice, ref cashPrice);
 			
-			if(Price1 > 0){
+			if(goldPrice > 0){
 				Btn_PurchaseGold.SetActive(true);
-				Lbl_PricePurchaseGold.Text = Price1.ToString("N0");
+				Lbl_PricePurchaseGold.Text = goldPrice.ToString("N0");
 			}
-			if(Price2 > 0){
+			if(cashPrice > 0){
 				Btn_PurchaseCash.SetActive(true);
-				Lbl_PricePurchaseCash.Text = Price2.ToString("N0");
+				Lbl_PricePurchaseCash.Text = cashPrice.ToString("N0");
 			}
 			
 			
@@ -139,23 +139,23 @@ public class Popup_Wrists : PopupParent
 			
 			level = GameData.wrists[SelectedIndex].Level.get();
 			if(level < 10){
-				PriceData.GetPriceOfUpgradeWrist(SelectedType, GameData.wrists[SelectedIndex].Level.get(), ref Price1, ref Price2);
+				PriceData.GetPriceOfUpgradeWrist(SelectedType, GameData.wrists[SelectedIndex].Level.get(), ref goldPrice, ref cashPrice);
 				Btn_Upgrade.SetActive(true);
-				Lbl_PriceUpgrade.Text = Price1.ToString("N0");
+				Lbl_PriceUpgrade.Text = goldPrice.ToString("N0");
 			}
 			
 			Mng_MainUI.instance.MngMainMenu.RenewCharacter();
         }
 		
-		PriceOfGold.set(Price1);
-		PriceOfCash.set(Price2);
+		PriceOfGold.set(goldPrice);
+		PriceOfCash.set(cashPrice);
 		
-		AbilityData.GetWristAbilities(SelectedType, level, ref upgrade , ref additionOfPureDmg, ref additionOfMgcDmg);
+		AbilityData.GetWristAbilities(SelectedType, level, ref damage , ref attackSpeed, ref criticalRate);
 		PS_Image.PlayAnim(SelectedType);
         Lbl_Name.Text = Mng_Text.GetWristName(SelectedType);
         Lbl_Level.Text = string.Format(Localization.instance.Get("UpgradeLevel"), level);
         Lbl_Abilities.Text =
-            string.Format(Localization.instance.Get("WristAbilities"), (upgrade * 100.0f).ToString("N2"), (additionOfPureDmg * 100.0f).ToString("N2"), (additionOfMgcDmg * 100.0f).ToString("N2") );
+            string.Format(Localization.instance.Get("WristAbilities"), (damage * 100.0f).ToString("N2"), (attackSpeed * 100.0f).ToString("N2"), (criticalRate * 100.0f).ToString("N2") );
 		scrollList.PositionItems();
 
     }
@@ -269,11 +269,11 @@ public class Popup_Wrists : PopupParent
 	private void Upgrade(int Type){
 
 		float rate = EtcData.GetRateOfUpgrade(GameData.wrists[SelectedIndex].Level.get());
-		int level = 0;
+		int levelUp = 0;
 		string msg = "MSGFailUpgrade";
 		if(Random.Range(0.0f, 1.0f) <= rate)
 		{
-			level = 1;
+			levelUp = 1;
 			msg = "MSGSuccessUpgrade";
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/UpgradeSuccess");
 		}
@@ -283,11 +283,11 @@ public class Popup_Wrists : PopupParent
 		}
 
         Dictionary<string, string> Param = new Dictionary<string, string>();
-        Param.Add("Type", Type.ToString().ToString());
+        Param.Add("Type", Type.ToString());
         Param.Add("Level", GameData.wrists[SelectedIndex].Level.ToString());
         Manager_Flurry.Instance.LogEvent("Func_WristUpgrade",Param);
 		Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get(msg));
-		GameData.UpgradeWrist(Type, level, PriceOfGold.get(), PriceOfCash.get());
+		GameData.UpgradeWrist(Type, levelUp, PriceOfGold.get(), PriceOfCash.get());
 		Mng_MainUI.instance.Renew_Wallet(false);
 		RenewAll();
 	}

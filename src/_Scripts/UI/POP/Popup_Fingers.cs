@@ -109,16 +109,16 @@ public class Popup_Fingers : PopupParent
 		PS_MarkSelected.transform.localPosition = new Vector3(0,0,-5);
 
 		int Level;
-		float ASpeed;
-		float AUpgrade;
-		float ADistance;
+		float Damage;
+		float AttackSpeed;
+		float CriticalRate;
 		int PGold, PCash;
 		
 		//Initialize
 		Level = 0;
-		ASpeed = 0;
-		AUpgrade = 0;
-		ADistance = 0;
+		Damage = 0;
+		AttackSpeed = 0;
+		CriticalRate = 0;
 		PriceOfGold.set(0);
 		PriceOfCash.set(0);
 		PGold = 0;
@@ -165,11 +165,11 @@ public class Popup_Fingers : PopupParent
 		PriceOfGold.set(PGold);
 		PriceOfCash.set(PCash);
 
-		AbilityData.GetFingerAbilities(SelectedType, Level, ref ASpeed, ref AUpgrade, ref ADistance);
+		AbilityData.GetFingerAbilities(SelectedType, Level, ref Damage, ref AttackSpeed, ref CriticalRate);
 		PS_Image.PlayAnim(SelectedType);
 		Lbl_Name.Text = Mng_Text.GetFingerName(SelectedType);
 		Lbl_Level.Text = String.Format(Localization.instance.Get("UpgradeLevel"), Level);
-		Lbl_Abilities.Text = String.Format(Localization.instance.Get("FingerAbilities"), (ASpeed*100).ToString("N2"), (AUpgrade*100).ToString("N2"), (ADistance*100).ToString("N2"));
+		Lbl_Abilities.Text = String.Format(Localization.instance.Get("FingerAbilities"), (Damage*100).ToString("N2"), (AttackSpeed*100).ToString("N2"), (CriticalRate*100).ToString("N2"));
 		
 		scrollList.PositionItems();
 	}
@@ -321,7 +321,7 @@ public class Popup_Fingers : PopupParent
 		}
 		
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
-		parameters.Add("Type", Type.ToString().ToString());
+		parameters.Add("Type", Type.ToString());
 		parameters.Add("Level", GameData.fingers[SelectedIndex].Level.ToString());
 		Manager_Flurry.Instance.LogEvent("Func_FingerUpgrade", parameters);
 		

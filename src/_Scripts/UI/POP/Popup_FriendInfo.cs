@@ -26,26 +26,26 @@ public class Popup_FriendInfo : PopupParent
 	{
 		Reset();
 		
-		string fid = PlayerPrefs.GetString("f_info_did", "");
-		string fshareKey = PlayerPrefs.GetString("f_info_fid", "");
+		string did = PlayerPrefs.GetString("f_info_did", "");
+		string fid = PlayerPrefs.GetString("f_info_fid", "");
 		
 		PlayerPrefs.SetString("f_info_did", string.Empty);
 		PlayerPrefs.SetString("f_info_fid", string.Empty);
 
-		if (String.IsNullOrEmpty(fid) && String.IsNullOrEmpty(fshareKey))
+		if (String.IsNullOrEmpty(did) && String.IsNullOrEmpty(fid))
 		{
             Mng_Popup.instance.HidePopup();
 			return;
 		}
 
-		if (!String.IsNullOrEmpty(fid) && String.Equals(fid, Manager_Facebook.instance.ID))
+		if (!String.IsNullOrEmpty(did) && String.Equals(did, Manager_Facebook.instance.ID))
 		{
 			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("CanNotWatchMe"));
             Mng_Popup.instance.HidePopup();
 			return;
 		}
 
-		if (!String.IsNullOrEmpty(fshareKey) && String.Equals(fshareKey, Manager_Facebook.instance.ID))
+		if (!String.IsNullOrEmpty(fid) && String.Equals(fid, Manager_Facebook.instance.ID))
 		{
 			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("CanNotWatchMe"));
             Mng_Popup.instance.HidePopup();
@@ -81,7 +81,7 @@ public class Popup_FriendInfo : PopupParent
 		if(bRequestOK)
 		{
 			GameServerManager.Instance.SetCallback(this.gameObject, "OnSuccessGetFriendInfo");
-			GameServerManager.Instance.GetFriendInfo(fid, fshareKey);
+			GameServerManager.Instance.GetFriendInfo(did, fid);
 		}
 		else
 		{
