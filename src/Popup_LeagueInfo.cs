@@ -22,7 +22,7 @@ public class Popup_LeagueInfo : MonoBehaviour
 	public UIProgressBar	Prg_RankPoint;
 	#endregion
 	
-	private bool	OnClosePopup = false;
+	private bool	CanClosePopup = false;
 	private int		EffetType		= 0;	// 0: Nothing, 1: RankPointUp 2:RankPointDown
 	private float	NextAudioTime	= 0.0f;
 	
@@ -31,10 +31,10 @@ public class Popup_LeagueInfo : MonoBehaviour
 		float duelBonusRate = 0f;
 		if(GameData.SelectedAnimalType >= 0)
 		{
-			float TempValue = 0f;
-			float TempValue2 = 0f;
+			float movingSpeed = 0f;
+			float goldBonusRate = 0f;
 			
-			AbilityData.GetAnimalAbilities(GameData.SelectedAnimalType, ref TempValue, ref duelBonusRate, ref TempValue2);
+			AbilityData.GetAnimalAbilities(GameData.SelectedAnimalType, ref movingSpeed, ref duelBonusRate, ref goldBonusRate);
 		}
 		
 		float duelBonusRate_bird = 0f;
@@ -90,21 +90,21 @@ public class Popup_LeagueInfo : MonoBehaviour
 
 		SetUIImmediately(league, tier, rankpoint);		
 		if(!showChanging)
-			OnClosePopup = true;
+			CanClosePopup = true;
 		else
 		{
-			int RankPoint1 = GameData.user.RankPoint.get();
-			RankPoint1 = RankPoint1 - GameData.GetLeagueDownCutLine(GameData.user.League.get(), GameData.user.Tier.get());
-			if(RankPoint1 < 0)
+			int currentRankPoint = GameData.user.RankPoint.get();
+			currentRankPoint = currentRankPoint - GameData.GetLeagueDownCutLine(GameData.user.League.get(), GameData.user.Tier.get());
+			if(currentRankPoint < 0)
 			{
-				RankPoint1 = 0;
+				currentRankPoint = 0;
 			}
-			else if(RankPoint1 > 100)
+			else if(currentRankPoint > 100)
 			{
-				RankPoint1 = 100;
+				currentRankPoint = 100;
 			}
 
-			StartCoroutine(RefreshUIInCoroutine(rankpoint / 100.0f, RankPoint1 / 100.0f, changingResult));
+			StartCoroutine(RefreshUIInCoroutine(rankpoint / 100.0f, currentRankPoint / 100.0f, changingResult));
 		}
 	}
 	
@@ -112,8 +112,8 @@ public class Popup_LeagueInfo : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.5f);
 		
-		float tmp = start;
-		Prg_RankPoint.Value = tmp;
+		float progress = start;
+		Prg_RankPoint.Value = progress;
 		
 		float Speed = 0.35f;
 		if(changingResult == 0) // Not Changed
@@ -142,25 +142,25 @@ public class Popup_LeagueInfo : MonoBehaviour
 			{
 				if(start < finish)
 				{
-					tmp += Time.deltaTime*Speed;
-					if(tmp >= finish)
-						tmp = finish;
+					progress += Time.deltaTime*Speed;
+					if(progress >= finish)
+						progress = finish;
 				}
 				else
 				{
-					tmp -= Time.deltaTime*Speed;
-					if(tmp <= finish)
-						tmp = finish;
+					progress -= Time.deltaTime*Speed;
+					if(progress <= finish)
+						progress = finish;
 				}
 			}
 			else if(changingResult > 0) // Up League
 			{
-				if(tmp > finish)
+				if(progress > finish)
 				{
-					tmp += Time.deltaTime*Speed;
-					if(tmp >= 1.0f)
+					progress += Time.deltaTime*Speed;
+					if(progress >= 1.0f)
 					{
-						tmp = 0.0f;
+						progress = 0.0f;
 						
 						SetCurrentState();
 						
@@ -218,7 +218,7 @@ public class Popup_LeagueInfo : MonoBehaviour
 								{
 									string Sender = Localization.instance.Get("Mailbox_Sender_Center");
 									string Message = string.Format(Localization.instance.Get("Mailbox_Message_UpLeague"), Cash.ToString());
-									GameData.AddGift(1, Cash, Sender, Message, 90, string.Empty, Localization.instance.Get("RewardUpLeague"));
+									GameData.AddGift((int)GiftType.Cash, Cash, Sender, Message, 90, string.Empty, Localization.instance.Get("RewardUpLeague"));
 
 									FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 								}
@@ -234,7 +234,7 @@ public class Popup_LeagueInfo : MonoBehaviour
 									string Message = string.Format(Localization.instance.Get("Mailbox_Message_UpTier"), Gold.ToString());
 									
 									
-									GameData.AddGift(0, Gold, Sender, Message, 90, string.Empty, Localization.instance.Get("RewardUpTier"));
+									GameData.AddGift((int)GiftType.Gold, Gold, Sender, Message, 90, string.Empty, Localization.instance.Get("RewardUpTier"));
 									FrequentFunction.PlayOneShotAudio("Audio/Etc/Gold");
 								}
 							}
@@ -245,19 +245,19 @@ public class Popup_LeagueInfo : MonoBehaviour
 				}
 				else
 				{
-					tmp += Time.deltaTime*Speed;
-					if(tmp >= finish)
-						tmp = finish;
+					progress += Time.deltaTime*Speed;
+					if(progress >= finish)
+						progress = finish;
 				}
 			}
 			else
 			{
-				if(tmp < finish)
+				if(progress < finish)
 				{
-					tmp -= Time.deltaTime*Speed;
-					if(tmp <= 0.0f)
+					progress -= Time.deltaTime*Speed;
+					if(progress <= 0.0f)
 					{
-						tmp = 1.0f;
+						progress = 1.0f;
 						
 						SetCurrentState();
 						
@@ -271,16 +271,16 @@ public class Popup_LeagueInfo : MonoBehaviour
 				}
 				else
 				{
-					tmp -= Time.deltaTime*Speed;
-					if(tmp <= finish)
-						tmp = finish;
+					progress -= Time.deltaTime*Speed;
+					if(progress <= finish)
+						progress = finish;
 				}
 			}
 			
-			Prg_RankPoint.Value = tmp;
-			Prg_RankPoint.Text = string.Format(Localization.instance.Get("RankPoint"), (tmp*100.0f).ToString("N0"));
+			Prg_RankPoint.Value = progress;
+			Prg_RankPoint.Text = string.Format(Localization.instance.Get("RankPoint"), (progress*100.0f).ToString("N0"));
 			
-			if(tmp == finish)
+			if(progress == finish)
 				break;
 			
 			yield return new WaitForFixedUpdate();
@@ -306,7 +306,7 @@ public class Popup_LeagueInfo : MonoBehaviour
 		
 		yield return new WaitForSeconds(1.0f);
 		
-		OnClosePopup = true;
+		CanClosePopup = true;
 	}
 
 	private void	SetUIImmediately( int League, int Tier, int RankPoint )
@@ -364,7 +364,7 @@ public class Popup_LeagueInfo : MonoBehaviour
 	{
 		FrequentFunction.PlayOneShotAudio("Audio/Etc/ClickOff");
 		
-		if(OnClosePopup)
+		if(CanClosePopup)
 			Destroy(this.gameObject);
 	}
 	

@@ -39,7 +39,7 @@ public class Popup_PetInfo : PopupParent {
 	public GameObject Popup_Unequiped;
 	public GameObject Btn_UpCondition;
 	int Index;
-	GameObject TmpEffect;
+	GameObject EvolutionEffect;
 	//====================
 	protected override void Show() {
 		// Clear
@@ -50,67 +50,67 @@ public class Popup_PetInfo : PopupParent {
 		preview.RemoveAll();
 	}
 
-	protected override void Renew(int TmpIndex) {
+	protected override void Renew(int petIndex) {
         Btn_ComposePet.SetActive(false);
         if (VC_Function.CheckVersion(3)) {
             Btn_ComposePet.SetActive(true);
         }
 
-		Index = TmpIndex;
-		Pet Tmp = GameData.pets[TmpIndex];
-		if (Tmp == null) {
+		Index = petIndex;
+		Pet pet = GameData.pets[petIndex];
+		if (pet == null) {
 			return;
 		}
 
 		// Default
-		Lbl_Name.Text = Mng_Text.GetPetName(Tmp.TypeOfHead);
+		Lbl_Name.Text = Mng_Text.GetPetName(pet.TypeOfHead);
 		PS_Texture.SetUVs(new Rect(0f, 0f, 1f, 1f));
-		string FileName = Mng_Text.CombineString("Txt_Pet", Tmp.TypeOfHead.ToString());
+		string FileName = Mng_Text.CombineString("Txt_Pet", pet.TypeOfHead.ToString());
 		string FilePath = Mng_Text.CombineString("AssetBundle/Textures/", FileName);
 		PS_Texture.SetTexture((Texture2D)Manager_AssetBundle.instance.GetObject(FilePath, "Prefabs", FileName, typeof(Texture2D)));
-		int PetClass = AbilityData.GetPetClass(Tmp.TypeOfHead);
+		int PetClass = AbilityData.GetPetClass(pet.TypeOfHead);
 		PS_Class.PlayAnim(PetClass);
 		Lbl_Class.Text = Mng_Text.GetPetClass(PetClass);
-		Lbl_LegType.Text = Mng_Text.GetPetLegType(Tmp.TypeOfLeg.get());
-		if (Tmp.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
+		Lbl_LegType.Text = Mng_Text.GetPetLegType(pet.TypeOfLeg.get());
+		if (pet.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
 			Lbl_LegType.Text += Localization.instance.Get("MaxEvolution");
 		}
 		// Skill
-		PS_Skill.PlayAnim(Tmp.Skill.get());
+		PS_Skill.PlayAnim(pet.Skill.get());
 
 		// Purchase Skill
 		Btn_PurchaseSkill.SetActive(false);
-		if (Tmp.Level.get() >= 29) {
+		if (pet.Level.get() >= 29) {
 			Btn_PurchaseSkill.SetActive(true);
-			if (Tmp.Skill.get() == 0) {
+			if (pet.Skill.get() == 0) {
 				// Purchase
 				Lbl_PurchaseSkill.Text = Localization.instance.Get("PurchaseSkill");
 			} else {
 				// Re Purchase
 				Lbl_PurchaseSkill.Text = Localization.instance.Get("RePurchaseSkill");
 			}
-			Lbl_PurchaseSkillPrice.Text = GetPriceOfPurchaseSkill(Tmp.PurchaseSkillCount.get()).ToString("N0");
+			Lbl_PurchaseSkillPrice.Text = GetPriceOfPurchaseSkill(pet.PurchaseSkillCount.get()).ToString("N0");
 		}
 
 		// Condition
-		Lbl_Condition.Text = Localization.instance.Get(Mng_Text.CombineString("Condition", Tmp.Condition.get().ToString()));
-		PS_Condition.PlayAnim(Tmp.Condition.get());
+		Lbl_Condition.Text = Localization.instance.Get(Mng_Text.CombineString("Condition", pet.Condition.get().ToString()));
+		PS_Condition.PlayAnim(pet.Condition.get());
 
 		// Up Condition
 		Btn_UpCondition.SetActive(false);
-		if (Tmp.Condition.get() < 4) {
+		if (pet.Condition.get() < 4) {
 			Btn_UpCondition.SetActive(true);
 		}
 
-		Lbl_Level.Text = (Tmp.Level.get() + 1).ToString();
-		if (Tmp.Level.get() >= 29) {
+		Lbl_Level.Text = (pet.Level.get() + 1).ToString();
+		if (pet.Level.get() >= 29) {
 			Btn_RandomLevelUp.SetActive(false);
 			Btn_EatRune.SetActive(false);
 			Btn_SitRune.SetActive(false);
 			if (VC_Function.CheckVersion(3)) {
-				if (Tmp.EatRune.get() < 5) {
+				if (pet.EatRune.get() < 5) {
 					Btn_EatRune.SetActive(true);
-					Lbl_RemainEatRune.Text = string.Format(Localization.instance.Get("RemainEatRune"), (5 - Tmp.EatRune.get()).ToString("N0"));
+					Lbl_RemainEatRune.Text = string.Format(Localization.instance.Get("RemainEatRune"), (5 - pet.EatRune.get()).ToString("N0"));
 				} else {
 					Btn_SitRune.SetActive(true);
 				}
@@ -125,7 +125,7 @@ public class Popup_PetInfo : PopupParent {
 
 		// 진화
 		Btn_Evolve.SetActive(false);
-		if (Tmp.TypeOfLeg.get() < VC_Function.GetMaxPetLegType()) {
+		if (pet.TypeOfLeg.get() < VC_Function.GetMaxPetLegType()) {
 			Btn_Evolve.SetActive(true);
 		}
 
@@ -133,12 +133,12 @@ public class Popup_PetInfo : PopupParent {
 		int Abilities1 = 0;
 		int Abilities2 = 0;
 		int Abilities3 = 0;
-		AbilityData.GetPetDefaultAbilities(Tmp.TypeOfHead, Tmp.Level.get(), Tmp.TypeOfLeg.get(), Tmp.GrowthRate,
-											Tmp.RateDamage, Tmp.RateAttackSpeed, Tmp.RateCriticalRate,
+		AbilityData.GetPetDefaultAbilities(pet.TypeOfHead, pet.Level.get(), pet.TypeOfLeg.get(), pet.GrowthRate,
+											pet.RateDamage, pet.RateAttackSpeed, pet.RateCriticalRate,
 											ref Abilities1, ref Abilities2, ref Abilities3);
 
 		float GrowthRate = 0f;
-		GrowthRate = (float)(Abilities1 + Abilities2 + Abilities3) / (float)Tmp.Level.get();
+		GrowthRate = (float)(Abilities1 + Abilities2 + Abilities3) / (float)pet.Level.get();
 		if (GrowthRate > 0f) {
 			Lbl_GrowthRate.Text = string.Format(Localization.instance.Get("PetGrowthRate"), (GrowthRate * 6f).ToString("N2"));
 		} else {
@@ -195,8 +195,8 @@ public class Popup_PetInfo : PopupParent {
 		BonusCriticalRate = Mathf.CeilToInt((float)BonusCriticalRate * 6f);
 
 		Lbl_Damage.Text = (Abilities1 + BonusDamage).ToString();
-		if (Tmp.GetRateRuneDamage() > 0f) {
-			int RuneValue = Mathf.CeilToInt((float)AbilityData.GetTotalAbilities(Tmp.TypeOfHead, Tmp.Level.get(), Tmp.TypeOfLeg.get(), Tmp.GrowthRate) * Tmp.GetRateRuneDamage());
+		if (pet.GetRateRuneDamage() > 0f) {
+			int RuneValue = Mathf.CeilToInt((float)AbilityData.GetTotalAbilities(pet.TypeOfHead, pet.Level.get(), pet.TypeOfLeg.get(), pet.GrowthRate) * pet.GetRateRuneDamage());
             RuneValue = Mathf.CeilToInt((float)RuneValue * 6f);
 			Lbl_RuneDamage.Text = string.Format(Localization.instance.Get("FormatRuneDamge"), RuneValue.ToString());
 		} else {
@@ -223,7 +223,7 @@ public class Popup_PetInfo : PopupParent {
 		// Pet
 		bool IsEquiped = false;
 		for (int i=0; i<2; i++) {
-			if (Tmp.Code == GameData.GetSelectedPetCode(i)) {
+			if (pet.Code == GameData.GetSelectedPetCode(i)) {
 				IsEquiped = true;
 				break;
 			}
@@ -232,7 +232,7 @@ public class Popup_PetInfo : PopupParent {
 		Popup_Unequiped.SetActive(!IsEquiped);
 
 		// Preview
-		preview.CreatePet(Tmp.TypeOfHead, Tmp.TypeOfLeg.get(), GameData.SelectedUniformType, Tmp.GetRateRuneDamage());
+		preview.CreatePet(pet.TypeOfHead, pet.TypeOfLeg.get(), GameData.SelectedUniformType, pet.GetRateRuneDamage());
 	}
 
 	void Click_BtnSlot1() {
@@ -345,24 +345,24 @@ public class Popup_PetInfo : PopupParent {
 	}
 
 	void EvolvePet (int Index) {
-		Pet Tmp = GameData.pets[Index];
-		if (Tmp.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
+		Pet pet = GameData.pets[Index];
+		if (pet.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
 			return;
 		}
 		FrequentFunction.PlayOneShotAudio("Audio/Etc/Evolution");
-		if (TmpEffect != null) {
-			Destroy(TmpEffect);
+		if (EvolutionEffect != null) {
+			Destroy(EvolutionEffect);
 		}
-		TmpEffect = (GameObject)Instantiate(Resources.Load("Prefabs/Etc/Pf_Evolution", typeof(GameObject)), preview.Tf_Parent.position, Quaternion.identity);
-		if (TmpEffect != null) {
-			TmpEffect.transform.parent = preview.Tf_Parent;
+		EvolutionEffect = (GameObject)Instantiate(Resources.Load("Prefabs/Etc/Pf_Evolution", typeof(GameObject)), preview.Tf_Parent.position, Quaternion.identity);
+		if (EvolutionEffect != null) {
+			EvolutionEffect.transform.parent = preview.Tf_Parent;
 		}
 		bool IsSuccess = false;
-		int Legs = Tmp.TypeOfLeg.get();
-		if (Random.Range(0f, 1f) <= VC_Function.GetSuccessRateEvolvePet(Tmp.TypeOfLeg.get())) {
+		int Legs = pet.TypeOfLeg.get();
+		if (Random.Range(0f, 1f) <= VC_Function.GetSuccessRateEvolvePet(pet.TypeOfLeg.get())) {
 			IsSuccess = true;
-			Tmp.TypeOfLeg.Add(1);
+			pet.TypeOfLeg.Add(1);
 			
 			Lbl_State.SetColor(Color.green);
 			Lbl_State.Text = Localization.instance.Get("EvolutionSuccess");
@@ -374,8 +374,8 @@ public class Popup_PetInfo : PopupParent {
 		Parameters.Add ("Leg Type", Legs.ToString());
 		Parameters.Add ("Success", IsSuccess.ToString());
 		Manager_Flurry.Instance.LogEvent ("Func_PetEvolve", Parameters);
-		if (Tmp.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
-			Tmp.TypeOfLeg.set(VC_Function.GetMaxPetLegType());
+		if (pet.TypeOfLeg.get() >= VC_Function.GetMaxPetLegType()) {
+			pet.TypeOfLeg.set(VC_Function.GetMaxPetLegType());
 		}
 		Renew(Index);
 		GameData.PurchaseCash(-2);
@@ -415,73 +415,73 @@ public class Popup_PetInfo : PopupParent {
 			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("CanNotVaporizePet"));
 			return;
 		}
-		Pet Tmp = GameData.pets[Index];
+		Pet pet = GameData.pets[Index];
 		float Ratio = 0.5f;
-		int itemIndex = 0;
+		int rewardCash = 0;
 		string Msg = string.Empty;
-		int PetClass = AbilityData.GetPetClass(Tmp.TypeOfHead);
+		int PetClass = AbilityData.GetPetClass(pet.TypeOfHead);
 		switch (PetClass) {
 		case 0:
-			itemIndex = 1;
+			rewardCash = 1;
 			break;
 		case 1:
-			itemIndex = 2;
+			rewardCash = 2;
 			break;
 		case 2:
-			itemIndex = 3;
+			rewardCash = 3;
 			break;
 		case 3:
-			itemIndex = 4;
+			rewardCash = 4;
 			break;
 		case 4:
-			itemIndex = 5;
+			rewardCash = 5;
 			break;
 		case 5:
-			itemIndex = 6;
+			rewardCash = 6;
 			break;
 		case 6:
-			itemIndex = 7;
+			rewardCash = 7;
 			break;
 		case 7:
-			itemIndex = 8;
+			rewardCash = 8;
 			break;
 		}
-		Msg = string.Format(Localization.instance.Get("QVaporizePet"), (Ratio*100f).ToString("N0"), itemIndex.ToString("N0"), (5-GameData.eventData.VaporizePetCount.get()).ToString("N0"));
+		Msg = string.Format(Localization.instance.Get("QVaporizePet"), (Ratio*100f).ToString("N0"), rewardCash.ToString("N0"), (5-GameData.eventData.VaporizePetCount.get()).ToString("N0"));
 		Mng_MessageBox.instance.CreateMessageBox_OKCancel(Msg, gameObject, "VaporizePet");
 	}
 
 	void VaporizePet () {
-		Pet Tmp = GameData.pets[Index];
-		if (Tmp.Level.get() < 29) {
+		Pet pet = GameData.pets[Index];
+		if (pet.Level.get() < 29) {
 			return;
 		}
 		float Ratio = 0.5f;
-		int itemIndex = 0;
-		int PetClass = AbilityData.GetPetClass(Tmp.TypeOfHead);
+		int rewardCash = 0;
+		int PetClass = AbilityData.GetPetClass(pet.TypeOfHead);
 		switch (PetClass) {
 		case 0:
-			itemIndex = 1;
+			rewardCash = 1;
 			break;
 		case 1:
-			itemIndex = 2;
+			rewardCash = 2;
 			break;
 		case 2:
-			itemIndex = 3;
+			rewardCash = 3;
 			break;
 		case 3:
-			itemIndex = 4;
+			rewardCash = 4;
 			break;
 		case 4:
-			itemIndex = 5;
+			rewardCash = 5;
 			break;
 		case 5:
-			itemIndex = 6;
+			rewardCash = 6;
 			break;
 		case 6:
-			itemIndex = 7;
+			rewardCash = 7;
 			break;
 		case 7:
-			itemIndex = 8;
+			rewardCash = 8;
 			break;
 		}
 
@@ -489,8 +489,8 @@ public class Popup_PetInfo : PopupParent {
 		if (Random.Range(0f, 1f) < Ratio) {
 			IsSuccess = true;
 			string Sender = Localization.instance.Get("Mailbox_Sender_Vaporize");
-			string Msg = string.Format(Localization.instance.Get("Mailbox_Message_Vaporize"), itemIndex.ToString());
-			GameData.AddGift(1, itemIndex, Sender, Msg, 90, string.Empty, Localization.instance.Get("VaporizePetSuccess"));
+			string Msg = string.Format(Localization.instance.Get("Mailbox_Message_Vaporize"), rewardCash.ToString());
+			GameData.AddGift((int)GiftType.Cash, rewardCash, Sender, Msg, 90, string.Empty, Localization.instance.Get("VaporizePetSuccess"));
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 		} else {
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/FailVaporize");
@@ -516,8 +516,8 @@ public class Popup_PetInfo : PopupParent {
             return;
         }
 		// 레벨 29 일때만
-		Pet Tmp = GameData.pets[Index];
-		if (Tmp.Level.get() < 29) {
+		Pet pet = GameData.pets[Index];
+		if (pet.Level.get() < 29) {
 			return;
 		}
 		Popup_EatRune TmpPopup = (Popup_EatRune)Instantiate(Resources.Load("Prefabs/MainMenu/Popup_EatRune", typeof(Popup_EatRune)), Vector3.zero, Quaternion.identity);
@@ -531,25 +531,25 @@ public class Popup_PetInfo : PopupParent {
             return;
         }
 		// 레벨 29 일때만
-		Pet Tmp = GameData.pets[Index];
-		if (Tmp.Level.get() < 29) {
+		Pet pet = GameData.pets[Index];
+		if (pet.Level.get() < 29) {
 			return;
 		}
-		if (Tmp.EatRune.get() < 5) {
+		if (pet.EatRune.get() < 5) {
 			return;
 		}
 		Mng_MessageBox.instance.CreateMessageBox_OKCancel(Localization.instance.Get("QShitRune"), gameObject, "ShitRune");
 	}
 
 	void ShitRune () {
-		Pet Tmp = GameData.pets[Index];
+		Pet pet = GameData.pets[Index];
 		Dictionary<string, string> Parameters = new Dictionary<string, string> ();
-		Parameters.Add ("Class", Tmp.EatRune.get().ToString());
+		Parameters.Add ("Class", pet.EatRune.get().ToString());
 		Manager_Flurry.Instance.LogEvent ("Func_PetShitRune", Parameters);
 
-		Tmp.EatRune.set(0);
-		Tmp.RemoveRateRuneDamage();
-		GameData.pets[Index] = Tmp;
+		pet.EatRune.set(0);
+		pet.RemoveRateRuneDamage();
+		GameData.pets[Index] = pet;
 		GameData.SaveGameData();
 		Renew(Index);
 		Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("ShitRuneComplete"));
@@ -564,8 +564,8 @@ public class Popup_PetInfo : PopupParent {
             return;
         }
         // 레벨 29 일때만
-		Pet Tmp = GameData.pets[Index];
-		if (Tmp.Level.get() < 29) {
+		Pet pet = GameData.pets[Index];
+		if (pet.Level.get() < 29) {
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
 			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("NeedToMaxLevelForCompose"));
 			return;
@@ -580,8 +580,8 @@ public class Popup_PetInfo : PopupParent {
 	// [스킬재구매]
 	// ==========
 	void Click_BtnPurchaseSkill() {
-		Pet Tmp = GameData.pets[Index];
-		int Price = GetPriceOfPurchaseSkill(Tmp.PurchaseSkillCount.get());
+		Pet pet = GameData.pets[Index];
+		int Price = GetPriceOfPurchaseSkill(pet.PurchaseSkillCount.get());
 		if (Mng_MainUI.instance.IsEnoughCash(Price)) {
 			string TmpAsk = string.Format(Localization.instance.Get("QPurchaseSkill"), Price.ToString("N0"));
 			Mng_MessageBox.instance.CreateMessageBox_OKCancel(TmpAsk, gameObject, "PurchaseSkill");
@@ -589,25 +589,25 @@ public class Popup_PetInfo : PopupParent {
 	}
 
 	void PurchaseSkill() {
-		Pet Tmp = GameData.pets[Index];
+		Pet pet = GameData.pets[Index];
 		Dictionary<string, string> Parameters = new Dictionary<string, string> ();
-		Parameters.Add ("Pet Class", AbilityData.GetPetClass(Tmp.TypeOfHead).ToString());
-		Parameters.Add ("Count", Tmp.PurchaseSkillCount.get().ToString());
+		Parameters.Add ("Pet Class", AbilityData.GetPetClass(pet.TypeOfHead).ToString());
+		Parameters.Add ("Count", pet.PurchaseSkillCount.get().ToString());
 		Manager_Flurry.Instance.LogEvent ("Func_PetPurchaseSkill", Parameters);
 
-		int Price = GetPriceOfPurchaseSkill(Tmp.PurchaseSkillCount.get());
+		int Price = GetPriceOfPurchaseSkill(pet.PurchaseSkillCount.get());
 		GameData.PurchaseCash(-Price);
 		Mng_MainUI.instance.Renew_Wallet(false);
 
 		int RandomSkill = 0;
 		while (true) {
 			RandomSkill = Random.Range(1, VC_Function.GetMaxTypeOfSkill() + 1);
-			if (RandomSkill != Tmp.Skill.get()) {
+			if (RandomSkill != pet.Skill.get()) {
 				break;
 			}
 		}
-		Tmp.Skill.set(RandomSkill);
-		Tmp.PurchaseSkillCount.Add(1);
+		pet.Skill.set(RandomSkill);
+		pet.PurchaseSkillCount.Add(1);
 		GameData.SaveGameData();
 		Renew(Index);
 		// Renew Preview
@@ -629,14 +629,14 @@ public class Popup_PetInfo : PopupParent {
 	}
 
 	void UpCondition() {
-		Pet Tmp = GameData.pets[Index];
-		if (Tmp.Condition.get() < 4) {
+		Pet pet = GameData.pets[Index];
+		if (pet.Condition.get() < 4) {
 			Dictionary<string, string> Parameters = new Dictionary<string, string> ();
-			Parameters.Add ("Pet Class", AbilityData.GetPetClass(Tmp.TypeOfHead).ToString());
-			Parameters.Add ("State", Tmp.Condition.get().ToString());
+			Parameters.Add ("Pet Class", AbilityData.GetPetClass(pet.TypeOfHead).ToString());
+			Parameters.Add ("State", pet.Condition.get().ToString());
 			Manager_Flurry.Instance.LogEvent ("Func_PetUpCondition", Parameters);
 
-			Tmp.Condition.set(4);
+			pet.Condition.set(4);
 			GameData.PurchaseGold(-4000, 0);
 			Mng_MainUI.instance.Renew_Wallet(false);
 			Renew(Index);
@@ -652,12 +652,12 @@ public class Popup_PetInfo : PopupParent {
 	// [스킬설명]
 	// ==========
 	void Click_BtnSkillExplanation() {
-		Pet Tmp = GameData.pets[Index];
-		if (Tmp.Level.get() < 29) {
+		Pet pet = GameData.pets[Index];
+		if (pet.Level.get() < 29) {
 			Mng_MessageBox.instance.CreateMessageBox_OK(Localization.instance.Get("NeedToMaxLevelForSkill"));
 		} else {
-			if (Tmp.Skill.get() > 0) {
-				Mng_MessageBox.instance.CreateMessageBox_Explanation(Localization.instance.Get(Mng_Text.CombineString("SkillExplanation", Tmp.Skill.get().ToString())));
+			if (pet.Skill.get() > 0) {
+				Mng_MessageBox.instance.CreateMessageBox_Explanation(Localization.instance.Get(Mng_Text.CombineString("SkillExplanation", pet.Skill.get().ToString())));
 			} else {
 				Click_BtnPurchaseSkill();
 			}
