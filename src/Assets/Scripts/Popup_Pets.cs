@@ -173,9 +173,9 @@ public class Popup_Pets : PopupParent {
 		}			
 	}
 
-	void CreatePopupPetInfo(int TmpIndex) {//펫정보팝업창창
-		if (TmpIndex >= 0 && TmpIndex < GameData.pets.Count) {
-			Mng_Popup.instance.Show_PopupPetInfo(TmpIndex);
+	void CreatePopupPetInfo(int PetIndex) {//펫정보팝업창창
+		if (PetIndex >= 0 && PetIndex < GameData.pets.Count) {
+			Mng_Popup.instance.Show_PopupPetInfo(PetIndex);
 		}
 	}
 

@@ -9,7 +9,7 @@ public class Popup_RandomBox : MonoBehaviour {
 	public Transform Tf_Egg;
 	public PackedSprite PS_Egg;
 
-	int TmpCnt = 0;
+	int HitCount = 0;
 
 	void Start() {
 		FrequentFunction.PlayOneShotAudio("Audio/Etc/ClickOn");
@@ -20,30 +20,30 @@ public class Popup_RandomBox : MonoBehaviour {
 		}
 		else {
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
-			double TmpCnt0 = (2 - (TmpTimeSpan.Hours%24));
-			double TmpCnt1 = (59 - (TmpTimeSpan.Minutes%60));
-			double TmpCnt2 = (59 - (TmpTimeSpan.Seconds%60));
-			Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("FullRandomBox"),TmpCnt0.ToString("N0"),TmpCnt1.ToString("N0"),TmpCnt2.ToString("N0")));
+			double RemainHours = (2 - (TmpTimeSpan.Hours%24));
+			double RemainMinutes = (59 - (TmpTimeSpan.Minutes%60));
+			double RemainSeconds = (59 - (TmpTimeSpan.Seconds%60));
+			Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("FullRandomBox"),RemainHours.ToString("N0"),RemainMinutes.ToString("N0"),RemainSeconds.ToString("N0")));
 			Click_BtnClose();
 		}
 	}
 
 	void RenewUI() {
-		int TmpValue = 1000-GameData.eventData.RandomBoxHP.get();
-		float TmpTime = (float)TmpValue/(float)1000;
+		int RemainHP = 1000-GameData.eventData.RandomBoxHP.get();
+		float RateOfHP = (float)RemainHP/(float)1000;
 
-		Lbl_HP.Text = TmpValue.ToString("N0");
-		Prg_HP.Value = TmpTime;
+		Lbl_HP.Text = RemainHP.ToString("N0");
+		Prg_HP.Value = RateOfHP;
 
-		if(TmpTime > 0.7f){
+		if(RateOfHP > 0.7f){
 			Lbl_HP.SetColor(Color.green);
-		}else if(TmpTime > 0.3f){
+		}else if(RateOfHP > 0.3f){
 			Lbl_HP.SetColor(Color.yellow);
 		}else{
 			Lbl_HP.SetColor(Color.red);
 		}
 
-		if(TmpTime > 0.5f){
+		if(RateOfHP > 0.5f){
 			PS_Egg.PlayAnim(0);
 		}else{
 			PS_Egg.PlayAnim(1);
@@ -57,9 +57,9 @@ public class Popup_RandomBox : MonoBehaviour {
 			GameData.eventData.RandomBoxHP.Add(1);
 			RenewUI();
 			StartCoroutine(ShakeInCoroutine());
-			TmpCnt += 1;
-			if(TmpCnt % 50 == 0) {
-				TmpCnt = 0;
+			HitCount += 1;
+			if(HitCount % 50 == 0) {
+				HitCount = 0;
 				GameData.SaveGameData();
 			}
 		}

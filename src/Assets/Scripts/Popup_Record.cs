@@ -52,16 +52,16 @@ public class Popup_Record : MonoBehaviour {
 			Lbl_TotalPlay.Text = GameData.record.TotalRankGame.get().ToString("N0");
 			Lbl_WinPlay.Text = GameData.record.WinRankGame.get().ToString("N0");
 			
-			float TmpValue = (float)GameData.record.WinRankGame.get() / (float)GameData.record.TotalRankGame.get();
-			Lbl_WinRate.Text = (TmpValue*100.0f).ToString("N2") +"%";
+			float WinRate = (float)GameData.record.WinRankGame.get() / (float)GameData.record.TotalRankGame.get();
+			Lbl_WinRate.Text = (WinRate*100.0f).ToString("N2") +"%";
 			
-			if(TmpValue < 0.25f) {
+			if(WinRate < 0.25f) {
 				Lbl_WinRate.SetColor(Color.red);
 			}
-			else if(TmpValue < 0.50f) {
+			else if(WinRate < 0.50f) {
 				Lbl_WinRate.SetColor(Color.yellow);
 			}
-			else if(TmpValue < 0.75f) {
+			else if(WinRate < 0.75f) {
 				Lbl_WinRate.SetColor(Color.white);
 			}
 			else {
@@ -77,16 +77,16 @@ public class Popup_Record : MonoBehaviour {
 		if(GameData.record.TotalFire.get() > 0) {
 			Lbl_TotalFire.Text = GameData.record.TotalFire.get().ToString("N0");
 			
-			float TmpValue = (float)GameData.record.ValidFire.get() / (float)GameData.record.TotalFire.get();
-			Lbl_ValidRate.Text = (TmpValue*100.0f).ToString("N2") +"%";
+			float ValidRate = (float)GameData.record.ValidFire.get() / (float)GameData.record.TotalFire.get();
+			Lbl_ValidRate.Text = (ValidRate*100.0f).ToString("N2") +"%";
 			
-			if(TmpValue < 0.25f) {
+			if(ValidRate < 0.25f) {
 				Lbl_ValidRate.SetColor(Color.red);
 			}
-			else if(TmpValue < 0.50f) {
+			else if(ValidRate < 0.50f) {
 				Lbl_ValidRate.SetColor(Color.yellow);
 			}
-			else if(TmpValue < 0.75f) {
+			else if(ValidRate < 0.75f) {
 				Lbl_ValidRate.SetColor(Color.white);
 			}
 			else {
@@ -94,16 +94,16 @@ public class Popup_Record : MonoBehaviour {
 			}
 			
 			if(GameData.record.ValidFire.get() > 0) {
-				float TmpValue1 = (float)GameData.record.CriticalFire.get() / (float)GameData.record.ValidFire.get();
-				Lbl_CriticalRate.Text = (TmpValue1*100.0f).ToString("N2") +"%";
+				float CriticalRate = (float)GameData.record.CriticalFire.get() / (float)GameData.record.ValidFire.get();
+				Lbl_CriticalRate.Text = (CriticalRate*100.0f).ToString("N2") +"%";
 				
-				if(TmpValue1 < 0.25f) {
+				if(CriticalRate < 0.25f) {
 					Lbl_CriticalRate.SetColor(Color.red);
 				}
-				else if(TmpValue1 < 0.50f) {
+				else if(CriticalRate < 0.50f) {
 					Lbl_CriticalRate.SetColor(Color.yellow);
 				}
-				else if(TmpValue1 < 0.75f) {
+				else if(CriticalRate < 0.75f) {
 					Lbl_CriticalRate.SetColor(Color.white);
 				}
 				else {

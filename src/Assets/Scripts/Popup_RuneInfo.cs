@@ -14,15 +14,15 @@ public class Popup_RuneInfo : MonoBehaviour {
 	
 	int Index = 0;
 	
-	public void Init(int TmpIndex) {
+	public void Init(int runeIndex) {
 
 		Btn_ComposeRune.SetActive(false);
 		if(VC_Function.CheckVersion(6)) {
 			Btn_ComposeRune.SetActive(true);
 		}
 
-		Index = TmpIndex;
-		Rune TmpRune = GameData.runes[TmpIndex];
+		Index = runeIndex;
+		Rune TmpRune = GameData.runes[runeIndex];
 		if(TmpRune != null)
 		{
 			Lbl_Name.Text = Mng_Text.GetRuneName(TmpRune.Class.get());
@@ -30,8 +30,8 @@ public class Popup_RuneInfo : MonoBehaviour {
 			string TmpName = Mng_Text.CombineString("Txt_Rune",TmpRune.Class.get().ToString());
 			string TmpPath = Mng_Text.CombineString("AssetBundle/Textures/",TmpName);
 			PS_Texture.SetTexture(Manager_AssetBundle.instance.GetObject(TmpPath,"Prefabs",TmpName,typeof(Texture2D)) as Texture2D);
-			int TmpInt = AbilityData.GetRuneAbilities(TmpRune.Type.get(),TmpRune.Class.get(),TmpRune.Level.get());
-			Lbl_Abilities.Text = string.Format(Localization.instance.Get("RuneAbilities"),TmpInt.ToString("N0"));
+			int RuneDamage = AbilityData.GetRuneAbilities(TmpRune.Type.get(),TmpRune.Class.get(),TmpRune.Level.get());
+			Lbl_Abilities.Text = string.Format(Localization.instance.Get("RuneAbilities"),RuneDamage.ToString("N0"));
 
 			bool TmpIsEquiped = false;
 			for(int i=0;i<3;++i)
@@ -63,8 +63,8 @@ public class Popup_RuneInfo : MonoBehaviour {
 		if(GameData.user.RuneSlot.get() < 1)
 		{
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
-			int TmpInt = GetPriceOfPurchaseRuneSlot();
-			Mng_MessageBox.instance.CreateMessageBox_OKCancel(string.Format(Localization.instance.Get("PurchaseRuneSlot"),TmpInt.ToString("N0")),gameObject,"PurchaseRuneSlot");				
+			int Price = GetPriceOfPurchaseRuneSlot();
+			Mng_MessageBox.instance.CreateMessageBox_OKCancel(string.Format(Localization.instance.Get("PurchaseRuneSlot"),Price.ToString("N0")),gameObject,"PurchaseRuneSlot");				
 		}
 		else
 		{
@@ -79,8 +79,8 @@ public class Popup_RuneInfo : MonoBehaviour {
 		if(GameData.user.RuneSlot.get() < 2)
 		{
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
-			int TmpInt = GetPriceOfPurchaseRuneSlot();
-			Mng_MessageBox.instance.CreateMessageBox_OKCancel(string.Format(Localization.instance.Get("PurchaseRuneSlot"),TmpInt.ToString("N0")),gameObject,"PurchaseRuneSlot");
+			int Price = GetPriceOfPurchaseRuneSlot();
+			Mng_MessageBox.instance.CreateMessageBox_OKCancel(string.Format(Localization.instance.Get("PurchaseRuneSlot"),Price.ToString("N0")),gameObject,"PurchaseRuneSlot");
 		}
 		else
 		{

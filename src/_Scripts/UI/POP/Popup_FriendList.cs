@@ -30,14 +30,14 @@ public class Popup_FriendList : PopupParent
 		{
 			SL_Friends.ClearList(true);
 			
-			UIListItemContainer LIC_Pet = (UIListItemContainer)Resources.Load("Prefabs/Etc/LIC", typeof(UIListItemContainer));
+			UIListItemContainer LIC_Prefab = (UIListItemContainer)Resources.Load("Prefabs/Etc/LIC", typeof(UIListItemContainer));
 		
 			FriendInfoInTotal FriendPrefab = (FriendInfoInTotal)Resources.Load("Prefabs/MainMenu/FriendInfoInTotal", typeof(FriendInfoInTotal));
 			
 			SL_Friends.positionItemsImmediately = true;
 			for(int i=0; i<Manager_Facebook.instance.friends.Count; i++)
 			{
-				UIListItemContainer newLIC = (UIListItemContainer)GameObject.Instantiate(LIC_Pet);
+				UIListItemContainer newLIC = (UIListItemContainer)GameObject.Instantiate(LIC_Prefab);
 				
 				FriendInfoInTotal loadedObject = (FriendInfoInTotal)GameObject.Instantiate(FriendPrefab, newLIC.transform.position, newLIC.transform.rotation);
 				loadedObject.SetData(i+1, Manager_Facebook.instance.friends[i]);

@@ -135,10 +135,10 @@ public class Popup_GetPet : MonoBehaviour
 
 		if(AvailableTurboSpeed)
 		{
-			int Event = 0;
-			Event = Input.touchCount;
+			int TouchCount = 0;
+			TouchCount = Input.touchCount;
 			
-			if(Event > 0)
+			if(TouchCount > 0)
 			{
 				Time.timeScale = 5;
 			}

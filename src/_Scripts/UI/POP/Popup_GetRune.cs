@@ -25,9 +25,9 @@ public class Popup_GetRune : MonoBehaviour
 		SkinnedMeshRenderer skinmesh = GO_RuneBox.GetComponentInChildren<SkinnedMeshRenderer>();
 		if(skinmesh != null)
 		{
-			string BallName = Mng_Text.CombineString ("Txt_RuneBox", runeType.ToString());
-			string AssetName = Mng_Text.CombineString ("AssetBundle/Textures/", BallName);
-			skinmesh.material.mainTexture = (Texture2D)Manager_AssetBundle.instance.GetObject(AssetName, "Prefabs", BallName, typeof(Texture2D));
+			string BoxName = Mng_Text.CombineString ("Txt_RuneBox", runeType.ToString());
+			string AssetName = Mng_Text.CombineString ("AssetBundle/Textures/", BoxName);
+			skinmesh.material.mainTexture = (Texture2D)Manager_AssetBundle.instance.GetObject(AssetName, "Prefabs", BoxName, typeof(Texture2D));
 		}
 		
 		Lbl_Name.Text = Mng_Text.GetRuneName (rune.Class.get());
@@ -106,10 +106,10 @@ public class Popup_GetRune : MonoBehaviour
 
 		if(AvailableTurboSpeed)
 		{
-			int Event = 0;
-			Event = Input.touchCount;
+			int TouchCount = 0;
+			TouchCount = Input.touchCount;
 			
-			if(Event > 0)
+			if(TouchCount > 0)
 			{
 				Time.timeScale = 5;
 			}

@@ -54,8 +54,8 @@ public class Popup_IllustratedBook : PopupParent
 	
 	public void RenewAll()
 	{
-		float f = ((float)GameData.GetCountOfPurchasePet() / (float)TotalCountOfPet.get())*100;
-		Lbl_PetCount.Text = string.Format(Localization.instance.Get("IllustratedBookPetCount"), TotalCountOfPet.get().ToString("N0"), GameData.GetCountOfPurchasePet().ToString("N0"), f.ToString("N0"));
+		float percent = ((float)GameData.GetCountOfPurchasePet() / (float)TotalCountOfPet.get())*100;
+		Lbl_PetCount.Text = string.Format(Localization.instance.Get("IllustratedBookPetCount"), TotalCountOfPet.get().ToString("N0"), GameData.GetCountOfPurchasePet().ToString("N0"), percent.ToString("N0"));
 		
 		RenewArrow();
 		RenewSlots();
@@ -85,7 +85,7 @@ public class Popup_IllustratedBook : PopupParent
 	
 	void RenewSlots()
 	{
-		int classCode = VC_Function.GetMaxClassOfPets();
+		int maxClass = VC_Function.GetMaxClassOfPets();
 		int i=0;
 		int count=0;
 		
@@ -96,7 +96,7 @@ public class Popup_IllustratedBook : PopupParent
 				break;
 			}
 			
-			if(AbilityData.GetPetClass(i) <= classCode)
+			if(AbilityData.GetPetClass(i) <= maxClass)
 			{
 				count++;
 			}
@@ -113,7 +113,7 @@ public class Popup_IllustratedBook : PopupParent
 
 			if(tempIndex < 165)
 			{
-				if(AbilityData.GetPetClass(tempIndex) <= classCode)
+				if(AbilityData.GetPetClass(tempIndex) <= maxClass)
 				{
 					Slots[j].Activate(tempIndex);
 					j++;
