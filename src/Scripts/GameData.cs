@@ -562,7 +562,7 @@ public class GameData : MonoBehaviour {
 			user.RankPoint.set(2999);
 		}
 		
-		bool willProtect = false;
+		bool tierChanged = false;
 		if(user.ProtectCount.get() <= 0)
 		{
 			int realLeague = user.GetRealLeague();
@@ -577,16 +577,16 @@ public class GameData : MonoBehaviour {
 					{
 						if(currentTier == realTier)
 						{
-							willProtect = false;
+							tierChanged = false;
 						}
 						else
 						{
-							willProtect = true;
+							tierChanged = true;
 						}
 					}
 					else
 					{
-						willProtect = true;
+						tierChanged = true;
 					}
 				}
 			}
@@ -596,20 +596,20 @@ public class GameData : MonoBehaviour {
 				{
 					if(currentTier == realTier)
 					{
-						willProtect = false;
+						tierChanged = false;
 					}
 					else
 					{
-						willProtect = true;
+						tierChanged = true;
 					}
 				}
 				else
 				{
-					willProtect = true;
+					tierChanged = true;
 				}
 			}
 
-			if(willProtect)
+			if(tierChanged)
 			{
 				user.League.set(realLeague);
 				user.Tier.set(realTier);
@@ -626,7 +626,7 @@ public class GameData : MonoBehaviour {
 		}
 		SaveGameData();
 
-		return willProtect;
+		return tierChanged;
 	}
 
 	public static int GetLeagueDownCutLine(int league, int tier)
@@ -657,17 +657,17 @@ public class GameData : MonoBehaviour {
 			ArrayList fbInviteIDList = (ArrayList)table["FBInviteID"];
 			if(fbInviteIDList != null)
 			{
-				bool check = true;
+				bool isNew = true;
 				for(int i = 0; i < fbInviteIDList.Count; i++)
 				{
 					if(string.Equals(FBID, fbInviteIDList[i].ToString()))
 					{
-						check = false;
+						isNew = false;
 						break;
 					}
 				}
 				
-				if(check)
+				if(isNew)
 				{
 					fbInviteIDList.Add(FBID);
 					table["FBInviteID"] = fbInviteIDList;
@@ -688,7 +688,7 @@ public class GameData : MonoBehaviour {
 			return false;
 		}
 		
-		bool check = false;
+		bool exists = false;
 		Hashtable table = JSON.JsonDecode(fbInvie) as Hashtable;
 		if(table != null)
 		{
@@ -699,22 +699,22 @@ public class GameData : MonoBehaviour {
 				{
 					if(string.Equals(FBID, fbInviteIDList[i].ToString()))
 					{
-						check = true;
+						exists = true;
 						break;
 					}
 				}
 			}
 		}
 		
-		return check;
+		return exists;
 	}
 	
 	private static string InitFBInviteID()
 	{
 		Hashtable table = new Hashtable();
-		ArrayList giftCodeList = new ArrayList();
+		ArrayList inviteIDList = new ArrayList();
 		
-		table["FBInviteID"] = giftCodeList;
+		table["FBInviteID"] = inviteIDList;
 		
 		string fbInvie = JSON.JsonEncode(table);
 		PlayerPrefs.SetString("FBInviteID", fbInvie);
@@ -744,17 +744,17 @@ public class GameData : MonoBehaviour {
 			ArrayList codeList = (ArrayList)table["GiftCode"];
 			if(codeList != null)
 			{
-				bool check = true;
+				bool isNew = true;
 				for(int i = 0; i < codeList.Count; i++)
 				{
 					if(string.Equals(giftCode, codeList[i].ToString()))
 					{
-						check = false;
+						isNew = false;
 						break;
 					}
 				}
 				
-				if(check)
+				if(isNew)
 				{
 					codeList.Add(giftCode);
 					table["GiftCode"] = codeList;
@@ -775,7 +775,7 @@ public class GameData : MonoBehaviour {
 			return false;
 		}
 		
-		bool check = false;
+		bool exists = false;
 		Hashtable table = JSON.JsonDecode(g_code) as Hashtable;
 		if(table != null)
 		{
@@ -786,14 +786,14 @@ public class GameData : MonoBehaviour {
 				{
 					if(string.Equals(giftCode, codeList[i].ToString()))
 					{
-						check = true;
+						exists = true;
 						break;
 					}
 				}
 			}
 		}
 		
-		return check;
+		return exists;
 	}
 	
 	private static string InitGiftCode()
@@ -821,35 +821,35 @@ public class GameData : MonoBehaviour {
 			ArrayList gifts = (ArrayList)table["Mailbox"];
 			if(gifts != null)
 			{
-				bool checkCode = true;
+				bool isNewCode = true;
 				for(int i = 0; i < gifts.Count; i++)
 				{
 					Hashtable elem = (Hashtable)gifts[i];
 					if(string.Equals(Code, elem["Code"].ToString()))
 					{
-						checkCode = false;
+						isNewCode = false;
 						break;
 					}
 				}
 				
-				if(checkCode)
+				if(isNewCode)
 				{
 					if(string.IsNullOrEmpty(Code))
 					{
 						while(true)
 						{
-							bool success = true;
+							bool isUnique = true;
 							Code = FrequentFunction.GetRandomValue(1, 1000000).ToString();
 							for(int i = 0; i < gifts.Count; i++)
 							{
 								Hashtable elem = (Hashtable)gifts[i];
 								if(string.Equals(Code, elem["Code"].ToString()))
 								{
-									success = false;
+									isUnique = false;
 								}
 							}
 							
-							if(success)
+							if(isUnique)
 							{
 								break;
 							}
@@ -991,7 +991,7 @@ public class GameData : MonoBehaviour {
 			{
 				while(true)
 				{
-					bool none = true;
+					bool noneExpired = true;
 					for(int i = 0; i < gifts.Count; i++)
 					{
 						Hashtable gift = (Hashtable)gifts[i];
@@ -999,12 +999,12 @@ public class GameData : MonoBehaviour {
 						if((endTime - GameServerManager.Instance.GetCurrentServerTime()).TotalSeconds < 0)
 						{
 							gifts.RemoveAt(i);
-							none = false;
+							noneExpired = false;
 							break;
 						}
 					}
 					
-					if(none)
+					if(noneExpired)
 					{
 						break;
 					}
@@ -1054,17 +1054,17 @@ public class GameData : MonoBehaviour {
 			ArrayList petList = (ArrayList)table["CollectPet"];
 			if(petList != null)
 			{
-				bool check = true;
+				bool isNew = true;
 				for(int i = 0; i < petList.Count; i++)
 				{
 					if(petType == Convert.ToInt32(petList[i]))
 					{
-						check = false;
+						isNew = false;
 						break;
 					}
 				}
 				
-				if(check)
+				if(isNew)
 				{
 					petList.Add(petType);
 					table["CollectPet"] = petList;
@@ -1084,7 +1084,7 @@ public class GameData : MonoBehaviour {
 			return false;
 		}
 		
-		bool check = false;
+		bool exists = false;
 		Hashtable table = JSON.JsonDecode(c_pet) as Hashtable;
 		if(table != null)
 		{
@@ -1095,14 +1095,14 @@ public class GameData : MonoBehaviour {
 				{
 					if(petType == Convert.ToInt32(petList[i]))
 					{
-						check = true;
+						exists = true;
 						break;
 					}
 				}
 			}
 		}
 		
-		return check;
+		return exists;
 	}
 	
 	private static string InitCollectPet()
@@ -1355,7 +1355,7 @@ public class GameData : MonoBehaviour {
 
 	public static PlayerData GetPlayerData(string JSON, bool ForBattle)
 	{
-		bool isTestPlay = false;
+		bool isComputer = false;
 		Hashtable table = Procurios.Public.JSON.JsonDecode(JSON) as Hashtable;
 		PlayerData playerData = new PlayerData();
 		playerData.UserID = table["did"].ToString();
@@ -1376,7 +1376,7 @@ public class GameData : MonoBehaviour {
 		
 		if(playerData.UserID == "ComputerMission")
 		{
-			isTestPlay = true;
+			isComputer = true;
 		}
 		
 		playerData.TrainerType = Convert.ToInt32(table["trainertype"]);
@@ -1441,7 +1441,7 @@ public class GameData : MonoBehaviour {
 
 		playerData.pet0.GrowthRate = (float)Convert.ToDouble(table["pet0growth"]);
 
-		if(isTestPlay)
+		if(isComputer)
 		{
 			playerData.pet0.GrowthRate = FrequentFunction.GetRandomValue(0.0f, 1.0f);
 		}
@@ -1507,7 +1507,7 @@ public class GameData : MonoBehaviour {
 		
 		playerData.pet1.GrowthRate = (float)Convert.ToDouble(table["pet1growth"]);
 		
-		if(isTestPlay)
+		if(isComputer)
 		{
 			playerData.pet1.GrowthRate = FrequentFunction.GetRandomValue(0.0f, 1.0f);
 		}
@@ -1622,7 +1622,7 @@ public class GameData : MonoBehaviour {
 		AbilityData.GetWeaponDefaultAbilities(botInfo.weapon.Type, botInfo.weapon.Level.get(), ref defaultBrightness, ref defaultDelay, ref defaultCriticalDelay);
 		AbilityData.GetWeaponBonusAbilities(botInfo.uniform, botInfo.finger, defaultBrightness, defaultDelay, defaultCriticalDelay, ref BrightnessRate, ref DelayRate, ref CriticalDelayRate);
 		defaultDelay += DelayRate;
-		float rate = botInfo.Delay / defaultDelay;
+		float delayRatio = botInfo.Delay / defaultDelay;
 
 		int type = -1;
 		switch(botInfo.weapon.Type)
@@ -1649,7 +1649,7 @@ public class GameData : MonoBehaviour {
 			AbilityData.GetWeaponDefaultAbilities(botInfo.weapon.Type, botInfo.weapon.Level.get(), ref defaultBrightness, ref defaultDelay, ref defaultCriticalDelay);
 			AbilityData.GetWeaponBonusAbilities(botInfo.uniform, botInfo.finger, defaultBrightness, defaultDelay, defaultCriticalDelay, ref BrightnessRate, ref DelayRate, ref CriticalDelayRate);
 			defaultDelay += DelayRate;
-			botInfo.Delay = defaultDelay * rate;
+			botInfo.Delay = defaultDelay * delayRatio;
 		}
 
 		if(botInfo.weapon.Level.get() < 10)
@@ -1775,26 +1775,26 @@ public class GameData : MonoBehaviour {
 
 		if(botInfo.pet0.TypeOfHead >= 0)
 		{
-			int tmpClass = AbilityData.GetPetClass(botInfo.pet0.TypeOfHead) + FrequentFunction.GetRandomValue(-1, 2);
-			if(tmpClass < 0)
+			int petClass = AbilityData.GetPetClass(botInfo.pet0.TypeOfHead) + FrequentFunction.GetRandomValue(-1, 2);
+			if(petClass < 0)
 			{
-				tmpClass = 0;
+				petClass = 0;
 			}
 			
-			if(tmpClass > maxClassOfPets)
+			if(petClass > maxClassOfPets)
 			{
-				tmpClass = maxClassOfPets;
+				petClass = maxClassOfPets;
 			}
 			
-			if(tmpClass == maxClassOfPets && FrequentFunction.GetRandomValue(0f, 1f) < 0.25f)
+			if(petClass == maxClassOfPets && FrequentFunction.GetRandomValue(0f, 1f) < 0.25f)
 			{
-				tmpClass = maxClassOfPets - 1;
+				petClass = maxClassOfPets - 1;
 			}
 			int rndType = 0;
 			while(true)
 			{
 				rndType = FrequentFunction.GetRandomValue(0, 165);
-				if(tmpClass == AbilityData.GetPetClass(rndType))
+				if(petClass == AbilityData.GetPetClass(rndType))
 				{
 					break;
 				}
@@ -1808,9 +1808,9 @@ public class GameData : MonoBehaviour {
 			{
 				if(botInfo.pet0.GetRateRuneDamage() > 0)
 				{
-					float tmpRate = botInfo.pet0.GetRateRuneDamage();
+					float runeDamageRate = botInfo.pet0.GetRateRuneDamage();
 					botInfo.pet0.RemoveRateRuneDamage();
-					botInfo.pet0.AddRateRuneDamage(tmpRate * FrequentFunction.GetRandomValue(0.9f, 1.1f));
+					botInfo.pet0.AddRateRuneDamage(runeDamageRate * FrequentFunction.GetRandomValue(0.9f, 1.1f));
 				}
 			}
 			if(botInfo.pet0.Level.get() < 0)
@@ -1851,26 +1851,26 @@ public class GameData : MonoBehaviour {
 		
 		if(botInfo.pet1.TypeOfHead >= 0)
 		{			
-			int tmpClass = AbilityData.GetPetClass(botInfo.pet1.TypeOfHead) + FrequentFunction.GetRandomValue(-1, 2);
-			if(tmpClass < 0)
+			int petClass = AbilityData.GetPetClass(botInfo.pet1.TypeOfHead) + FrequentFunction.GetRandomValue(-1, 2);
+			if(petClass < 0)
 			{
-				tmpClass = 0;
+				petClass = 0;
 			}
 			
-			if(tmpClass > maxClassOfPets)
+			if(petClass > maxClassOfPets)
 			{
-				tmpClass = maxClassOfPets;
+				petClass = maxClassOfPets;
 			}
 			
-			if(tmpClass == maxClassOfPets && FrequentFunction.GetRandomValue(0f, 1f) < 0.25f)
+			if(petClass == maxClassOfPets && FrequentFunction.GetRandomValue(0f, 1f) < 0.25f)
 			{
-				tmpClass = maxClassOfPets - 1;
+				petClass = maxClassOfPets - 1;
 			}
 			int rndType = 0;
 			while(true)
 			{
 				rndType = FrequentFunction.GetRandomValue(0, 165);
-				if(tmpClass == AbilityData.GetPetClass(rndType))
+				if(petClass == AbilityData.GetPetClass(rndType))
 				{
 					break;
 				}
@@ -1884,9 +1884,9 @@ public class GameData : MonoBehaviour {
 			{
 				if(botInfo.pet1.GetRateRuneDamage() > 0)
 				{
-					float tmpRate = botInfo.pet1.GetRateRuneDamage();
+					float runeDamageRate = botInfo.pet1.GetRateRuneDamage();
 					botInfo.pet1.RemoveRateRuneDamage();
-					botInfo.pet1.AddRateRuneDamage(tmpRate * FrequentFunction.GetRandomValue(0.9f, 1.1f));
+					botInfo.pet1.AddRateRuneDamage(runeDamageRate * FrequentFunction.GetRandomValue(0.9f, 1.1f));
 				}
 			}
 			
@@ -2330,9 +2330,9 @@ public class GameData : MonoBehaviour {
 		return botInfo;
 	}
 
-	public static DateTime ChangeToDate(DateTime TmpDateTime)
+	public static DateTime ChangeToDate(DateTime time)
 	{
-		return DateTime.ParseExact(TmpDateTime.ToString("yyyyMMdd"), "yyyyMMdd", null);
+		return DateTime.ParseExact(time.ToString("yyyyMMdd"), "yyyyMMdd", null);
 	}
 
 
@@ -2349,8 +2349,8 @@ public class GameData : MonoBehaviour {
 	{
 		StringBuilder sb = new StringBuilder();
 		Count %= 100;
-		int TmpSecond = (int)Time.time % 100;
-		sb.AppendFormat("{0}{1}{2}{3}", Identifier, Type.ToString("00"), Count.ToString("00"), TmpSecond.ToString("00"));
+		int second = (int)Time.time % 100;
+		sb.AppendFormat("{0}{1}{2}{3}", Identifier, Type.ToString("00"), Count.ToString("00"), second.ToString("00"));
 
 		return sb.ToString();
 	}
@@ -3238,28 +3238,28 @@ public class GameData : MonoBehaviour {
 		divideValue = (0.55f/ (maxStage * 16));
 		returnPlayer.CriticalRate = 0.05f + (computerRank * divideValue); //5%부터 시작
 
-        int tmpRunDamage = 0;
+        int runeDamage = 0;
         if(VC_Function.CheckVersion(2))
         {
             int maxRuneDamage = AbilityData.GetMaxTotalRuneAbility();
             if (StageIndex > 0)
             {
-                tmpRunDamage = (int)(((float)computerRank / (float)(16 * maxStage)) * maxRuneDamage * 0.8f);
+                runeDamage = (int)(((float)computerRank / (float)(16 * maxStage)) * maxRuneDamage * 0.8f);
             }
-            if (tmpRunDamage > maxRuneDamage)
+            if (runeDamage > maxRuneDamage)
             {
-                tmpRunDamage = maxRuneDamage;
+                runeDamage = maxRuneDamage;
             }
         }
-        returnPlayer.RuneDamage = tmpRunDamage;
+        returnPlayer.RuneDamage = runeDamage;
 
-		float tmpDelay = 6 + StageIndex * (-3f / (float)(maxStage - 1));
+		float delay = 6 + StageIndex * (-3f / (float)(maxStage - 1));
 		if(MissionIndex >= 16)
 		{
-            tmpDelay -= MissionIndex * 0.0075f;
+            delay -= MissionIndex * 0.0075f;
 		}
-		tmpDelay = FrequentFunction.GetRandomValue(tmpDelay, tmpDelay + 0.5f) + FrequentFunction.GetRandomValue(0.1f, 0.2f);
-		returnPlayer.Delay = tmpDelay;
+		delay = FrequentFunction.GetRandomValue(delay, delay + 0.5f) + FrequentFunction.GetRandomValue(0.1f, 0.2f);
+		returnPlayer.Delay = delay;
         
 		float lastPoint = (float)(40f / (maxStage - 1));
 		returnPlayer.LastShot = (int)(5 + (StageIndex * lastPoint));
@@ -3608,12 +3608,12 @@ public class GameData : MonoBehaviour {
 		float runeDamageEatRate = AbilityData.GetEatRuneDamageRate(0, 0);
 		float runeDamageEatMax = AbilityData.GetEatRuneDamageRate(VC_Function.GetMaxClassOfRunes(), 4);
 		float maxEnforceValueByStage = (runeDamageEatMax - runeDamageEatRate) * 0.8f;
-		float tmpRate = 0.0f;
+		float runeDamageRate = 0.0f;
 		int eatCount = 0;
 		if(VC_Function.CheckVersion(3) && StageIndex >= 3)
 		{
-			tmpRate = computerRank * (maxEnforceValueByStage / (maxStage * 16));
-            tmpRate *= FrequentFunction.GetRandomValue(0.9f, 1.1f);
+			runeDamageRate = computerRank * (maxEnforceValueByStage / (maxStage * 16));
+            runeDamageRate *= FrequentFunction.GetRandomValue(0.9f, 1.1f);
 
             if (StageIndex < VC_Function.GetMaxStage())
             {
@@ -3628,11 +3628,11 @@ public class GameData : MonoBehaviour {
                 eatCount = 5;
             }
 		}
-        if(tmpRate > runeDamageEatMax)
+        if(runeDamageRate > runeDamageEatMax)
 		{
-			tmpRate = runeDamageEatMax;
+			runeDamageRate = runeDamageEatMax;
 		}
-        returnPlayer.pet0.AddRateRuneDamage(tmpRate * eatCount);
+        returnPlayer.pet0.AddRateRuneDamage(runeDamageRate * eatCount);
 		
 		int petLegType = 0;
 		if(StageIndex < maxStage)
@@ -3733,12 +3733,12 @@ public class GameData : MonoBehaviour {
 		returnPlayer.pet1.InitAbilitiesRate(true);
 
         //펫1 강화
-		tmpRate = 0.0f;
+		runeDamageRate = 0.0f;
 		eatCount = 0;
         if (VC_Function.CheckVersion(3) && StageIndex >= 3)
         {
-            tmpRate = computerRank * (maxEnforceValueByStage / (maxStage * 16));
-            tmpRate *= FrequentFunction.GetRandomValue(0.9f, 1.1f);
+            runeDamageRate = computerRank * (maxEnforceValueByStage / (maxStage * 16));
+            runeDamageRate *= FrequentFunction.GetRandomValue(0.9f, 1.1f);
 
             if (StageIndex < VC_Function.GetMaxStage())
             {
@@ -3753,11 +3753,11 @@ public class GameData : MonoBehaviour {
                 eatCount = 5;
             }
         }
-        if (tmpRate > runeDamageEatMax)
+        if (runeDamageRate > runeDamageEatMax)
         {
-            tmpRate = runeDamageEatMax;
+            runeDamageRate = runeDamageEatMax;
         }
-        returnPlayer.pet1.AddRateRuneDamage(tmpRate * eatCount);
+        returnPlayer.pet1.AddRateRuneDamage(runeDamageRate * eatCount);
 
 		petLegType = 0;
 		if(StageIndex < maxStage)
@@ -3951,9 +3951,9 @@ public class GameData : MonoBehaviour {
 				NickNameIndex = i;
 				if(i > 0)
 				{
-					float min = NickNameArray[i] - NickNameArray[i - 1];
-					double temp = KillCount - NickNameArray[i - 1];
-					percent = (float)(temp / min);
+					float range = NickNameArray[i] - NickNameArray[i - 1];
+					double killsInRange = KillCount - NickNameArray[i - 1];
+					percent = (float)(killsInRange / range);
 				}
 				else
 				{

@@ -45,11 +45,11 @@ public class Pet
         RateCriticalRate = pet.RateCriticalRate;
     }
 
-    public Pet(string code, int ht, float g)
+    public Pet(string code, int typeOfHead, float growthRate)
     {
         Code = code;
-        TypeOfHead = ht;
-        GrowthRate = g;
+        TypeOfHead = typeOfHead;
+        GrowthRate = growthRate;
     }
 
     //
@@ -57,7 +57,7 @@ public class Pet
     //
     public void InitAbilitiesRate(bool Init)
     {
-        float TmpDamageRate = 0.0f;
+        float runeDamageRate = 0.0f;
         if (Init == true)
         {
             EatRune.Set(0);
@@ -65,30 +65,30 @@ public class Pet
         }
         else
         {
-            TmpDamageRate = GetRateRuneDamage();
+            runeDamageRate = GetRateRuneDamage();
         }
         RateDamage = FrequentFunction.GetRandomValue(0.4f, 0.5f);
         RateAttackSpeed = FrequentFunction.GetRandomValue(0.0f, 1.0f - RateDamage);
 
         RateCriticalRate = (1.0f - (RateDamage + RateAttackSpeed));
-        RateDamage += TmpDamageRate;
+        RateDamage += runeDamageRate;
         Condition.Set(FrequentFunction.GetRandomValue(0, 5));
     }
 
     public float GetRateRuneDamage()
     {
-        float TmpRuneDamageRate = (RateDamage + RateAttackSpeed + RateCriticalRate) - 1.0f;
+        float runeDamageRate = (RateDamage + RateAttackSpeed + RateCriticalRate) - 1.0f;
 
-        if (Math.Abs(TmpRuneDamageRate) < 0.005f || TmpRuneDamageRate < 0.0f)
+        if (Math.Abs(runeDamageRate) < 0.005f || runeDamageRate < 0.0f)
         {
-            TmpRuneDamageRate = 0.0f;
+            runeDamageRate = 0.0f;
         }
-        return TmpRuneDamageRate;
+        return runeDamageRate;
     }
 
-    public void AddRateRuneDamage(float TmpRateRuneDamage)
+    public void AddRateRuneDamage(float rate)
     {
-        RateDamage += TmpRateRuneDamage;
+        RateDamage += rate;
     }
 
     public void RemoveRateRuneDamage()

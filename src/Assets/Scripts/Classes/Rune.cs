@@ -15,12 +15,12 @@ public class Rune
     {
     }
 
-    public Rune(string code, int type, int TmpClass, int TmpLevel)
+    public Rune(string code, int type, int runeClass, int level)
     {
         Code = code;
         Type.Set(type);
-        Class.Set(TmpClass);
-        Level.Set(TmpLevel);
+        Class.Set(runeClass);
+        Level.Set(level);
     }
 
     //
