@@ -1027,9 +1027,7 @@ public class GameData : MonoBehaviour {
 	
 	private static string LoadMailboxJSON()
 	{
-		string mailbox = PlayerPrefs.GetString("Mailbox", string.Empty);
-				
-		return mailbox;
+		return PlayerPrefs.GetString("Mailbox", string.Empty);
 	}
 	
 	/////////// CollectPet ///////////
@@ -2609,8 +2607,7 @@ public class GameData : MonoBehaviour {
 		
 		string jsonString = JSON.JsonEncode(table);
 		string inEncode = GetEncrytString(jsonString);
-		string savedData = Convert.ToBase64String(Encoding.UTF8.GetBytes(inEncode));
-		return savedData;
+		return Convert.ToBase64String(Encoding.UTF8.GetBytes(inEncode));
 	}
 
 	public static bool IsThereGameData()
@@ -3244,7 +3241,7 @@ public class GameData : MonoBehaviour {
             int maxRuneDamage = AbilityData.GetMaxTotalRuneAbility();
             if (StageIndex > 0)
             {
-                runeDamage = (int)(((float)computerRank / (float)(16 * maxStage)) * maxRuneDamage * 0.8f);
+                runeDamage = (int)(((float)computerRank / (16 * maxStage)) * maxRuneDamage * 0.8f);
             }
             if (runeDamage > maxRuneDamage)
             {
@@ -3253,7 +3250,7 @@ public class GameData : MonoBehaviour {
         }
         returnPlayer.RuneDamage = runeDamage;
 
-		float delay = 6 + StageIndex * (-3f / (float)(maxStage - 1));
+		float delay = 6 + StageIndex * (-3f / (maxStage - 1));
 		if(MissionIndex >= 16)
 		{
             delay -= MissionIndex * 0.0075f;
@@ -3261,7 +3258,7 @@ public class GameData : MonoBehaviour {
 		delay = FrequentFunction.GetRandomValue(delay, delay + 0.5f) + FrequentFunction.GetRandomValue(0.1f, 0.2f);
 		returnPlayer.Delay = delay;
         
-		float lastPoint = (float)(40f / (maxStage - 1));
+		float lastPoint = 40f / (maxStage - 1);
 		returnPlayer.LastShot = (int)(5 + (StageIndex * lastPoint));
         
 		int maxWeaponType = VC_Function.GetMaxTypeWeapon();
@@ -3663,7 +3660,7 @@ public class GameData : MonoBehaviour {
 		if(StageIndex < maxStage - 1)
 		{
 			float multiply = 0.5f;
-			if(StageIndex > (float)maxStage / 2.0f)
+			if(StageIndex > maxStage / 2.0f)
 			{
 				multiply = 0.65f;
 			}
@@ -3799,22 +3796,22 @@ public class GameData : MonoBehaviour {
 		float criticalRate = 0f;
 		switch(SRankType)
 		{
-		case 0:
+		case (int)SpecialRankType.Normal:
 			hitRate = FrequentFunction.GetRandomValue(0.5f, 0.6f);
 			criticalRate = FrequentFunction.GetRandomValue(0.05f, 0.1f);
 			break;
 			
-		case 1:
+		case (int)SpecialRankType.Speed:
 			hitRate = FrequentFunction.GetRandomValue(0.8f, 1.0f);
 			criticalRate = FrequentFunction.GetRandomValue(0.05f, 0.1f);
 			break;
 			
-		case 2:
+		case (int)SpecialRankType.Bird:
 			hitRate = FrequentFunction.GetRandomValue(0.8f, 1.0f);
 			criticalRate = FrequentFunction.GetRandomValue(0.8f, 1.0f);
 			break;
 			
-		case 3:
+		case (int)SpecialRankType.Big:
 			hitRate = FrequentFunction.GetRandomValue(0.9f, 1.0f);
 			criticalRate = FrequentFunction.GetRandomValue(0.8f, 1.0f);
 			break;
@@ -3972,8 +3969,7 @@ public class GameData : MonoBehaviour {
 
 	public static SpecialRankType GetMissionType(int MissionIndex)
 	{
-		SpecialRankType SRankType = SpecialRankType.Normal;
-		return SRankType;
+		return SpecialRankType.Normal;
 	}
 
 	public static string GetRandomUserID()
