@@ -231,7 +231,7 @@ public class AIEnemy : AIBase
         BeZeroVelocity();
         if (!OnRunAway)
         {
-            if (Mng_Spawner.instance.spawnType == 0)
+            if (Mng_Spawner.instance.spawnType == SpawnType.Normal)
             {
                 if (Random.Range(0f, 1f) <= 0.7f)
                 {
@@ -342,7 +342,7 @@ public class AIEnemy : AIBase
                 break;
         }
         Damage *= specialDamage;
-        if (specialDamage > 1f && striker == 0)
+        if (specialDamage > 1f && striker == StrikerType.User)
         {
             Mng_Effect.instance.CreateSpecialHit(HitPos);
         }
@@ -362,33 +362,33 @@ public class AIEnemy : AIBase
             }
         }
 
-        string text = string.Empty;
+        string damageText = string.Empty;
         float LastShotDam = 0;
         if (CurrentHP - (Damage + SkillDamage) <= 0f)
         {
             LastShotDam = TotalHP * 0.2f;
-            text = Localization.instance.Get("LastShotInText");
+            damageText = Localization.instance.Get("LastShotInText");
         }
 
         switch (targetType)
         {
             case TargetColliderType.Anal:
-                text = Mng_Text.CombineString(text, Localization.instance.Get("AShotInText"));
+                damageText = Mng_Text.CombineString(damageText, Localization.instance.Get("AShotInText"));
                 break;
 
             case TargetColliderType.Jot:
-                text = Mng_Text.CombineString(text, Localization.instance.Get("FShotInText"));
+                damageText = Mng_Text.CombineString(damageText, Localization.instance.Get("FShotInText"));
                 break;
 
             case TargetColliderType.TitLeft:
-                text = Mng_Text.CombineString(text, Localization.instance.Get("UShotInText"));
+                damageText = Mng_Text.CombineString(damageText, Localization.instance.Get("UShotInText"));
                 break;
 
             case TargetColliderType.TitRight:
-                text = Mng_Text.CombineString(text, Localization.instance.Get("UShotInText"));
+                damageText = Mng_Text.CombineString(damageText, Localization.instance.Get("UShotInText"));
                 break;
         }
-        text = Mng_Text.CombineString(text, (Damage + LastShotDam + SkillDamage).ToString("N0"));
+        damageText = Mng_Text.CombineString(damageText, (Damage + LastShotDam + SkillDamage).ToString("N0"));
 
         Color textColor;
 
@@ -423,7 +423,7 @@ public class AIEnemy : AIBase
 
         HitPos += Random.insideUnitSphere;
 
-        Mng_Effect.instance.CreateTextDamage(HitPos, text, textColor, OnCritical);
+        Mng_Effect.instance.CreateTextDamage(HitPos, damageText, textColor, OnCritical);
 
         if (Damage > 0f)
         {
@@ -509,9 +509,9 @@ public class AIEnemy : AIBase
             {
                 Prg_Health.transform.position = transform.TransformPoint(0, 3f, 0);
 
-                Vector3 TmpRot = Camera.main.transform.eulerAngles;
-                TmpRot.z = 0;
-                Prg_Health.transform.eulerAngles = TmpRot;
+                Vector3 cameraAngles = Camera.main.transform.eulerAngles;
+                cameraAngles.z = 0;
+                Prg_Health.transform.eulerAngles = cameraAngles;
             }
             else
             {
@@ -555,8 +555,8 @@ public class AIEnemy : AIBase
         {
             string ObjectName = Mng_Text.CombineString("RagDoll", EnemyType.ToString());
             string Path = Mng_Text.CombineString("AssetBundle/RagDoll/", ObjectName);
-            GameObject obj = Instantiate(Manager_AssetBundle.instance.GetObject(Path, "Prefabs", ObjectName, typeof(GameObject)), transform.position, transform.rotation) as GameObject;
-            RagDoll ragDoll = obj.GetComponent<RagDoll>();
+            GameObject ragDollObject = Instantiate(Manager_AssetBundle.instance.GetObject(Path, "Prefabs", ObjectName, typeof(GameObject)), transform.position, transform.rotation) as GameObject;
+            RagDoll ragDoll = ragDollObject.GetComponent<RagDoll>();
             CopyTransformsRecurse(AE.RootAnimation.transform, ragDoll.RootAnimation);
             ragDoll.Init(targetCollider);
         }

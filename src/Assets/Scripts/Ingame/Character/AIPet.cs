@@ -138,12 +138,12 @@ public class AIPet : AIBase
 		{
 			float MovingSpeedAbility = 0;
 		
-			float AbilityValue_EnemyMoveSpeed = 0f;
-			float AbilityValue_EnemyHp = 0f;
-			float AbilityValue_Unknown = 0f;
+			float AbilityValue_MovingSpeed = 0f;
+			float AbilityValue_LeagueBonusRate = 0f;
+			float AbilityValue_GoldBonusRate = 0f;
 			
-			AbilityData.GetAnimalAbilities(animal.Type, ref AbilityValue_EnemyMoveSpeed, ref AbilityValue_EnemyHp, ref AbilityValue_Unknown);
-			MovingSpeedAbility += AbilityValue_EnemyMoveSpeed;
+			AbilityData.GetAnimalAbilities(animal.Type, ref AbilityValue_MovingSpeed, ref AbilityValue_LeagueBonusRate, ref AbilityValue_GoldBonusRate);
+			MovingSpeedAbility += AbilityValue_MovingSpeed;
 		
 			this.MovingSpeed += MovingSpeedAbility;
 		}
@@ -210,9 +210,9 @@ public class AIPet : AIBase
 		//명찰
 		Tf_Arrow.position = transform.TransformPoint(0f, 2.5f, 0f);	
 				
-		Vector3 TmpEulerAngles = Camera.main.transform.eulerAngles;
-		TmpEulerAngles.z = 0f;
-		Tf_Arrow.eulerAngles = TmpEulerAngles;
+		Vector3 cameraAngles = Camera.main.transform.eulerAngles;
+		cameraAngles.z = 0f;
+		Tf_Arrow.eulerAngles = cameraAngles;
 				
 		//게임중이 아님.
 		if(GameManager.gameState != GameState.Play)
@@ -458,17 +458,17 @@ public class AIPet : AIBase
 	
 	public void BeStunned(float LastTime, bool DieAnim)
 	{
-		float TmpTime = Mng_Timer.PlayTime + LastTime;
+		float endTime = Mng_Timer.PlayTime + LastTime;
 		
 		if(this.IsStunned == false)
 		{
-			StunEndTime = TmpTime;
+			StunEndTime = endTime;
 		}
 		else
 		{
 			//프리징시 이전 것보다 길다면 갱신.
-			if(StunEndTime < TmpTime)
-				StunEndTime = TmpTime;
+			if(StunEndTime < endTime)
+				StunEndTime = endTime;
 		}
 		
 		this.IsStunned = true;
@@ -497,9 +497,9 @@ public class AIPet : AIBase
 		{
 			Lbl_Name.transform.position = transform.TransformPoint(0f, 2f, 0f);	
 			
-			Vector3 TmpRot = Camera.main.transform.eulerAngles;
-			TmpRot.z = 0f;
-			Lbl_Name.transform.eulerAngles = TmpRot;
+			Vector3 cameraAngles = Camera.main.transform.eulerAngles;
+			cameraAngles.z = 0f;
+			Lbl_Name.transform.eulerAngles = cameraAngles;
 			
 			if(Mng_Timer.PlayTime > HideTimeOfName)
 			{
@@ -512,18 +512,18 @@ public class AIPet : AIBase
 	}
 	
 	
-	public void ChangeTextureColor(Color TmpColor)
+	public void ChangeTextureColor(Color color)
 	{
 		SkinnedMeshRenderer SkinMesh = petHead.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
 		if(SkinMesh != null)
 		{
-			SkinMesh.material.color = TmpColor;
+			SkinMesh.material.color = color;
 			
 		}
 		
 		if(petLegs.Mt_Renderer != null)
 		{
-			petLegs.Mt_Renderer.material.color = TmpColor;
+			petLegs.Mt_Renderer.material.color = color;
 		}
 	}
 	
