@@ -19,11 +19,11 @@ public class SkillParent : MonoBehaviour
 		InitAbilities();
 	}
 
-	public void Init(int TmpPlayerIndex, StrikerType TmpStrikerType, int TmpTotalPointAbilities)
+	public void Init(int pIndex, StrikerType striker, int totalPointAbilities)
 	{
-		playerIndex = TmpPlayerIndex;
-		strikerType = TmpStrikerType;
-		TotalPointAbilities = TmpTotalPointAbilities;
+		playerIndex = pIndex;
+		strikerType = striker;
+		TotalPointAbilities = totalPointAbilities;
 
 		InitAbilities();
 	}
@@ -46,7 +46,7 @@ public class SkillParent : MonoBehaviour
 	{
 		Mng_Spawner.instance.AutoSpawn();
 
-		AIEnemy tmpAIEnemy = null;
+		AIEnemy nearestEnemy = null;
 		AIEnemy[] aiEnemies = FindObjectsOfType(typeof(AIEnemy)) as AIEnemy[];
 		if (aiEnemies != null && aiEnemies.Length > 0) {
 			int startIndex = -1;
@@ -57,24 +57,24 @@ public class SkillParent : MonoBehaviour
 				}
 			}
 			if (startIndex >= 0) {
-				tmpAIEnemy = aiEnemies[startIndex];
-				float tmpDistance = Vector3.Distance(transform.position, tmpAIEnemy.transform.position);
+				nearestEnemy = aiEnemies[startIndex];
+				float nearestDistance = Vector3.Distance(transform.position, nearestEnemy.transform.position);
 				for (int i = 0; i < aiEnemies.Length; i++) {
-					if (!aiEnemies[i].IsDead && tmpDistance > Vector3.Distance(transform.position, aiEnemies[i].transform.position)) {
-						tmpAIEnemy = aiEnemies[i];
-						tmpDistance = Vector3.Distance(transform.position, aiEnemies[i].transform.position);	
+					if (!aiEnemies[i].IsDead && nearestDistance > Vector3.Distance(transform.position, aiEnemies[i].transform.position)) {
+						nearestEnemy = aiEnemies[i];
+						nearestDistance = Vector3.Distance(transform.position, aiEnemies[i].transform.position);	
 					}
 				}
 			}
 		}
-		return tmpAIEnemy;
+		return nearestEnemy;
 	}
 
 	protected AIEnemy GetTargetFarEnemy()
 	{
 		Mng_Spawner.instance.AutoSpawn();
 
-		AIEnemy tmpAIEnemy = null;
+		AIEnemy farthestEnemy = null;
 		AIEnemy[] aiEnemies = FindObjectsOfType(typeof(AIEnemy)) as AIEnemy[];
 		if (aiEnemies != null && aiEnemies.Length > 0) {
 			int startIndex = -1;
@@ -85,16 +85,16 @@ public class SkillParent : MonoBehaviour
 				}
 			}
 			if (startIndex >= 0) {
-				tmpAIEnemy = aiEnemies[startIndex];
-				float tmpDistance = Vector3.Distance(transform.position, tmpAIEnemy.transform.position);
+				farthestEnemy = aiEnemies[startIndex];
+				float farthestDistance = Vector3.Distance(transform.position, farthestEnemy.transform.position);
 				for (int i = 0; i < aiEnemies.Length; i++) {
-					if (!aiEnemies[i].IsDead && tmpDistance < Vector3.Distance(transform.position, aiEnemies[i].transform.position)) {
-						tmpAIEnemy = aiEnemies[i];
-						tmpDistance = Vector3.Distance(transform.position, aiEnemies[i].transform.position);	
+					if (!aiEnemies[i].IsDead && farthestDistance < Vector3.Distance(transform.position, aiEnemies[i].transform.position)) {
+						farthestEnemy = aiEnemies[i];
+						farthestDistance = Vector3.Distance(transform.position, aiEnemies[i].transform.position);	
 					}
 				}
 			}
 		}
-		return tmpAIEnemy;
+		return farthestEnemy;
 	}
 }

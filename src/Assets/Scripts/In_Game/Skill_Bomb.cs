@@ -6,8 +6,8 @@ public class Skill_Bomb : SkillParent
 	
 	protected override void InitAbilities(AIPet aiPet)
 	{
-		float tmpRandom = Random.Range(0.0f, 1.0f);
-		if (tmpRandom <= 0.6f)
+		float randomValue = Random.Range(0.0f, 1.0f);
+		if (randomValue <= 0.6f)
 		{
 			AIPet[] raidPets = FindObjectsOfType(typeof(AIPet)) as AIPet[];
 			if (raidPets != null && raidPets.Length > 0)

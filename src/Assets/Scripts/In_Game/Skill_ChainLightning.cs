@@ -22,9 +22,9 @@ public class Skill_ChainLightning : SkillParent
 		FindNextTarget(true);
 	}
 	
-	private void FindNextTarget(bool DeceaseCount)
+	private void FindNextTarget(bool DecreaseCount)
 	{
-		if (DeceaseCount)
+		if (DecreaseCount)
 		{
 			RemainCount--;
 		}
@@ -63,16 +63,16 @@ public class Skill_ChainLightning : SkillParent
 		}
 		else
 		{
-			bool tmpEnemyIsExist = false;
+			bool enemyWasHit = false;
 			if (Enemy != null && !Enemy.IsDead)
 			{
-				tmpEnemyIsExist = true;
+				enemyWasHit = true;
 				Enemy.OnDamaged(0, Damage, 0, TargetColliderType.Normal, strikerType, playerIndex, HitPos, transform.forward);
 				
 				Mng_Effect.instance.CreatePetHit(Enemy.transform.position + Vector3.up * Random.Range(0.2f, 0.8f));
 			}
 			
-			FindNextTarget(tmpEnemyIsExist);
+			FindNextTarget(enemyWasHit);
 		}
 	}
 }

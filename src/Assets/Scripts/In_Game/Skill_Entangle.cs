@@ -6,10 +6,10 @@ public class Skill_Entangle : MonoBehaviour
 	
 	public void Init(AIPet TargetPet, float LastTimeRate)
 	{
-		float tmpLastTime = 8.5f * LastTimeRate;
-		TargetPet.BeStunned(tmpLastTime, false);
+		float stunTime = 8.5f * LastTimeRate;
+		TargetPet.BeStunned(stunTime, false);
 		
-		SkillFinishTime = Mng_Timer.PlayTime + tmpLastTime;
+		SkillFinishTime = Mng_Timer.PlayTime + stunTime;
 	}
 	
 	void FixedUpdate()

@@ -41,10 +41,10 @@ public class Skill_FireWard : SkillParent
 	{
 		FrequentFunction.PlayOneShotAudio("Audio/Skills/CreateFireball");
 		
-		AIEnemy tmpEnemy = GetTargetNearEnemy();
-		if (tmpEnemy == null)
+		AIEnemy target = GetTargetNearEnemy();
+		if (target == null)
 			return;
-		Skill_Missile tmpMissile = (Skill_Missile)Instantiate(Mng_Skills.instance.skill_Fireball, transform.position + Vector3.up * 0.85f, transform.rotation);
-		tmpMissile.Init(tmpEnemy, playerIndex, strikerType, Damage, tmpEnemy.transform.position + Vector3.up * 0.85f);
+		Skill_Missile missile = (Skill_Missile)Instantiate(Mng_Skills.instance.skill_Fireball, transform.position + Vector3.up * 0.85f, transform.rotation);
+		missile.Init(target, playerIndex, strikerType, Damage, target.transform.position + Vector3.up * 0.85f);
 	}
 }

@@ -13,7 +13,7 @@ public class Skill_MovingOfLight : SkillParent
 	{
 		aiPet = pet;
 
-		float tmpLastTime = 13.33f;
+		float duration = 13.33f;
 
 		IncreasingAttackSpeed = aiPet.AttackSpeed * 0.3f;
 		IncreasingSpeed = 0.5f + TotalPointAbilities * 0.005f;
@@ -22,10 +22,10 @@ public class Skill_MovingOfLight : SkillParent
 		default:
 			break;
 		case SkillType.MovingOfWind:
-			tmpLastTime = 6.66f;
-			float tmpRate = 0.5f;
-			IncreasingAttackSpeed *= tmpRate;
-			IncreasingSpeed *= tmpRate;
+			duration = 6.66f;
+			float rate = 0.5f;
+			IncreasingAttackSpeed *= rate;
+			IncreasingSpeed *= rate;
 			break;
 		}
 		
@@ -34,7 +34,7 @@ public class Skill_MovingOfLight : SkillParent
 		
 		aiPet.TurningSpeed += 1;
 	
-		SkillFinishTime = Mng_Timer.PlayTime + tmpLastTime;
+		SkillFinishTime = Mng_Timer.PlayTime + duration;
 	}
 	
 	void FixedUpdate()

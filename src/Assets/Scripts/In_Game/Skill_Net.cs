@@ -6,9 +6,9 @@ public class Skill_Net : MonoBehaviour
 	
 	public void Init(AIPet TargetPet)
 	{
-		float tmpLastTime = 13 * Random.Range(0.8f, 1.2f);
-		TargetPet.BeStunned(tmpLastTime, false);
-		SkillFinishTime = Mng_Timer.PlayTime + tmpLastTime;
+		float stunTime = 13 * Random.Range(0.8f, 1.2f);
+		TargetPet.BeStunned(stunTime, false);
+		SkillFinishTime = Mng_Timer.PlayTime + stunTime;
 		
 		FrequentFunction.PlayOneShotAudio("Audio/Skills/Net");
 	}

@@ -11,9 +11,9 @@ public class Skill_Sleep : MonoBehaviour
 	{
 		aiPet = TargetPet;
 		
-		float tmpLastTime = 15 * Random.Range(0.8f, 1.2f);
-		TargetPet.BeStunned(tmpLastTime, false);
-		SkillFinishTime = Mng_Timer.PlayTime + tmpLastTime;
+		float stunTime = 15 * Random.Range(0.8f, 1.2f);
+		TargetPet.BeStunned(stunTime, false);
+		SkillFinishTime = Mng_Timer.PlayTime + stunTime;
 		
 		if (Setting.OnEffectAudio)
 			InitAudio();

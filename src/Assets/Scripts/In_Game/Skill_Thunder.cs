@@ -43,13 +43,13 @@ public class Skill_Thunder : SkillParent
 	
 	private void Fire()
 	{
-		AIEnemy tmpEnemy = GetTargetNearEnemy();
-		if (tmpEnemy != null)
+		AIEnemy target = GetTargetNearEnemy();
+		if (target != null)
 		{
-			Vector3 tmpHit = tmpEnemy.transform.position + Vector3.up * 0.85f;
-			tmpEnemy.OnDamaged(0, Damage, 0, TargetColliderType.Normal, strikerType, playerIndex, tmpHit, transform.forward);
+			Vector3 hitPos = target.transform.position + Vector3.up * 0.85f;
+			target.OnDamaged(0, Damage, 0, TargetColliderType.Normal, strikerType, playerIndex, hitPos, transform.forward);
 			
-			Instantiate(Pf_AttackEffect, tmpHit, Quaternion.identity);
+			Instantiate(Pf_AttackEffect, hitPos, Quaternion.identity);
 			
 			FrequentFunction.PlayOneShotAudio("Audio/Skills/Thunder");
 		}

@@ -167,8 +167,8 @@ public class Skill_Archer : CreatureParent
 	}
 	private void Fire()
 	{
-		Skill_Missile tmpMissile = (Skill_Missile)Instantiate(Mng_Skills.instance.skill_Arrow, transform.position + Vector3.up * 0.85f, transform.rotation);
-		tmpMissile.Init(targetEnemy, playerIndex, strikerType, Damage, targetEnemy.transform.position + Vector3.up * 0.85f);
+		Skill_Missile missile = (Skill_Missile)Instantiate(Mng_Skills.instance.skill_Arrow, transform.position + Vector3.up * 0.85f, transform.rotation);
+		missile.Init(targetEnemy, playerIndex, strikerType, Damage, targetEnemy.transform.position + Vector3.up * 0.85f);
 		
 		FrequentFunction.PlayOneShotAudio("Audio/Skills/Bow" + Random.Range(0, 2).ToString());
 	}

@@ -18,17 +18,17 @@ public class Skill_Berserker : SkillParent
 		aiPet.AddPetSize(1.0f, true);
 		
 		// destory skill
-		float tmpLastTime = 0;
+		float duration = 0;
 		switch (skillType)
 		{
 		case SkillType.Berserker:
-			tmpLastTime = 20;
+			duration = 20;
 			break;
 		case SkillType.DragonTendon:
-			tmpLastTime = 10;
+			duration = 10;
 			break;
 		}
-		SkillFinishTime = Mng_Timer.PlayTime + tmpLastTime;
+		SkillFinishTime = Mng_Timer.PlayTime + duration;
 	}
 	
 	void FixedUpdate()
