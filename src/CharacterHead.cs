@@ -51,21 +51,21 @@ public class CharacterHead : MonoBehaviour {
 	
 	public void SetWeapon(int weaponType, int wristType, int fingerType, bool IsInFight)
 	{
-		Transform TmpTransform;
+		Transform weaponHand;
 		
 		if(IsInFight)
-			TmpTransform = Tf_WeaponHandInFight;
+			weaponHand = Tf_WeaponHandInFight;
 		else
-			TmpTransform = Tf_WeaponHandInReady;
+			weaponHand = Tf_WeaponHandInReady;
 		
 		string PrefabName = Mng_Text.CombineString("WeaponC", weaponType.ToString());
 		string bundlePath = Mng_Text.CombineString("AssetBundle/WeaponC/", PrefabName);
 		
-		GameObject WeaponPrefab = Instantiate(Manager_AssetBundle.instance.GetObject( bundlePath , "Prefabs", PrefabName, typeof(GameObject)), TmpTransform.position, TmpTransform.localRotation) as GameObject;
+		GameObject WeaponPrefab = Instantiate(Manager_AssetBundle.instance.GetObject( bundlePath , "Prefabs", PrefabName, typeof(GameObject)), weaponHand.position, weaponHand.localRotation) as GameObject;
 		
 		if(WeaponPrefab != null)
 		{
-			WeaponPrefab.transform.parent = TmpTransform;
+			WeaponPrefab.transform.parent = weaponHand;
 			
 			Custumize(WeaponPrefab);
 		}

@@ -31,12 +31,12 @@ public class PetLegs : MonoBehaviour {
 	}
 	
 	#region General Function
-	public void SetHead(Transform TmpTf_Head)
+	public void SetHead(Transform head)
 	{
-		TmpTf_Head.parent = Tf_Head;
-		TmpTf_Head.localScale = Vector3.one;
-		TmpTf_Head.localPosition = new Vector3(0, -0.02f, 0);
-		TmpTf_Head.localRotation = Quaternion.identity;
+		head.parent = Tf_Head;
+		head.localScale = Vector3.one;
+		head.localPosition = new Vector3(0, -0.02f, 0);
+		head.localRotation = Quaternion.identity;
 	}
 	#endregion
 	

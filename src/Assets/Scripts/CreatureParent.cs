@@ -18,20 +18,20 @@ public class CreatureParent : SkillParent
         strikerType = aiPet.strikerType;
     }
 
-    protected void LookAtTarget(Vector3 TmpPos)
+    protected void LookAtTarget(Vector3 target)
     {
-        TmpPos.y = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(TmpPos - transform.position, Vector3.up), Time.deltaTime * TurningSpeed).eulerAngles.y;
-        TmpPos.x = 0;
-        TmpPos.z = 0;
-        transform.eulerAngles = TmpPos;
+        target.y = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(target - transform.position, Vector3.up), Time.deltaTime * TurningSpeed).eulerAngles.y;
+        target.x = 0;
+        target.z = 0;
+        transform.eulerAngles = target;
     }
 
-    protected void AimAtTarget(Vector3 TmpPos)
+    protected void AimAtTarget(Vector3 target)
     {
-        TmpPos.y = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(TmpPos - transform.position, Vector3.up), Time.deltaTime * TurningSpeed * 2f).eulerAngles.y;
-        TmpPos.x = 0;
-        TmpPos.z = 0;
-        transform.eulerAngles = TmpPos;
+        target.y = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(target - transform.position, Vector3.up), Time.deltaTime * TurningSpeed * 2f).eulerAngles.y;
+        target.x = 0;
+        target.z = 0;
+        transform.eulerAngles = target;
     }
 
 
@@ -40,28 +40,28 @@ public class CreatureParent : SkillParent
         transform.position += transform.forward * MovingSpeed * Time.deltaTime;
     }
 
-    protected void RunToAhead(float TmpRate)
+    protected void RunToAhead(float speedRate)
     {
-        transform.position += transform.forward * MovingSpeed * TmpRate * Time.deltaTime;
+        transform.position += transform.forward * MovingSpeed * speedRate * Time.deltaTime;
     }
 
-    protected Vector3 GetRandomPosInGround(Vector3 TmpTargetPos, float TmpRadius)
+    protected Vector3 GetRandomPosInGround(Vector3 center, float radius)
     {
         Vector3 RandPosition = Vector3.zero;
         int tryCount = 0;
 
         while(true)
         {
-            RandPosition = TmpTargetPos;
+            RandPosition = center;
 
-            Vector2 pos = Random.insideUnitCircle * TmpRadius;
+            Vector2 pos = Random.insideUnitCircle * radius;
             RandPosition.x += pos.x;
             RandPosition.z += pos.y;
             RandPosition.y = 0;
 
             RaycastHit hit;
 
-            if(Vector3.Distance(TmpTargetPos, RandPosition) > 1.0f && Physics.Raycast(RandPosition + (Vector3.up * 50), -Vector3.up, out hit) && hit.collider.gameObject.tag == "Ground")
+            if(Vector3.Distance(center, RandPosition) > 1.0f && Physics.Raycast(RandPosition + (Vector3.up * 50), -Vector3.up, out hit) && hit.collider.gameObject.tag == "Ground")
                 break;
 
             tryCount++;
@@ -80,11 +80,11 @@ public class CreatureParent : SkillParent
         NextStateTime = Mng_Timer.PlayTime + IntervalTime;
     }
 
-    protected float GetTimeGoingToTargetPos(Vector3 TmpPos, float TmpSpeed)
+    protected float GetTimeGoingToTargetPos(Vector3 pos, float speed)
     {
-        float Time = Vector3.Distance(transform.position, TmpPos) / TmpSpeed;
-        Time *= 1.25f;
-        return Time;
+        float duration = Vector3.Distance(transform.position, pos) / speed;
+        duration *= 1.25f;
+        return duration;
     }
 
     private void OnCollisionEnter(Collision collision)

@@ -26,12 +26,12 @@ public class Mng_Effect : MonoBehaviour
         }
     }
 
-    public void CreateTextDamage(Vector3 SpawnPos, string str, Color TmpColor, bool IsCritical)
+    public void CreateTextDamage(Vector3 SpawnPos, string text, Color color, bool IsCritical)
     {
-        Text_Damage item = Instantiate(Pf_TextDamage, SpawnPos, Quaternion.identity) as Text_Damage;
-        if (item != null)
+        Text_Damage textDamage = Instantiate(Pf_TextDamage, SpawnPos, Quaternion.identity) as Text_Damage;
+        if (textDamage != null)
         {
-            item.Init(str, TmpColor, IsCritical);
+            textDamage.Init(text, color, IsCritical);
         }
     }
 

@@ -40,28 +40,28 @@ public class AIAnimal : AIBase
 	
 	void ChangeTarget()
 	{
-		AIPet[] TmpMyPets = FindObjectsOfType(typeof(AIPet)) as AIPet[];
-		if (TmpMyPets != null && TmpMyPets.Length > 0)
+		AIPet[] pets = FindObjectsOfType(typeof(AIPet)) as AIPet[];
+		if (pets != null && pets.Length > 0)
 		{
-			bool TmpExist = false;
-			for (int i = 0; i < TmpMyPets.Length; ++i)
+			bool hasOwnPet = false;
+			for (int i = 0; i < pets.Length; ++i)
 			{
-				if (TmpMyPets[i].playerIndex == playerIndex)
+				if (pets[i].playerIndex == playerIndex)
 				{
-					TmpExist = true;
+					hasOwnPet = true;
 					break;
 				}
 			}
 
-			if (TmpExist)
+			if (hasOwnPet)
 			{
 				int LoopCnt = 0;
 				while (true)
 				{
-					int TmpRandom = Random.Range(0, TmpMyPets.Length);
-					if (TmpMyPets[TmpRandom].playerIndex == playerIndex)
+					int randomIndex = Random.Range(0, pets.Length);
+					if (pets[randomIndex].playerIndex == playerIndex)
 					{
-						Tf_Target = TmpMyPets[TmpRandom].transform;
+						Tf_Target = pets[randomIndex].transform;
 						break;
 					}
 					LoopCnt += 1;

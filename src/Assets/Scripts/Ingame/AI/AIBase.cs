@@ -18,15 +18,15 @@ public class AIBase : MonoBehaviour
 	protected void CreateShadow()
 	{
 		string FileName = "Shadow";
-		string TmpPath = Mng_Text.CombineString("AssetBundle/PetLegs/", FileName);
-		GameObject tmpShadow = Instantiate(Manager_AssetBundle.instance.GetObject(TmpPath, "Prefabs", FileName, typeof(GameObject)), transform.position, transform.rotation) as GameObject;
-		if (tmpShadow != null)
+		string path = Mng_Text.CombineString("AssetBundle/PetLegs/", FileName);
+		GameObject shadow = Instantiate(Manager_AssetBundle.instance.GetObject(path, "Prefabs", FileName, typeof(GameObject)), transform.position, transform.rotation) as GameObject;
+		if (shadow != null)
 		{
-			tmpShadow.transform.parent = this.transform;
-			tmpShadow.transform.localPosition = new Vector3(0.0f, 0.025f, 0.0f);
-			tmpShadow.transform.localScale = new Vector3(1.0f, 0.0f, 1.0f);
-			tmpShadow.transform.localRotation = Quaternion.identity;
-			GO_Shadow = tmpShadow;
+			shadow.transform.parent = this.transform;
+			shadow.transform.localPosition = new Vector3(0.0f, 0.025f, 0.0f);
+			shadow.transform.localScale = new Vector3(1.0f, 0.0f, 1.0f);
+			shadow.transform.localRotation = Quaternion.identity;
+			GO_Shadow = shadow;
 		}
 	}
 	protected void DestroyShadow()
@@ -38,19 +38,19 @@ public class AIBase : MonoBehaviour
 	}
 
 	// 타겟에 대한 처리
-	protected void LookAtTarget(Vector3 TmpPos)
+	protected void LookAtTarget(Vector3 target)
 	{	
-		TmpPos.y = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation((TmpPos - transform.position), Vector3.up), Time.deltaTime * TurningSpeed).eulerAngles.y;
-		TmpPos.x = 0;
-		TmpPos.z = 0;
-		transform.eulerAngles = TmpPos;
+		target.y = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation((target - transform.position), Vector3.up), Time.deltaTime * TurningSpeed).eulerAngles.y;
+		target.x = 0;
+		target.z = 0;
+		transform.eulerAngles = target;
 	}
-	protected void AimAtTarget(Vector3 TmpPos)
+	protected void AimAtTarget(Vector3 target)
 	{
-		TmpPos.y = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation((TmpPos - transform.position), Vector3.up), Time.deltaTime * TurningSpeed * 2.0f).eulerAngles.y;
-		TmpPos.x = 0;
-		TmpPos.z = 0;
-		transform.eulerAngles = TmpPos;
+		target.y = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation((target - transform.position), Vector3.up), Time.deltaTime * TurningSpeed * 2.0f).eulerAngles.y;
+		target.x = 0;
+		target.z = 0;
+		transform.eulerAngles = target;
 	}
 	
 	// 앞으로 걷는다
@@ -60,9 +60,9 @@ public class AIBase : MonoBehaviour
 	}
 	
 	// 앞으로 달린다
-	protected void RunToAhead(float TmpRate)
+	protected void RunToAhead(float speedRate)
 	{
-		transform.position += transform.forward * MovingSpeed * TmpRate * Time.deltaTime;
+		transform.position += transform.forward * MovingSpeed * speedRate * Time.deltaTime;
 	}
 	
 	// 특정 랭크전 적들만 ..
@@ -224,10 +224,10 @@ public class AIBase : MonoBehaviour
 	}
 	
 	// 다음 상태로 넘어가기 위해 필요한 시간 얻기
-	protected float GetTimeGoingToTargetPos(Vector3 TmpPos, float TmpSpeed)
+	protected float GetTimeGoingToTargetPos(Vector3 pos, float speed)
 	{
-		float TmpTime = Vector3.Distance(transform.position, TmpPos) / TmpSpeed;
-		return (TmpTime * 1.25f);	// 애니메이션 부드럽게 할 수 있도록
+		float duration = Vector3.Distance(transform.position, pos) / speed;
+		return (duration * 1.25f);	// 애니메이션 부드럽게 할 수 있도록
 	}
 	
 	// 충돌시 처리

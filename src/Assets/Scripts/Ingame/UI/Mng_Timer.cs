@@ -31,10 +31,10 @@ public class Mng_Timer : MonoBehaviour
 		{
 			PlayTime = 60.0f;
 
-			GameManager TmpGameMngr = FindObjectOfType(typeof(GameManager)) as GameManager;
-			if (TmpGameMngr != null)
+			GameManager gameManager = FindObjectOfType(typeof(GameManager)) as GameManager;
+			if (gameManager != null)
 			{
-				TmpGameMngr.FinishGame();
+				gameManager.FinishGame();
 			}
 
 			Mng_Audio MyAudioMgr = FindObjectOfType(typeof(Mng_Audio)) as Mng_Audio;

@@ -17,8 +17,8 @@ public class PetLastShotUI : MonoBehaviour
 		{
 			PS_Image.SetUVs(new Rect(0, 0, 1.0f, 1.0f));
 			string TextureName = Mng_Text.CombineString("Txt_Pet", PetIndex.ToString());
-			string TmpPath = Mng_Text.CombineString("AssetBundle/Textures/", TextureName);
-			PS_Image.SetTexture(Manager_AssetBundle.instance.GetObject(TmpPath, "Prefabs", TextureName, typeof(Texture2D)) as Texture2D);
+			string path = Mng_Text.CombineString("AssetBundle/Textures/", TextureName);
+			PS_Image.SetTexture(Manager_AssetBundle.instance.GetObject(path, "Prefabs", TextureName, typeof(Texture2D)) as Texture2D);
 
 			GO_UI.transform.position = Tf_HidePos.position;
 		}
@@ -48,8 +48,8 @@ public class PetLastShotUI : MonoBehaviour
 		{
 			ShowCnt = 0;
 			
-			float TmpTime = 0.3f;
-			iTween.MoveTo(GO_UI, iTween.Hash("position", Tf_HidePos.position, "time", TmpTime, "easeType", iTween.EaseType.easeOutBack));
+			float moveTime = 0.3f;
+			iTween.MoveTo(GO_UI, iTween.Hash("position", Tf_HidePos.position, "time", moveTime, "easeType", iTween.EaseType.easeOutBack));
 		}
 	}
 }

@@ -11,13 +11,13 @@ public class PetSkillUI : MonoBehaviour
 	public Transform Tf_ShowPos;
 	public Transform Tf_HidePos;
 
-	public void SetData(int SkillType)
+	public void SetData(int skillType)
 	{
-		if (SkillType >= 0)
+		if (skillType >= 0)
 		{
-			PS_Skill.PlayAnim(SkillType);
+			PS_Skill.PlayAnim(skillType);
 
-			Lbl_SkillName.Text = Localization.instance.Get(Mng_Text.CombineString("SkillName", SkillType.ToString()));
+			Lbl_SkillName.Text = Localization.instance.Get(Mng_Text.CombineString("SkillName", skillType.ToString()));
 			Lbl_SkillDamage.Text = string.Empty;
 
 			GO_UI.transform.position = Tf_HidePos.position;
@@ -25,12 +25,12 @@ public class PetSkillUI : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
-	public void RenewText(string tmpStr)
+	public void RenewText(string text)
 	{
 		if (!gameObject.activeInHierarchy)
 			Show();
 
-		Lbl_SkillDamage.Text = tmpStr;
+		Lbl_SkillDamage.Text = text;
 	}
 
 	public void Show()
@@ -47,10 +47,10 @@ public class PetSkillUI : MonoBehaviour
 
 	public void Hide()
 	{
-		float TmpTime = 0.3f;
-		iTween.MoveTo(GO_UI, iTween.Hash("position", Tf_HidePos.position, "time", TmpTime, "easeType", iTween.EaseType.easeOutBack));
+		float moveTime = 0.3f;
+		iTween.MoveTo(GO_UI, iTween.Hash("position", Tf_HidePos.position, "time", moveTime, "easeType", iTween.EaseType.easeOutBack));
 
-		this.Invoke("HideGameObject", TmpTime);
+		this.Invoke("HideGameObject", moveTime);
 	}
 
 	public void BlingText()

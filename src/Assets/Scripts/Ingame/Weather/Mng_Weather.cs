@@ -36,8 +36,8 @@ public class Mng_Weather : MonoBehaviour
 							if (this.AS_BGM.clip == null)
 							{
 								string FileName = "BGM_Rain";
-								string TmpPath = Mng_Text.CombineString("AssetBundle/BGM/", FileName);
-								this.AS_BGM.clip = Manager_AssetBundle.instance.GetObject(TmpPath, "Prefabs", FileName, typeof(AudioClip)) as AudioClip;
+								string path = Mng_Text.CombineString("AssetBundle/BGM/", FileName);
+								this.AS_BGM.clip = Manager_AssetBundle.instance.GetObject(path, "Prefabs", FileName, typeof(AudioClip)) as AudioClip;
 							}
 							this.AS_BGM.panLevel = 0.0f;
 							this.AS_BGM.loop = true;
