@@ -65,19 +65,19 @@ public class Popup_GameResult : MonoBehaviour {
 		Application.LoadLevel("2_MainMenu");
 	}
 	
-	public void GetGold(float TmpGold)
+	public void GetGold(float gold)
 	{
-		TmpGold = Mathf.CeilToInt(TmpGold);
+		gold = Mathf.CeilToInt(gold);
 		int additionalGold = 0;
 
 		GameData.CheckEventFinishTime();
 		if(GameData.game.eventType.get() == 1) {
-			additionalGold = Mathf.CeilToInt(TmpGold * GameData.game.eventLevel);
+			additionalGold = Mathf.CeilToInt(gold * GameData.game.eventLevel);
 		}
 		
-		GameData.PurchaseGold( ((int)TmpGold + additionalGold), 0);
+		GameData.PurchaseGold( ((int)gold + additionalGold), 0);
 		
-		Lbl_Gold.Text = Mng_Text.CombineString("+", (TmpGold + additionalGold).ToString("N0"));
+		Lbl_Gold.Text = Mng_Text.CombineString("+", (gold + additionalGold).ToString("N0"));
 		if(additionalGold > 0) {
 			Lbl_Gold.SetColor(Color.yellow);
 			Lbl_Gold.Text += string.Format(Localization.instance.Get("EventGold"), additionalGold.ToString("N0"));

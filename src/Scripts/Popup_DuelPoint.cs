@@ -18,12 +18,12 @@ public class Popup_DuelPoint : MonoBehaviour
 	public SpriteText Lbl_BestScore;
 	SpecialRankType SRankType;
 
-    public void Init(bool IsBestScore, int DuelPoint, int TotalDamage, int LeagueBonus, float LeagueBonusRate, int tmpLeague, int tmpTier, int tmpRankpoint, int tmpChangingResult)
+    public void Init(bool IsBestScore, int DuelPoint, int TotalDamage, int LeagueBonus, float LeagueBonusRate, int leagueBefore, int tierBefore, int rankPointBefore, int changingResult)
     {
-        league = tmpLeague;
-        tier = tmpTier;
-        rankpoint = tmpRankpoint;
-        changeResult = tmpChangingResult;
+        league = leagueBefore;
+        tier = tierBefore;
+        rankpoint = rankPointBefore;
+        changeResult = changingResult;
         StartCoroutine(RenewInCoroutine(IsBestScore, DuelPoint, TotalDamage, LeagueBonus, LeagueBonusRate));
     }
 
@@ -42,7 +42,7 @@ public class Popup_DuelPoint : MonoBehaviour
 		if( Speed <= 0.0f )
 			Speed = 0.001f;
 		float SumPoint = 0.0f;
-		float TmpPoint = 0;
+		float countedPoint = 0;
 		Lbl_DuelPoint.Text = "0";
         Lbl_TotalDamage.Text = "0";
 		Lbl_BonusPoint.Text = "0";
@@ -51,15 +51,15 @@ public class Popup_DuelPoint : MonoBehaviour
 
 		while( true )
 		{
-			TmpPoint += Speed * Time.deltaTime;
+			countedPoint += Speed * Time.deltaTime;
 			SumPoint += Speed * Time.deltaTime;
 
-            Lbl_TotalDamage.Text = TmpPoint.ToString( "N0" );
+            Lbl_TotalDamage.Text = countedPoint.ToString( "N0" );
             Lbl_DuelPoint.Text = SumPoint.ToString("N0");
 			
-			if ( TmpPoint > TotalDamage )
+			if ( countedPoint > TotalDamage )
 			{
-				TmpPoint = TotalDamage;
+				countedPoint = TotalDamage;
 				SumPoint = TotalDamage;
 
 				break;
@@ -68,22 +68,22 @@ public class Popup_DuelPoint : MonoBehaviour
 			yield return new WaitForFixedUpdate();
 		}
 		
-		TmpPoint = 0;
+		countedPoint = 0;
 
         Lbl_TotalDamage.Text = TotalDamage.ToString("N0");
         Lbl_DuelPoint.Text = TotalDamage.ToString("N0");
 		
 		while( true )
 		{
-			TmpPoint += Speed* Time.deltaTime;
+			countedPoint += Speed* Time.deltaTime;
 			SumPoint += Speed* Time.deltaTime;
 			
-            Lbl_BonusPoint.Text = TmpPoint.ToString("N0");
+            Lbl_BonusPoint.Text = countedPoint.ToString("N0");
             Lbl_DuelPoint.Text = SumPoint.ToString("N0");
 			
-			if ( TmpPoint > LeagueBonus )
+			if ( countedPoint > LeagueBonus )
 			{
-				TmpPoint = LeagueBonus;
+				countedPoint = LeagueBonus;
 				SumPoint = DuelPoint;
 				
 				break;

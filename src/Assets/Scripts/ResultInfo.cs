@@ -69,25 +69,25 @@ public class ResultInfo : MonoBehaviour {
         // 유저 정보
         Lbl_Name.Text = userPlayData.Lbl_Name.Text;
 
-        float dTmp = 0;
-        float dTmpPet0 = 0;
-        float dTmpPet0Skill = 0;
-        float dTmpPet1 = 0;
-        float dTmpPet1Skill = 0;
-        float dTmpLastShot = 0;
-        float dTmpAll = 0;
+        float damagePlayer = 0;
+        float damagePet0 = 0;
+        float damagePet0Skill = 0;
+        float damagePet1 = 0;
+        float damagePet1Skill = 0;
+        float damageLastShot = 0;
+        float damageTotal = 0;
         int lastShotCount = -1;
         int nTotalFireCount = -1;
         int nValidFireCount = -1;
         float fHitRate = 0.0f;
         
-        dTmp = Mathf.CeilToInt(userPlayData.DamagePlayer);
-        dTmpPet0 = Mathf.CeilToInt(userPlayData.DamagePet0);
-        dTmpPet0Skill = Mathf.CeilToInt(userPlayData.DamagePet0Skill);
-        dTmpPet1 = Mathf.CeilToInt(userPlayData.DamagePet1);
-        dTmpPet1Skill = Mathf.CeilToInt(userPlayData.DamagePet1Skill);
-        dTmpLastShot = Mathf.CeilToInt(userPlayData.DamageLastShot);
-        dTmpAll = Mathf.CeilToInt(userPlayData.GetTotalDamage());
+        damagePlayer = Mathf.CeilToInt(userPlayData.DamagePlayer);
+        damagePet0 = Mathf.CeilToInt(userPlayData.DamagePet0);
+        damagePet0Skill = Mathf.CeilToInt(userPlayData.DamagePet0Skill);
+        damagePet1 = Mathf.CeilToInt(userPlayData.DamagePet1);
+        damagePet1Skill = Mathf.CeilToInt(userPlayData.DamagePet1Skill);
+        damageLastShot = Mathf.CeilToInt(userPlayData.DamageLastShot);
+        damageTotal = Mathf.CeilToInt(userPlayData.GetTotalDamage());
 
         lastShotCount = userPlayData.LastShot;
         nTotalFireCount = userPlayData.TotalFireCount;
@@ -97,11 +97,11 @@ public class ResultInfo : MonoBehaviour {
 
         ///////////////////////// 내 데미지가 절반 이상인가?
         bool bIsWin = true;
-        if(dTmpAll <= 0 || dTmpAll < Mng_PlayData.instance.DamageTotal * 0.5f)
+        if(damageTotal <= 0 || damageTotal < Mng_PlayData.instance.DamageTotal * 0.5f)
             bIsWin = false;
 
         // 총 데미지 
-        Lbl_TotalDamage.Text = string.Format(Localization.instance.Get("TotalDamage"), dTmpAll.ToString("N0"));
+        Lbl_TotalDamage.Text = string.Format(Localization.instance.Get("TotalDamage"), damageTotal.ToString("N0"));
 
         // 플레이어 이미지
         if(playerData.TrainerType < 47)//트레이너 타입 47부터는 아이템을 착용하기 때문에 기본을 보여주지 않는다.
@@ -178,33 +178,33 @@ public class ResultInfo : MonoBehaviour {
             PS_AnimalImage.gameObject.SetActive(false);
         }
 
-        if(dTmpAll > 0)
+        if(damageTotal > 0)
         {
             Lbl_PlayerDamage.Text =
-                string.Format(Localization.instance.Get("PlayerDamage"), dTmp.ToString("N0"), ((float)(dTmp / dTmpAll) * 100).ToString("N0"));
+                string.Format(Localization.instance.Get("PlayerDamage"), damagePlayer.ToString("N0"), ((damagePlayer / damageTotal) * 100).ToString("N0"));
             Lbl_Pet0Damage.Text =
-                string.Format(Localization.instance.Get("Pet0Damage"), (dTmpPet0 + dTmpPet0Skill).ToString("N0"), ((float)((dTmpPet0 + dTmpPet0Skill) / dTmpAll) * 100).ToString("N0"));
+                string.Format(Localization.instance.Get("Pet0Damage"), (damagePet0 + damagePet0Skill).ToString("N0"), (((damagePet0 + damagePet0Skill) / damageTotal) * 100).ToString("N0"));
             Lbl_Pet0DamageSkill.Text = string.Empty;
-            if(dTmpPet0Skill > 0.0f)
-                Lbl_Pet0DamageSkill.Text = dTmpPet0Skill.ToString("N0");
+            if(damagePet0Skill > 0.0f)
+                Lbl_Pet0DamageSkill.Text = damagePet0Skill.ToString("N0");
 
             Lbl_Pet1Damage.Text =
-                string.Format(Localization.instance.Get("Pet1Damage"), (dTmpPet1 + dTmpPet1Skill).ToString("N0"), ((float)((dTmpPet1 + dTmpPet1Skill) / dTmpAll) * 100).ToString("N0"));
+                string.Format(Localization.instance.Get("Pet1Damage"), (damagePet1 + damagePet1Skill).ToString("N0"), (((damagePet1 + damagePet1Skill) / damageTotal) * 100).ToString("N0"));
             Lbl_Pet1DamageSkill.Text = string.Empty;
-            if(dTmpPet1Skill > 0.0f)
-                Lbl_Pet1DamageSkill.Text = dTmpPet1Skill.ToString("N0");
+            if(damagePet1Skill > 0.0f)
+                Lbl_Pet1DamageSkill.Text = damagePet1Skill.ToString("N0");
             
             Lbl_LastShotDamage.Text =
-                string.Format(Localization.instance.Get("LastShotDamageInResult"), dTmpLastShot.ToString("N0"), ((float)(dTmpLastShot / dTmpAll) * 100).ToString("N0"));
+                string.Format(Localization.instance.Get("LastShotDamageInResult"), damageLastShot.ToString("N0"), ((damageLastShot / damageTotal) * 100).ToString("N0"));
         }
         else
         {
-            Lbl_PlayerDamage.Text = string.Format(Localization.instance.Get("PlayerDamage"), dTmp.ToString("N0"), "0");
-            Lbl_Pet0Damage.Text = string.Format(Localization.instance.Get("Pet0Damage"), dTmpPet0.ToString("N0"), "0");
+            Lbl_PlayerDamage.Text = string.Format(Localization.instance.Get("PlayerDamage"), damagePlayer.ToString("N0"), "0");
+            Lbl_Pet0Damage.Text = string.Format(Localization.instance.Get("Pet0Damage"), damagePet0.ToString("N0"), "0");
             Lbl_Pet0DamageSkill.Text = string.Empty;
-            Lbl_Pet1Damage.Text = string.Format(Localization.instance.Get("Pet1Damage"), dTmpPet1.ToString("N0"), "0");
+            Lbl_Pet1Damage.Text = string.Format(Localization.instance.Get("Pet1Damage"), damagePet1.ToString("N0"), "0");
             Lbl_Pet1DamageSkill.Text = string.Empty;
-            Lbl_LastShotDamage.Text = string.Format(Localization.instance.Get("LastShotDamageInResult"), dTmpLastShot.ToString("N0"), "0");
+            Lbl_LastShotDamage.Text = string.Format(Localization.instance.Get("LastShotDamageInResult"), damageLastShot.ToString("N0"), "0");
         }
 
         Lbl_TotalFireCount.Text = string.Format(Localization.instance.Get("TotalFireCountInResult"), nTotalFireCount.ToString("N0"), "0");        
@@ -220,9 +220,9 @@ public class ResultInfo : MonoBehaviour {
         {
             /////////////////////////////////////////////////////////////////////////////////////////
             // 내 데미지 통계 (잠수함 모드 최고기록 데이타)
-            if(dTmpAll > GameData.record.MissionBestDamage)
+            if(damageTotal > GameData.record.MissionBestDamage)
             {
-                GameData.record.MissionBestDamage = (int)dTmpAll;
+                GameData.record.MissionBestDamage = (int)damageTotal;
                 GameData.record.AI_HitRate = fHitRate;
                 GameData.record.AI_CriticalRate = userPlayData.GetCriticalRate();
                 GameData.record.AI_Delay = userPlayData.GetAvgDelayTime();
@@ -251,7 +251,7 @@ public class ResultInfo : MonoBehaviour {
             int indexPetLevelUp = 0;
             float fWinRateForDuel = 0.0f;
             if(Mng_PlayData.instance.DamageTotal > 0)
-                fWinRateForDuel = (dTmpAll / Mng_PlayData.instance.DamageTotal) - 0.5f;
+                fWinRateForDuel = (damageTotal / Mng_PlayData.instance.DamageTotal) - 0.5f;
 
             if(fWinRateForDuel < -0.5f)
                 fWinRateForDuel = -0.5f;
@@ -264,9 +264,9 @@ public class ResultInfo : MonoBehaviour {
                     playerData.League * 0.04f +
                     playerData.Tier * 0.01f + 
                     fRateAnimal + fRateBird;
-                int damageCount = Mathf.CeilToInt(dTmpAll * fRate);
+                int damageCount = Mathf.CeilToInt(damageTotal * fRate);
                 
-                int point = Mathf.CeilToInt(dTmpAll + damageCount);
+                int point = Mathf.CeilToInt(damageTotal + damageCount);
                 
                 pointDuel = 1500 + GameData.user.League.get() * 500;
                 pointDuel += GameData.user.Tier.get() * 100;
@@ -343,23 +343,23 @@ public class ResultInfo : MonoBehaviour {
                     pointDown += (int)(fWinRateForDuel * 10);
 
                     ////////////////////// 듀얼 포인트 적용
-                    int nTmpT1 = GameData.user.League.get();
-                    int nTmpT2 = GameData.user.Tier.get();
-                    int nTmpT3 = GameData.user.RankPoint.get();
-                    int nTmpT4 = 0;
+                    int leagueBefore = GameData.user.League.get();
+                    int tierBefore = GameData.user.Tier.get();
+                    int rankPointBefore = GameData.user.RankPoint.get();
+                    int leagueChange = 0;
                     if(GameData.AddLeaguePoint(pointDown) == true)
                     {
                         if(pointDown > 0)
-                            nTmpT4 = +1;
+                            leagueChange = +1;
                         else
-                            nTmpT4 = -1;
+                            leagueChange = -1;
                     }
                     // 결과창 팝업 띄움
                     Popup_DuelPoint popupDuel;
                     popupDuel = (Popup_DuelPoint)Object.Instantiate(Resources.Load("Prefabs/Play/UI/Popup_DuelPoint", typeof(Popup_DuelPoint)), Vector3.zero, Quaternion.identity);
 
                     if(popupDuel != null)
-                        popupDuel.Init(bRenew, point, (int)dTmpAll, damageCount, fRate, nTmpT1, nTmpT2, nTmpT3, nTmpT4);
+                        popupDuel.Init(bRenew, point, (int)damageTotal, damageCount, fRate, leagueBefore, tierBefore, rankPointBefore, leagueChange);
                     
                     if(GameData.game.RenewCnt <= 0)
                         GameData.game.RenewCnt = 1;
@@ -399,26 +399,26 @@ public class ResultInfo : MonoBehaviour {
                 {
                     ///////////////////////////////////////////////////////// 최고 기록 갱신
                     bool bRenew = false;
-                    int pointTmp = 0;
+                    int bestPoint = 0;
                     switch(GameData.SRankType)
                     {
-                        case SpecialRankType.Speed:  pointTmp = GameData.record.BestSpeed.get(); break;
-                        case SpecialRankType.Bird:   pointTmp = GameData.record.BestBird.get();  break;
-                        case SpecialRankType.Big:    pointTmp = GameData.record.BestBig.get();   break;
-                        case SpecialRankType.Sniper: pointTmp = GameData.record.BestSniper.get();break;
-                        case SpecialRankType.Ground: pointTmp = GameData.record.BestGround.get();break;
+                        case SpecialRankType.Speed:  bestPoint = GameData.record.BestSpeed.get(); break;
+                        case SpecialRankType.Bird:   bestPoint = GameData.record.BestBird.get();  break;
+                        case SpecialRankType.Big:    bestPoint = GameData.record.BestBig.get();   break;
+                        case SpecialRankType.Sniper: bestPoint = GameData.record.BestSniper.get();break;
+                        case SpecialRankType.Ground: bestPoint = GameData.record.BestGround.get();break;
                     }
-                    if(point > pointTmp)
+                    if(point > bestPoint)
                     {
                         bRenew = true;
-                        pointTmp = point;
+                        bestPoint = point;
                         switch(GameData.SRankType)
                         {
-                            case SpecialRankType.Speed:  GameData.record.BestSpeed.set(pointTmp); break;
-                            case SpecialRankType.Bird:   GameData.record.BestBird.set(pointTmp);  break;
-                            case SpecialRankType.Big:    GameData.record.BestBig.set(pointTmp);   break;
-                            case SpecialRankType.Sniper: GameData.record.BestSniper.set(pointTmp);break;
-                            case SpecialRankType.Ground: GameData.record.BestGround.set(pointTmp);break;
+                            case SpecialRankType.Speed:  GameData.record.BestSpeed.set(bestPoint); break;
+                            case SpecialRankType.Bird:   GameData.record.BestBird.set(bestPoint);  break;
+                            case SpecialRankType.Big:    GameData.record.BestBig.set(bestPoint);   break;
+                            case SpecialRankType.Sniper: GameData.record.BestSniper.set(bestPoint);break;
+                            case SpecialRankType.Ground: GameData.record.BestGround.set(bestPoint);break;
                         }
                     }
                     //////////////////////////////////////////////////////// 결과창 팝업 띄움
@@ -426,7 +426,7 @@ public class ResultInfo : MonoBehaviour {
                     popupDuel = (Popup_DuelPoint)Object.Instantiate(Resources.Load("Prefabs/Play/UI/Popup_DuelPoint", typeof(Popup_DuelPoint)), Vector3.zero, Quaternion.identity);
 
                     if(popupDuel != null)
-                        popupDuel.Init(bRenew, point, (int)dTmpAll, damageCount, fRate);
+                        popupDuel.Init(bRenew, point, (int)damageTotal, damageCount, fRate);
                     
                     //////////////////////////////////////////////////////// 서버에 보내기
                     LeaderBoardType leaderBoardType = LeaderBoardType.Speical0;
@@ -443,7 +443,7 @@ public class ResultInfo : MonoBehaviour {
                         if(Manager_Facebook.instance.IsLogIn() == true)
                         {
                             RenewToServer(userPlayData, fHitRate, lastShotCount);
-                            GameServerManager.Instance.PostScore(Manager_Facebook.instance.ID, leaderBoardType, pointTmp);
+                            GameServerManager.Instance.PostScore(Manager_Facebook.instance.ID, leaderBoardType, bestPoint);
                             PlayerPrefs.SetString(Mng_Text.CombineString(leaderBoardType.ToString(), "_RenewTime"), string.Empty);
                         }
                     }
@@ -656,15 +656,15 @@ public class ResultInfo : MonoBehaviour {
 
         for(int i=0; i<2; i++)
         {
-            int indexTmp = GameData.GetPetIndex(GameData.GetSelectedPetCode(i));
-            if(indexTmp < 0)
+            int petIndex = GameData.GetPetIndex(GameData.GetSelectedPetCode(i));
+            if(petIndex < 0)
                 continue;
 
-            int iTmp = LevelUpCount;
-            int gap = 29 - GameData.pets[indexTmp].Level.get();
-            if(iTmp > gap)
-                iTmp = gap;
-            GameData.pets[indexTmp].LevelUp = iTmp;
+            int levelUp = LevelUpCount;
+            int gap = 29 - GameData.pets[petIndex].Level.get();
+            if(levelUp > gap)
+                levelUp = gap;
+            GameData.pets[petIndex].LevelUp = levelUp;
         }
     }
 }
