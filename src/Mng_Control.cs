@@ -82,7 +82,7 @@ public class Mng_Control : MonoBehaviour {
 
 	private HandAnimationType	HandAnimState;															// 현재 무기 모션 상태
 
-	private Vector2		vTmp;																			// 손가락 방향 벡터
+	private Vector2		fingerDelta;																	// 손가락 방향 벡터
 
 	private float		CurrentZoomValue;																// 현재 Zoom이 되어 있는 정도
 	
@@ -169,7 +169,7 @@ public class Mng_Control : MonoBehaviour {
 	private void SetMyArmWeapon()
 	{
 		PlayerData pData = GameData.GetMyPlayerData();
-		MeshRenderer mRenderer = (MeshRenderer)Tf_LeftHand.GetComponentInChildren<MeshRenderer>();
+		MeshRenderer mRenderer = Tf_LeftHand.GetComponentInChildren<MeshRenderer>();
 		
 		if(mRenderer != null)
 		{
@@ -184,13 +184,13 @@ public class Mng_Control : MonoBehaviour {
 		{
 			string WeaponName = Mng_Text.CombineString("WeaponH", pData.weapon.Type.ToString());
 			string BundleName = Mng_Text.CombineString("AssetBundle/WeaponH/",WeaponName);
-			GameObject Temp = Instantiate(
+			GameObject model = Instantiate(
 				Manager_AssetBundle.instance.GetObject(BundleName, "Prefabs", WeaponName, typeof(GameObject)),
 				Tf_Weapon.position, Tf_Weapon.localRotation) as GameObject;
-			if(Temp != null)
+			if(model != null)
 			{
-				Temp.transform.parent = Tf_Weapon;
-				Custumize(Temp);
+				model.transform.parent = Tf_Weapon;
+				Custumize(model);
 			}
 		}
 		
@@ -198,13 +198,13 @@ public class Mng_Control : MonoBehaviour {
 		{
 			string WeaponName = Mng_Text.CombineString("Wrist", pData.wrist.Type.ToString());
 			string BundleName = Mng_Text.CombineString("AssetBundle/Wrists/",WeaponName);
-			GameObject Temp = Instantiate(
+			GameObject model = Instantiate(
 				Manager_AssetBundle.instance.GetObject(BundleName, "Prefabs", WeaponName, typeof(GameObject)),
 				Tf_Wrist.position, Tf_Wrist.localRotation) as GameObject;
-			if(Temp != null)
+			if(model != null)
 			{
-				Temp.transform.parent = Tf_Wrist;
-				Custumize(Temp);
+				model.transform.parent = Tf_Wrist;
+				Custumize(model);
 			}
 		}
 		
@@ -212,13 +212,13 @@ public class Mng_Control : MonoBehaviour {
 		{
 			string WeaponName = Mng_Text.CombineString("Finger", pData.finger.Type.ToString());
 			string BundleName = Mng_Text.CombineString("AssetBundle/Fingers/",WeaponName);
-			GameObject Temp = Instantiate(
+			GameObject model = Instantiate(
 				Manager_AssetBundle.instance.GetObject(BundleName, "Prefabs", WeaponName, typeof(GameObject)),
 				Tf_Finger.position, Tf_Finger.localRotation) as GameObject;
-			if(Temp != null)
+			if(model != null)
 			{
-				Temp.transform.parent = Tf_Finger;
-				Custumize(Temp);
+				model.transform.parent = Tf_Finger;
+				Custumize(model);
 			}
 		}
 		Tf_Hands.gameObject.SetActive(false);
@@ -338,14 +338,14 @@ public class Mng_Control : MonoBehaviour {
 					float ShakingDelayTime = 0.2f;
 					int Direction = -1;
 					float RestTime = MyPlayer.NextReadyTime - (Mng_Timer.PlayTime + 0.3f + ShakingDelayTime * (UpAndDownCount-1));
-					float TmpSpeed = ShakingDistance / RestTime * UpAndDownCount;
+					float shakingSpeed = ShakingDistance / RestTime * UpAndDownCount;
 					float AccumulatedDistance = 0;
 					if(RestTime > 0)
 					{	
 						while(HandAnimState == HandAnimationType.Reload && UpAndDownCount > 0)
 						{
-							Tf_LeftHand.Translate(Tf_Reload.forward * (float)Direction * TmpSpeed * Time.deltaTime, Space.World);
-							AccumulatedDistance += TmpSpeed * Time.deltaTime;
+							Tf_LeftHand.Translate(Tf_Reload.forward * Direction * shakingSpeed * Time.deltaTime, Space.World);
+							AccumulatedDistance += shakingSpeed * Time.deltaTime;
 							if(AccumulatedDistance > ShakingDistance)
 							{
 								Direction *= -1;
@@ -550,12 +550,12 @@ public class Mng_Control : MonoBehaviour {
 		
 		// 총을 쏜 이후에 조준기가 커진 후 다시 원래 크기로 돌아온다.
 		
-		float TmpSize = 1;
+		float scopeScale = 1;
 		while (true)
 		{
-			TmpSize += Time.deltaTime * 15;
-			GO_ScopeDefault.transform.localScale = Vector3.one * TmpSize;
-			if (TmpSize > 2 || !GO_ScopeDefault.activeInHierarchy)
+			scopeScale += Time.deltaTime * 15;
+			GO_ScopeDefault.transform.localScale = Vector3.one * scopeScale;
+			if (scopeScale > 2 || !GO_ScopeDefault.activeInHierarchy)
 			{
 				break;
 			}
@@ -563,9 +563,9 @@ public class Mng_Control : MonoBehaviour {
 		}
 		while (true)
 		{
-			TmpSize -= Time.deltaTime * 12;
-			GO_ScopeDefault.transform.localScale = Vector3.one * TmpSize;
-			if (TmpSize <= 1 || !GO_ScopeDefault.activeInHierarchy)
+			scopeScale -= Time.deltaTime * 12;
+			GO_ScopeDefault.transform.localScale = Vector3.one * scopeScale;
+			if (scopeScale <= 1 || !GO_ScopeDefault.activeInHierarchy)
 			{
 				break;
 			}
@@ -595,12 +595,12 @@ public class Mng_Control : MonoBehaviour {
 	{
 		// 손도 살짝 총을 쏘는 동작 묘사
 		
-		float TmpSize = 1;
+		float handScale = 1;
 		while (true)
 		{
-			TmpSize += Time.deltaTime * 1.5f;
-			Tf_Hands.localScale = Vector3.one * TmpSize;
-			if (TmpSize > 1.075f)
+			handScale += Time.deltaTime * 1.5f;
+			Tf_Hands.localScale = Vector3.one * handScale;
+			if (handScale > 1.075f)
 			{
 				break;
 			}
@@ -608,9 +608,9 @@ public class Mng_Control : MonoBehaviour {
 		}
 		while (true)
 		{
-			TmpSize -= Time.deltaTime * 1.5f;
-			Tf_Hands.localScale = Vector3.one * TmpSize;
-			if (TmpSize <= 1)
+			handScale -= Time.deltaTime * 1.5f;
+			Tf_Hands.localScale = Vector3.one * handScale;
+			if (handScale <= 1)
 			{
 				break;
 			}
@@ -626,7 +626,7 @@ public class Mng_Control : MonoBehaviour {
 		if(MyPlayer.weaponType == WeaponType.AssaultRifle || MyPlayer.weaponType == WeaponType.SniperGun)
 		{
 			bool UpRebound = true;
-			float TmpReboundPower = ReboundPower;
+			float reboundSpeed = ReboundPower;
 			float AccumulatedReboundPower = 0;
 			float TargetAccumulatedReboundPower = ReboundPower * 0.01f;
 			float AccumulatedTime = 0;
@@ -636,14 +636,14 @@ public class Mng_Control : MonoBehaviour {
 				{
 					if (AccumulatedReboundPower < TargetAccumulatedReboundPower)
 					{
-						MyPlayer.transform.eulerAngles -= Vector3.right * TmpReboundPower * Time.deltaTime;
-						AccumulatedReboundPower += TmpReboundPower * Time.deltaTime;
+						MyPlayer.transform.eulerAngles -= Vector3.right * reboundSpeed * Time.deltaTime;
+						AccumulatedReboundPower += reboundSpeed * Time.deltaTime;
 						AccumulatedTime += Time.deltaTime;
 					}
 					else
 					{
 						float LastTime = AccumulatedTime * 40; // 튕겨나가는 시간의 총합 40배 만큼 제어됨
-						TmpReboundPower = AccumulatedReboundPower / LastTime; // 반발력 크기
+						reboundSpeed = AccumulatedReboundPower / LastTime; // 반발력 크기
 						UpRebound = false;
 					}
 				}
@@ -651,8 +651,8 @@ public class Mng_Control : MonoBehaviour {
 				{
 					if (AccumulatedReboundPower > 0)
 					{
-						MyPlayer.transform.eulerAngles += Vector3.right * TmpReboundPower * Time.deltaTime;
-						AccumulatedReboundPower -= TmpReboundPower * Time.deltaTime;
+						MyPlayer.transform.eulerAngles += Vector3.right * reboundSpeed * Time.deltaTime;
+						AccumulatedReboundPower -= reboundSpeed * Time.deltaTime;
 					}
 					else
 					{
@@ -672,10 +672,10 @@ public class Mng_Control : MonoBehaviour {
 			}
 		}
 		
-		float TmpFinishTime = Mng_Timer.PlayTime + 0.2f;
+		float finishTime = Mng_Timer.PlayTime + 0.2f;
 		while (true)
 		{
-			if (Mng_Timer.PlayTime > TmpFinishTime)
+			if (Mng_Timer.PlayTime > finishTime)
 			{
 				break;
 			}
@@ -771,10 +771,10 @@ public class Mng_Control : MonoBehaviour {
 	{
 		touchPositionFinger.x -= Screen.width * 0.5f;
 		touchPositionFinger.y -= Screen.height * 0.5f;
-		vTmp = touchPositionFinger - lastFingerPos;
+		fingerDelta = touchPositionFinger - lastFingerPos;
 		lastFingerPos = touchPositionFinger;
 		
-		if(vTmp.magnitude < 300)
+		if(fingerDelta.magnitude < 300)
 		{
 			// 조작하는 속도에 비례하여 회전한다.
 			float RotSpeed;
@@ -788,8 +788,8 @@ public class Mng_Control : MonoBehaviour {
 			}
 			
 			Vector3 LastAngle = MyPlayer.transform.eulerAngles;
-			LastAngle.x = LastAngle.x - vTmp.y * RotSpeed * Time.deltaTime;
-			LastAngle.y = LastAngle.y + vTmp.x * RotSpeed * Time.deltaTime;
+			LastAngle.x = LastAngle.x - fingerDelta.y * RotSpeed * Time.deltaTime;
+			LastAngle.y = LastAngle.y + fingerDelta.x * RotSpeed * Time.deltaTime;
 			LastAngle.z = 0;
 			if(LastAngle.y > 75 && LastAngle.y < 180)
 			{

@@ -295,7 +295,7 @@ public class Player : MonoBehaviour
     }
     public void FireGun()
     {
-        bool result = false;
+        bool hitTarget = false;
         Vector3 dest = transform.position;
         float damage = Damage;
 
@@ -316,7 +316,7 @@ public class Player : MonoBehaviour
                     if (targetCollider != null)
                     {
                         dest = hit.point;
-                        result = true;
+                        hitTarget = true;
                         Vector3 dir = (hit.point - transform.position).normalized;
 
                         // 데미지 주기
@@ -357,7 +357,7 @@ public class Player : MonoBehaviour
                 // 명중률 계산
                 if (Random.Range(0f, 1f) < AIHitRate)
                 {
-                    result = true;
+                    hitTarget = true;
 
                     // 명중시 치명타 계산
                     if (Random.Range(0f, 1f) < AICriticalRate)
@@ -417,7 +417,7 @@ public class Player : MonoBehaviour
 
         // 발사수 체크
 
-        if (result == false)
+        if (hitTarget == false)
         {
             Mng_PlayData.instance.AddFireCount(Index, false, TargetColliderType.Normal);
         }

@@ -319,12 +319,12 @@ public class GameManager : MonoBehaviour
 		yield return new WaitForSeconds(1.5f);
 		
 		// Camera End
-		Vector3 TmpRot = Camera.main.transform.eulerAngles;
+		Vector3 cameraAngles = Camera.main.transform.eulerAngles;
 		while(true)
 		{
 			Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, Tf_CameraEnd.position, Time.deltaTime * 6.0f);
-			TmpRot.x = Mathf.Lerp(TmpRot.x, Tf_CameraEnd.eulerAngles.x, Time.deltaTime * 6.0f);
-			Camera.main.transform.eulerAngles = TmpRot;
+			cameraAngles.x = Mathf.Lerp(cameraAngles.x, Tf_CameraEnd.eulerAngles.x, Time.deltaTime * 6.0f);
+			Camera.main.transform.eulerAngles = cameraAngles;
 			
 			if(Vector3.Distance(Camera.main.transform.position, Tf_CameraEnd.position) < 0.1f)
 				break;
