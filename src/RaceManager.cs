@@ -54,26 +54,26 @@ public class RaceManager : MonoBehaviour {
 		{
 			if(MyIndex != i)
 			{
-				int TmpCode = 0;
+				int headType = 0;
 				while(true)
 				{
-					TmpCode = Random.Range(0, 165);
-					if(AbilityData.GetPetClass(TmpCode) <= VC_Function.GetMaxClassOfPets())
+					headType = Random.Range(0, 165);
+					if(AbilityData.GetPetClass(headType) <= VC_Function.GetMaxClassOfPets())
 						break;
 				}//while
-				racer[i].CreatePet(TmpCode, Random.Range(0, VC_Function.GetMaxPetLegType()+1), 
+				racer[i].CreatePet(headType, Random.Range(0, VC_Function.GetMaxPetLegType()+1), 
 					Random.Range(0, 10), Random.Range(0, 0.5f));
 			}
 			else
 			{
-				Pet TmpPet = GameData.pets[GameData.GetPetIndex(GameData.GetSelectedPetCode(0))];
-				racer[i].CreatePet(TmpPet.TypeOfHead, TmpPet.TypeOfLeg.get(), 
-							GameData.SelectedUniformType, TmpPet.GetRateRuneDamage());
-				Lbl_Name.Text = Mng_Text.GetPetName(TmpPet.TypeOfHead);
+				Pet myPet = GameData.pets[GameData.GetPetIndex(GameData.GetSelectedPetCode(0))];
+				racer[i].CreatePet(myPet.TypeOfHead, myPet.TypeOfLeg.get(), 
+							GameData.SelectedUniformType, myPet.GetRateRuneDamage());
+				Lbl_Name.Text = Mng_Text.GetPetName(myPet.TypeOfHead);
 				
 				PS_Texture.SetUVs(new Rect(0, 0, 1, 1));
 				
-				string TextureName = Mng_Text.CombineString("Txt_Pet", TmpPet.TypeOfHead.ToString());
+				string TextureName = Mng_Text.CombineString("Txt_Pet", myPet.TypeOfHead.ToString());
 				string TextureAssetPath = Mng_Text.CombineString("AssetBundle/Textures/", TextureName);
 				PS_Texture.SetTexture(Manager_AssetBundle.instance.GetObject(TextureAssetPath, "Prefabs", 
 					TextureName, typeof(Texture2D)) as Texture2D);
@@ -117,9 +117,9 @@ public class RaceManager : MonoBehaviour {
 	void FixedUpdate () 
 	{
 		Tf_Arrow.position = racer[MyIndex].transform.TransformPoint(0, 2.5f, 0);
-		Vector3 TmpRotation = Camera.main.transform.eulerAngles;
-		TmpRotation.z = 0;
-		Tf_Arrow.eulerAngles = TmpRotation;
+		Vector3 arrowAngles = Camera.main.transform.eulerAngles;
+		arrowAngles.z = 0;
+		Tf_Arrow.eulerAngles = arrowAngles;
 		
 		if(!OnRace)
 			return;
@@ -146,27 +146,27 @@ public class RaceManager : MonoBehaviour {
 				FocusIndex = i;
 		}
 		
-		Vector3 TmpFocusPos = racer[FocusIndex].transform.position;
-		TmpFocusPos.x = 0;
+		Vector3 focusPos = racer[FocusIndex].transform.position;
+		focusPos.x = 0;
 		
 		if(!Immediately)
 		{
-			Tf_Camera.position = Vector3.Lerp(Tf_Camera.position, TmpFocusPos+CameraPos, Time.deltaTime*5);
+			Tf_Camera.position = Vector3.Lerp(Tf_Camera.position, focusPos+CameraPos, Time.deltaTime*5);
 		}
 		else
-			Tf_Camera.position = TmpFocusPos + CameraPos;
+			Tf_Camera.position = focusPos + CameraPos;
 		
-		Tf_Camera.LookAt(TmpFocusPos+Vector3.up, Vector3.up);
+		Tf_Camera.LookAt(focusPos+Vector3.up, Vector3.up);
 	}
 	
-	int GetRank(int TmpIndex)
+	int GetRank(int racerIndex)
 	{
 		int Rank = 1;
 		for(int i=0; i<racer.Length; i++)
 		{
-			if(i != TmpIndex)
+			if(i != racerIndex)
 			{
-				if(racer[TmpIndex].transform.position.z < racer[i].transform.position.z)
+				if(racer[racerIndex].transform.position.z < racer[i].transform.position.z)
 					Rank++;
 			}
 		}
@@ -192,9 +192,9 @@ public class RaceManager : MonoBehaviour {
 		
 		OnRace = false;
 		
-		Dictionary<string, string> TmpDic = new Dictionary<string, string>();
-		TmpDic.Add("Rank", GetRank(MyIndex).ToString());
-		Manager_Flurry.Instance.LogEvent("Func_Race", TmpDic);
+		Dictionary<string, string> parameter = new Dictionary<string, string>();
+		parameter.Add("Rank", GetRank(MyIndex).ToString());
+		Manager_Flurry.Instance.LogEvent("Func_Race", parameter);
 		
 		Lbl_Distance.Text = string.Format(Localization.instance.Get("RaceDistance"), "0");
 		
@@ -203,10 +203,10 @@ public class RaceManager : MonoBehaviour {
 			int Reward = 1;
 			string Sender = Localization.instance.Get("Mailbox_Sender_Race");
 			string Message = string.Format(Localization.instance.Get("Mailbox_Message_Race"), Reward.ToString());
-			GameData.AddGift( 1, Reward, Sender, Message, 90, string.Empty, string.Empty );
+			GameData.AddGift( (int)GiftType.Cash, Reward, Sender, Message, 90, string.Empty, string.Empty );
 			
 			if(Mng_MessageBox.instance != null)
-				Mng_MessageBox.instance.CreateMessageBox_GoToMailbox(1, Reward, Localization.instance.Get("WinInRace"), gameObject, "GoToMain");
+				Mng_MessageBox.instance.CreateMessageBox_GoToMailbox((int)GiftType.Cash, Reward, Localization.instance.Get("WinInRace"), gameObject, "GoToMain");
 			
 			FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 		}

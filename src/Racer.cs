@@ -38,19 +38,19 @@ public class Racer : MonoBehaviour {
 
         string Path = Mng_Text.CombineString("AssetBundle/PetLegs/", Name);
 
-        GameObject tmpGameObject = Instantiate(Manager_AssetBundle.instance.GetObject(Path, "Prefabs", Name, typeof(GameObject)), transform.position, transform.rotation) as GameObject;
+        GameObject shadow = Instantiate(Manager_AssetBundle.instance.GetObject(Path, "Prefabs", Name, typeof(GameObject)), transform.position, transform.rotation) as GameObject;
 
-        if (tmpGameObject != null)
+        if (shadow != null)
         {
-            tmpGameObject.transform.parent = transform;
-            tmpGameObject.transform.localPosition = new Vector3(0, 0.025f, 0f);
-            tmpGameObject.transform.localRotation = Quaternion.identity;
+            shadow.transform.parent = transform;
+            shadow.transform.localPosition = new Vector3(0, 0.025f, 0f);
+            shadow.transform.localRotation = Quaternion.identity;
         }
     }
 
-    public void SetSpeed(float TmpSpeed)
+    public void SetSpeed(float speed)
     {
-        MovingSpeed = TmpSpeed;
+        MovingSpeed = speed;
     }
 
     public void StartRun()

@@ -5,11 +5,11 @@ public class Text_Damage : MonoBehaviour {
 	
 	public SpriteText Lbl;
 	
-	public void Init(string TmpStr, Color TmpColor, bool IsCritical)
+	public void Init(string text, Color color, bool IsCritical)
 	{
 		LookAtCamera();
-		Lbl.SetColor(TmpColor);
-		Lbl.Text = TmpStr;
+		Lbl.SetColor(color);
+		Lbl.Text = text;
 		
 		float TargetSize = 1f * AManager.instance.ScreenRate;
 		float EnlargingSpeed = 10f * AManager.instance.ScreenRate;
@@ -33,13 +33,13 @@ public class Text_Damage : MonoBehaviour {
 	
 	IEnumerator AnimInCoroutine(float TargetSize, float EnlargingSpeed)
 	{
-		float TmpSize = 0;
+		float size = 0;
 		while(true)
 		{
-			TmpSize += EnlargingSpeed*Time.deltaTime;
-			transform.localScale = Vector3.one*TmpSize;
+			size += EnlargingSpeed*Time.deltaTime;
+			transform.localScale = Vector3.one*size;
 			
-			if(TmpSize >= TargetSize)
+			if(size >= TargetSize)
 				break;
 			
 			yield return new WaitForSeconds(0.02f);
@@ -49,9 +49,9 @@ public class Text_Damage : MonoBehaviour {
 		
 		while(true)
 		{
-			TmpSize -= EnlargingSpeed*Time.deltaTime;
-			if(TmpSize > 0)
-				transform.localScale = Vector3.one*TmpSize;
+			size -= EnlargingSpeed*Time.deltaTime;
+			if(size > 0)
+				transform.localScale = Vector3.one*size;
 			else
 				break;
 			
@@ -71,9 +71,9 @@ public class Text_Damage : MonoBehaviour {
 			time += Time.deltaTime;
 			float timePercent = time / 0.5f;
 			
-			Color TmpColor = Lbl.Color;
-			TmpColor.a = alphaInitial - alphaInitial*timePercent;
-			Lbl.Color = TmpColor;
+			Color color = Lbl.Color;
+			color.a = alphaInitial - alphaInitial*timePercent;
+			Lbl.Color = color;
 			
 			yield return new WaitForSeconds(0.01f);
 		}

@@ -22,13 +22,13 @@ public class Text_Ready : MonoBehaviour {
 			RenderingEffect.instance.FadeIn(PS_BG[i], 0.25f, 0.8f);
 		}
 		
-		float TmpSize = 0;
+		float scaleY = 0;
 		while(true)
 		{
 			if(BGs.transform.localScale.y < 1f)
 			{
-				TmpSize += Time.deltaTime*4f;
-				BGs.transform.localScale = new Vector3(1, TmpSize, 1);
+				scaleY += Time.deltaTime*4f;
+				BGs.transform.localScale = new Vector3(1, scaleY, 1);
 			}
 			if(BGs.transform.localScale.y >= 1f)
 				break;

@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class WaterController : MonoBehaviour {
 	
-	Vector3 TmpPos;
+	Vector3 localPos;
 	
 	float Direction;
 	
 	void Start () 
 	{
 		Direction = 1;
-		TmpPos = transform.localPosition;
+		localPos = transform.localPosition;
 	}
 	
 	void FixedUpdate () 
@@ -17,15 +17,15 @@ public class WaterController : MonoBehaviour {
 		if(GameManager.gameState != GameState.Play)
 			return;
 		
-		TmpPos.y += Direction*Time.deltaTime*0.2f;
-		if(TmpPos.y > 2)
+		localPos.y += Direction*Time.deltaTime*0.2f;
+		if(localPos.y > 2)
 		{
 			Direction = -1;
 		}
-		else if(TmpPos.y < 0.2)
+		else if(localPos.y < 0.2)
 		{
 			Direction = 1;
 		}
-		transform.localPosition = TmpPos;
+		transform.localPosition = localPos;
 	}
 }

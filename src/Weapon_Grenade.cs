@@ -10,9 +10,9 @@ public class Weapon_Grenade : MonoBehaviour {
 	
 	int pIndex;
 	
-	public void Init(Vector3 TargetPos, float TmpDamage, int playerIndex)
+	public void Init(Vector3 TargetPos, float damage, int playerIndex)
 	{
-		Damage = TmpDamage;
+		Damage = damage;
 		pIndex = playerIndex;
 		
 		float FireTime = Vector3.Distance(transform.position, TargetPos)*0.075f;
@@ -47,7 +47,7 @@ public class Weapon_Grenade : MonoBehaviour {
 		#endregion
 		
 		#region Stun
-		string TextStr = Localization.instance.Get("FaintInText");
+		string faintText = Localization.instance.Get("FaintInText");
 		float FaintTime = Random.Range(1f, 2f);
 		
 		AIPet[] Pets = FindObjectsOfType(typeof(AIPet)) as AIPet[];
@@ -58,7 +58,7 @@ public class Weapon_Grenade : MonoBehaviour {
 				if( Pets[i].playerIndex != pIndex && Vector3.Distance(transform.position, Pets[i].transform.position) < FireDistance )
 				{
 					Pets[i].BeStunned(FaintTime, true);
-					Mng_Effect.instance.CreateTextDamage(Pets[i].transform.position+Vector3.up, TextStr, Color.white, false);
+					Mng_Effect.instance.CreateTextDamage(Pets[i].transform.position+Vector3.up, faintText, Color.white, false);
 				}
 			}
 		}
@@ -71,7 +71,7 @@ public class Weapon_Grenade : MonoBehaviour {
 				if(Animals[i].playerIndex != pIndex && Vector3.Distance(transform.position, Animals[i].transform.position) < FireDistance)
 				{
 					Animals[i].BeStunned(FaintTime);
-					Mng_Effect.instance.CreateTextDamage(Animals[i].transform.position+Vector3.up, TextStr, Color.white, false);
+					Mng_Effect.instance.CreateTextDamage(Animals[i].transform.position+Vector3.up, faintText, Color.white, false);
 				}
 			}
 		}
