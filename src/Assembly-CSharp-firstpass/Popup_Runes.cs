@@ -88,45 +88,45 @@ public class Popup_Runes : PopupParent
 		Lbl_PurchaseRune1.Text = strResult;
 	}
 	
-	private int GetNameRuneClass( int TmpClass )
+	private int GetNameRuneClass( int runeClass )
 	{
-		int NameTmpClass=0;
+		int classNumber=0;
 		
-		switch(TmpClass)
+		switch(runeClass)
 		{
 		case 0:
-			NameTmpClass=1;
+			classNumber=1;
 			break;
 		case 1:
-			NameTmpClass=2;
+			classNumber=2;
 			break;
 		case 2:
-			NameTmpClass=3;
+			classNumber=3;
 			break;
 		case 3:
-			NameTmpClass=4;
+			classNumber=4;
 			break;
 		case 4:
-			NameTmpClass=5;
+			classNumber=5;
 			break;
 		case 5:
-			NameTmpClass=6;
+			classNumber=6;
 			break;
 		case 6:
-			NameTmpClass=7;
+			classNumber=7;
 			break;
 		case 7:
-			NameTmpClass=8;
+			classNumber=8;
 			break;
 		case 8:
-			NameTmpClass=9;
+			classNumber=9;
 			break;
 		case 9:
-			NameTmpClass=10;
+			classNumber=10;
 			break;
 		}
 		
-		return NameTmpClass;
+		return classNumber;
 	}
 	
 	
@@ -190,19 +190,19 @@ public class Popup_Runes : PopupParent
 		
 		
 		// 룬 데미지 배율 계산
-		float tmpAttack = 0.0f;
+		float runeDamage = 0.0f;
 		for( int i = 0; i < 3 ; i ++)
 		{
-			int TmpArrayIndex = GameData.GetRuneIndex( GameData.GetSelectedRuneCode( i ) );
-			if( TmpArrayIndex >= 0 ) 
+			int runeIndex = GameData.GetRuneIndex( GameData.GetSelectedRuneCode( i ) );
+			if( runeIndex >= 0 ) 
 			{
-				Rune TmpRune = GameData.runes[TmpArrayIndex];
+				Rune rune = GameData.runes[runeIndex];
 				
-				tmpAttack = tmpAttack + AbilityData.GetRuneAbilities( TmpRune.Type.get(), TmpRune.Class.get(), TmpRune.Level.get() );
+				runeDamage = runeDamage + AbilityData.GetRuneAbilities( rune.Type.get(), rune.Class.get(), rune.Level.get() );
 			}
 		}
 		
-		Lbl_Abilities.Text = string.Format( Localization.instance.Get( "RuneDamage" ), tmpAttack.ToString("N0"));
+		Lbl_Abilities.Text = string.Format( Localization.instance.Get( "RuneDamage" ), runeDamage.ToString("N0"));
 	}
 	
 	private void RenewSlots()
@@ -278,12 +278,12 @@ public class Popup_Runes : PopupParent
 		}
 	}
 	
-	void CreatePopupRuneInfo( int TmpIndex )
+	void CreatePopupRuneInfo( int runeIndex )
 	{
-		if( TmpIndex >= 0 && TmpIndex < GameData.runes.Count ) {
+		if( runeIndex >= 0 && runeIndex < GameData.runes.Count ) {
 			Popup_RuneInfo popupRuneInfo = ( Popup_RuneInfo ) Instantiate( Pf_PopupRuneInfo, Vector3.zero, Quaternion.identity );
 			if( popupRuneInfo != null ) {
-				popupRuneInfo.Init( TmpIndex );
+				popupRuneInfo.Init( runeIndex );
 			}
 		}
 	}
@@ -365,10 +365,10 @@ public class Popup_Runes : PopupParent
 	{
 		Rune rune = new Rune();
 		
-		int TmpClass = VC_Function.GetClassPurchaseRune( PurchaseLevel );
+		int runeClass = VC_Function.GetClassPurchaseRune( PurchaseLevel );
 		
 		rune.Type.set( 0 );
-		rune.Class.set( TmpClass );
+		rune.Class.set( runeClass );
 		rune.Level.set( 0 );
 		rune.Code = GameData.GetSpecialCode( "R", rune.Class.get(), GameData.runes.Count  );
 

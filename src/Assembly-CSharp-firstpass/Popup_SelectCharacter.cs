@@ -51,8 +51,7 @@ public class Popup_SelectCharacter : MonoBehaviour
 		SelectedIndex = CharacterIndex;
 		Tf_SelectedBling.position = Btns_Characters[ CharacterIndex ].transform.TransformPoint( 0, 0, -2 );
 		
-		string tmpName = "[" + Localization.instance.Get( Mng_Text.CombineString( "CharacterName", CharacterIndex.ToString() ) ) + "]";
-		Lbl_Name.Text = tmpName;
+		Lbl_Name.Text = "[" + Localization.instance.Get( Mng_Text.CombineString( "CharacterName", CharacterIndex.ToString() ) ) + "]";
 		Lbl_Explanation.Text = Localization.instance.Get( Mng_Text.CombineString( "CharacterExplanation", CharacterIndex.ToString() ) );
 
 		previewCharacter.RemoveAll();		
@@ -85,12 +84,12 @@ public class Popup_SelectCharacter : MonoBehaviour
 			GameData.user.Tutorial = 6;				
 
 			Pet pet = new Pet();
-			int TmpIndex=0;
+			int headType=0;
          	
 			for(;;)
 			{
-				TmpIndex = UnityEngine.Random.Range( 0, 165 );
-				if(AbilityData.GetPetClass(TmpIndex)==0)
+				headType = UnityEngine.Random.Range( 0, 165 );
+				if(AbilityData.GetPetClass(headType)==0)
 				{
 					break;
 				}
@@ -98,7 +97,7 @@ public class Popup_SelectCharacter : MonoBehaviour
 			}
 
 			
-			pet.TypeOfHead = TmpIndex;
+			pet.TypeOfHead = headType;
 			pet.Code = GameData.GetSpecialCode( "P", pet.TypeOfHead, GameData.pets.Count );
 			
 			GameData.PurchaseGold( 5000, 0 );

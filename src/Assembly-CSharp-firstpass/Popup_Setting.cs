@@ -153,7 +153,7 @@ public class Popup_Setting : PopupParent
 		RenewBGM( true );
 	}
 	
-	private void RenewBGM( bool Function )
+	private void RenewBGM( bool apply )
 	{
 		if( Setting.BGMState == 1 ) {
 			TBtn_BGM.SetToggleState( 0 );
@@ -161,7 +161,7 @@ public class Popup_Setting : PopupParent
 			TBtn_BGM.SetToggleState( 1 );
 		}
 		
-		if( Function ) {
+		if( apply ) {
 			if( Setting.BGMState == 1 ) {
 				Mng_BGM.instance.SetAudioVolume( 0.25f );
 			} else {
@@ -184,7 +184,7 @@ public class Popup_Setting : PopupParent
 		RenewAudioEffect( true );
 	}
 
-	private void RenewAudioEffect( bool Function )
+	private void RenewAudioEffect( bool apply )
 	{
 		if( Setting.EffectAudioState == 1 ) {
 			TBtn_EffectAudio.SetToggleState( 0 );
@@ -192,7 +192,7 @@ public class Popup_Setting : PopupParent
 			TBtn_EffectAudio.SetToggleState( 1 );
 		}
 
-		if( Function ) {
+		if( apply ) {
 			if( Setting.EffectAudioState == 1 ) {
 				Setting.OnEffectAudio = true;
 			} else {
