@@ -13,7 +13,7 @@ public class Popup_WalletCash : MonoBehaviour {
 	private int SelectedItemType = 0;
 	private int SelectedItemIndex = 0;
 
-	public void	Init(int TmpSelectedItemType)
+	public void	Init(int ItemType)
 	{
 		if (GameData.user.GetLevel() < 1)
 		{
@@ -26,7 +26,7 @@ public class Popup_WalletCash : MonoBehaviour {
 		for (int i = 0; i < RBtn_Item.Length; ++i)
 			RBtn_Item[i].AddValueChangedDelegate(SlotValueChangedDelegate);
 
-		RBtn_Item[TmpSelectedItemType].Value = true;
+		RBtn_Item[ItemType].Value = true;
 	}
 
 	void OnApplicationFocus(bool focusStatus)

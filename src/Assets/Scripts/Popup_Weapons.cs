@@ -308,23 +308,23 @@ public class Popup_Weapons : PopupParent {
 			return;
 		}
 
-		bool f = false;
+		bool isEnough = false;
 		if (PriceOfGold.get() > 0)
 		{
 			if (Mng_MainUI.instance.IsEnoughGold(PriceOfGold.get()))
-				f = true;
+				isEnough = true;
 			else
-				f = false;
+				isEnough = false;
 		}
 		if (PriceOfCash.get() > 0)
 		{
 			if (Mng_MainUI.instance.IsEnoughCash(PriceOfCash.get()))
-				f = true;
+				isEnough = true;
 			else
-				f = false;
+				isEnough = false;
 		}
 
-		if (f)
+		if (isEnough)
 		{
 			float rate = EtcData.GetRateOfUpgrade(GameData.weapons[SelectedIndex].Level.get());
 			float Damage = 0f;
@@ -364,7 +364,7 @@ public class Popup_Weapons : PopupParent {
 		}
 
 		Dictionary<string, string>	data = new Dictionary<string, string>();
-		data.Add("Type", Type.ToString().ToString());
+		data.Add("Type", Type.ToString());
 		data.Add("Level", GameData.weapons[SelectedIndex].Level.ToString());
 		Manager_Flurry.Instance.LogEvent("Func_WeaponUpgrade", data);
 

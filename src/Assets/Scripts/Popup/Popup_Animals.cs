@@ -53,7 +53,7 @@ public class Popup_Animals : PopupParent
 					}
 					else
 					{
-						Destroy((UnityEngine.Object)items[i].gameObject);
+						Destroy(items[i].gameObject);
 					}
 	            }
 	        }
@@ -143,16 +143,16 @@ public class Popup_Animals : PopupParent
 
 		Lbl_Name.Text = Mng_Text.GetAnimalName(SelectedType);
 
-        float TmpSpeedUp = 0f, TmpRateOfReward = 0f, TmpRateOfEXP = 0f;
-        AbilityData.GetAnimalAbilities(SelectedType, ref TmpSpeedUp, ref TmpRateOfReward, ref TmpRateOfEXP);
+        float movingSpeed = 0f, leagueBonusRate = 0f, goldBonusRate = 0f;
+        AbilityData.GetAnimalAbilities(SelectedType, ref movingSpeed, ref leagueBonusRate, ref goldBonusRate);
 
-        Lbl_Abilities.Text = string.Format(Localization.instance.Get("AnimalAbility"), (TmpSpeedUp * 100f).ToString("N2"), (TmpRateOfReward * 100f).ToString("N2"), (TmpRateOfEXP * 100f).ToString("N2"));
-		int TmpIndex = SelectedType;
-		if (TmpIndex == 9)
+        Lbl_Abilities.Text = string.Format(Localization.instance.Get("AnimalAbility"), (movingSpeed * 100f).ToString("N2"), (leagueBonusRate * 100f).ToString("N2"), (goldBonusRate * 100f).ToString("N2"));
+		int voiceIndex = SelectedType;
+		if (voiceIndex == 9)
 		{
-			TmpIndex = 5;
+			voiceIndex = 5;
 		}
-		FrequentFunction.PlayOneShotAudio ("Audio/Voice/Animals/" + TmpIndex + "/" + UnityEngine.Random.Range(0, 2));
+		FrequentFunction.PlayOneShotAudio ("Audio/Voice/Animals/" + voiceIndex + "/" + UnityEngine.Random.Range(0, 2));
 
 		scrollList.PositionItems();
 	}
@@ -197,11 +197,11 @@ public class Popup_Animals : PopupParent
 
 		if(SelectedType > 0)
 		{
-			int TmpType = SelectedType - 1;
+			int previousType = SelectedType - 1;
 			bool IsPurchasedBefore = false;
 			for (int i = 0; i < GameData.animals.Count; i++)
 			{
-				if(GameData.animals[i].Type == TmpType)
+				if(GameData.animals[i].Type == previousType)
 				{
 					IsPurchasedBefore = true;
 					break;
@@ -211,8 +211,8 @@ public class Popup_Animals : PopupParent
 			if(IsPurchasedBefore == false)
 			{
 				FrequentFunction.PlayOneShotAudio("Audio/Etc/CanNot");
-				string TmpString = string.Format(Localization.instance.Get("NeedToBeforeAnimal"), Localization.instance.Get(Mng_Text.CombineString("AnimalName", TmpType.ToString())));
-				Mng_MessageBox.instance.CreateMessageBox_OK(TmpString);
+				string message = string.Format(Localization.instance.Get("NeedToBeforeAnimal"), Localization.instance.Get(Mng_Text.CombineString("AnimalName", previousType.ToString())));
+				Mng_MessageBox.instance.CreateMessageBox_OK(message);
 				return false;
 			}
 		}

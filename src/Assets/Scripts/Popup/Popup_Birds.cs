@@ -53,7 +53,7 @@ public class Popup_Birds : PopupParent
 					}
 					else
 					{
-						Destroy((UnityEngine.Object)items[i].gameObject);
+						Destroy(items[i].gameObject);
 					}
 	            }
 	        }
@@ -142,10 +142,10 @@ public class Popup_Birds : PopupParent
 
 		Lbl_Name.Text = Mng_Text.GetBirdName(SelectedType);
 
-		float TmpDoubleLevelUpProb = 0f;
-        AbilityData.GetBirdAbilities(SelectedType, ref TmpDoubleLevelUpProb);
+		float leagueBonusRate = 0f;
+        AbilityData.GetBirdAbilities(SelectedType, ref leagueBonusRate);
 
-        Lbl_Abilities.Text = string.Format(Localization.instance.Get("BirdAbility"), (TmpDoubleLevelUpProb * 100f).ToString("N2"));
+        Lbl_Abilities.Text = string.Format(Localization.instance.Get("BirdAbility"), (leagueBonusRate * 100f).ToString("N2"));
 		FrequentFunction.PlayOneShotAudio ("Audio/Voice/Birds/" + SelectedType + "/0");
 
 		scrollList.PositionItems();

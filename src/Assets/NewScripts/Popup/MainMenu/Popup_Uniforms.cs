@@ -43,7 +43,7 @@ public class Popup_Uniforms : PopupParent
 
 	protected override void Hide()
 	{
-		Mng_DailyMission.instance.CountDailyMission(8);
+		Mng_DailyMission.instance.CountDailyMission((int)DailyMissionType.DressUp);
 	}
 
 	protected override void Renew()
@@ -113,9 +113,9 @@ public class Popup_Uniforms : PopupParent
 		item.MakeChild(PS_MarkSelected.gameObject);
 		PS_MarkSelected.transform.localPosition = new Vector3(0.0f, 0.0f, -5.0f);
 		
-		float ap1 = 0.0f;
-		float ap2 = 0.0f;
-		float ap3 = 0.0f;
+		float damage = 0.0f;
+		float attackSpeed = 0.0f;
+		float criticalRate = 0.0f;
 		
 		PriceOfInviteFriend.set(0);
 		PriceOfCash.set(0);
@@ -151,11 +151,11 @@ public class Popup_Uniforms : PopupParent
 		PriceOfInviteFriend.set(priceOfInvite);
 		PriceOfCash.set(priceOfCash);
 		
-		AbilityData.GetUniformAbilities(SelectedType, ref ap1, ref ap2, ref ap3);
+		AbilityData.GetUniformAbilities(SelectedType, ref damage, ref attackSpeed, ref criticalRate);
 		
 		PS_Image.PlayAnim(SelectedType);
 		Lbl_Name.Text = Mng_Text.GetUniformName(SelectedType);
-		Lbl_Abilities.Text = string.Format(Localization.instance.Get("UniformAbilities"), ap1 * 100.0f, ap2 * 100.0f, ap3 * 100.0f);
+		Lbl_Abilities.Text = string.Format(Localization.instance.Get("UniformAbilities"), damage * 100.0f, attackSpeed * 100.0f, criticalRate * 100.0f);
 
 		scrollList.PositionItems();
 	}

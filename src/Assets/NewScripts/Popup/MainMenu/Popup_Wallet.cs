@@ -400,15 +400,15 @@ public class Popup_Wallet : PopupParent
 		DateTime before;
 		try { before = DateTime.ParseExact(PlayerPrefs.GetString("CheckCouponTime", string.Empty), "yyyyMMddHHmmss", null); }
 		catch { before = DateTime.ParseExact("20000101010101", "yyyyMMddHHmmss", null); }
-		TimeSpan afterbefore = GameServerManager.Instance.GetCurrentServerTime() - before;
+		TimeSpan elapsed = GameServerManager.Instance.GetCurrentServerTime() - before;
 		
-		if (afterbefore.TotalSeconds > 300 || afterbefore.TotalSeconds < 0)
+		if (elapsed.TotalSeconds > 300 || elapsed.TotalSeconds < 0)
 		{
 			Instantiate(Resources.Load("MessageBox/MessageBox_Coupon"), Vector3.zero, Quaternion.identity);
 		}
 		else
 		{
-			Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("TimeLimit"), ((int)(300 - afterbefore.TotalSeconds)).ToString()));
+			Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("TimeLimit"), ((int)(300 - elapsed.TotalSeconds)).ToString()));
 		}
 	}
 	
@@ -475,7 +475,7 @@ public class Popup_Wallet : PopupParent
 		ShowCashPopup(ValueOfMoney);
 	}
 	
-	private void ShowCashPopup(int TmpItemType)
+	private void ShowCashPopup(int ItemType)
 	{
 		if (AManager.instance.serverType != ServerType.Indonesia)
 		{
@@ -484,7 +484,7 @@ public class Popup_Wallet : PopupParent
 		Popup_WalletCash Pop = (Popup_WalletCash)Instantiate(Resources.Load("Prefabs/MainMenu/Popup_WalletCash", typeof(Popup_WalletCash)), Vector3.zero, Quaternion.identity);
 		if (Pop != null)
 		{
-			Pop.Init(TmpItemType);
+			Pop.Init(ItemType);
 		}
 	}
 	#endregion
