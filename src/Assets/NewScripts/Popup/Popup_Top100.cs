@@ -119,8 +119,8 @@ public class Popup_Top100 : MonoBehaviour
 			resultData.rankList = SortListRankerUser(array);
 
 			// get an old one
-			sLatest = GetPlayerPrefsNameOfLeaderBoard(lType, false);
-			tmpLoaded = Encoding.UTF8.GetString(Convert.FromBase64String(PlayerPrefs.GetString(sLatest, string.Empty)));
+			string sOld = GetPlayerPrefsNameOfLeaderBoard(lType, false);
+			tmpLoaded = Encoding.UTF8.GetString(Convert.FromBase64String(PlayerPrefs.GetString(sOld, string.Empty)));
 			if(string.IsNullOrEmpty(tmpLoaded))
 				return resultData;
 
@@ -157,21 +157,21 @@ public class Popup_Top100 : MonoBehaviour
 
 				List<RankerUser> oldlist = SortListRankerUser(array);
 
-				bool isGoodFind = true;
+				bool notInOldList = true;
 				for(int i = 0; i < resultData.rankList.Count; i++)
 				{
-					isGoodFind = true;
+					notInOldList = true;
 					for(int j = 0; j < oldlist.Count; j++)
 					{
 						if(string.Equals(resultData.rankList[i].UserID, oldlist[j].UserID))
 						{
 							resultData.rankList[i].RankInterval = oldlist[j].Rank - resultData.rankList[i].Rank;
-							isGoodFind = false;
+							notInOldList = false;
 							break;
 						}
 					}
 
-					if(isGoodFind)
+					if(notInOldList)
 						resultData.rankList[i].RankInterval = 101;
 				}
 			}

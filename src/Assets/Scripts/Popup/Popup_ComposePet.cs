@@ -26,7 +26,7 @@ public class Popup_ComposePet : MonoBehaviour
 	private int MaxPage;
 	private List<Pet> pets = new List<Pet>();
 
-	public void Init(int TmpIndex)
+	public void Init(int petIndex)
 	{
 		for(int i = 0; i < Slots.Length; i++)
 		{
@@ -36,7 +36,7 @@ public class Popup_ComposePet : MonoBehaviour
 		GO_After.SetActive(false);
 		Btn_SafeCompose.SetActive(false);
 
-		Index = TmpIndex;
+		Index = petIndex;
 		if(Index < GameData.pets.Count)
 		{
 			Pet TmpPet = GameData.pets[Index];
@@ -117,11 +117,11 @@ public class Popup_ComposePet : MonoBehaviour
 		GO_Bling.SetActive(false);
 		for (int i = 0; i < Slots.Length; i++)
 		{
-            int TmpIndex = CurrentPage * Slots.Length + i;
-            if(TmpIndex < pets.Count)
+            int slotPetIndex = CurrentPage * Slots.Length + i;
+            if(slotPetIndex < pets.Count)
             {
-                TmpIndex = GetPetIndex(TmpIndex);
-                Slots[i].Activate(TmpIndex);
+                slotPetIndex = GetPetIndex(slotPetIndex);
+                Slots[i].Activate(slotPetIndex);
             }
             else
             {
@@ -255,13 +255,13 @@ public class Popup_ComposePet : MonoBehaviour
 			return;
 		}
 
-		string TmpStr1 = "QComposePet0";
+		string msgKey = "QComposePet0";
 		if(PurchaseLevel == 1)
 		{
-			TmpStr1 = "QComposePet1";
+			msgKey = "QComposePet1";
 		}
 
-		Mng_MessageBox.instance.CreateMessageBox_OKCancel(Localization.instance.Get(TmpStr1), this.gameObject, "ComposePet", PurchaseLevel);
+		Mng_MessageBox.instance.CreateMessageBox_OKCancel(Localization.instance.Get(msgKey), this.gameObject, "ComposePet", PurchaseLevel);
 	}
 
 	private void ComposePet(int PurchaseLevel)
@@ -360,10 +360,10 @@ public class Popup_ComposePet : MonoBehaviour
 		SpawnPos.x = 0f;
 		SpawnPos += Tf_Center.position;
 		SpawnPos -= Vector3.forward * 100f;
-		GameObject TmpGO = (GameObject)Instantiate(Resources.Load("Prefabs/Etc/Pf_Evolution", typeof(GameObject)), SpawnPos, Quaternion.identity);
-		if (TmpGO != null)
+		GameObject effect = (GameObject)Instantiate(Resources.Load("Prefabs/Etc/Pf_Evolution", typeof(GameObject)), SpawnPos, Quaternion.identity);
+		if (effect != null)
 		{
-			TmpGO.transform.parent = Tf_Center;
+			effect.transform.parent = Tf_Center;
 		}
 
 		previewPet0.RemoveAll();
@@ -412,25 +412,25 @@ public class Popup_ComposePet : MonoBehaviour
 
     public int GetPetIndex(int CurrentIndex)
     {
-        int TmpIndex = -1;
+        int petIndex = -1;
         for (int i = 0; i < GameData.pets.Count; i++)
         {
             if (pets[CurrentIndex].Code == GameData.pets[i].Code)
             {
-                TmpIndex = i;
+                petIndex = i;
                 break;
             }
         }
 
-        return TmpIndex;
+        return petIndex;
     }
 
 	void FixedUpdate()
 	{
 		if(AvailableTurboSpeed)
 		{
-			int TmpTouchCount = Input.touchCount;
-			if(TmpTouchCount > 0)
+			int touchCount = Input.touchCount;
+			if(touchCount > 0)
 			{
 				Time.timeScale = 5.0f;
 			}

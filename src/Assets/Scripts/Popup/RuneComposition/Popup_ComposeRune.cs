@@ -30,7 +30,7 @@ public class Popup_ComposeRune : MonoBehaviour
 
 	List<Rune> runes = new List<Rune>();
 
-	public void Init(int TmpIndex)
+	public void Init(int runeIndex)
 	{
 		for (int i=0;i<Slots.Length;i++)
 			Slots[i].Btn_BG.AddValueChangedDelegate(UnequipedSlotValueChangedDelegate);
@@ -39,7 +39,7 @@ public class Popup_ComposeRune : MonoBehaviour
 		GO_After.SetActive(false);
 		Btn_SafeCompose.SetActive(false);
 
-		Index = TmpIndex;
+		Index = runeIndex;
 		if(Index < GameData.runes.Count)
 		{
 			Rune selectedRune = GameData.runes[Index];
@@ -317,9 +317,9 @@ public class Popup_ComposeRune : MonoBehaviour
 		FrequentFunction.PlayOneShotAudio("Audio/Etc/Evolution");
 		Vector3 SpawnPos = Tf_Center.position;
 		SpawnPos -= Vector3.forward * 100.0f;
-		GameObject TmpGO = (GameObject)Instantiate(Resources.Load("Prefabs/Etc/Pf_Evolution", typeof(GameObject)), SpawnPos, Quaternion.identity);
-		if(TmpGO != null)
-			TmpGO.transform.parent = Tf_Center;
+		GameObject effect = (GameObject)Instantiate(Resources.Load("Prefabs/Etc/Pf_Evolution", typeof(GameObject)), SpawnPos, Quaternion.identity);
+		if(effect != null)
+			effect.transform.parent = Tf_Center;
 		PS_Rune0.Hide(true);
 		PS_Rune1.Hide(true);
 			
