@@ -35,12 +35,12 @@ public class Manager_Account : UnityEngine.MonoBehaviour
 	}
 	public string GetMyURLImage()
 	{
-		string text = this.URL_ImageUser;
-		if (string.IsNullOrEmpty(text))
+		string url = this.URL_ImageUser;
+		if (string.IsNullOrEmpty(url))
 		{
-			text = "none";
+			url = "none";
 		}
-		return text;
+		return url;
 	}
 	public void ResetAccount()
 	{
@@ -51,30 +51,30 @@ public class Manager_Account : UnityEngine.MonoBehaviour
 	}
 	public void AutoLogin()
 	{
-		string @string = UnityEngine.PlayerPrefs.GetString("UserID", string.Empty);
-		string string2 = UnityEngine.PlayerPrefs.GetString("UserPassword", string.Empty);
-		if (!string.IsNullOrEmpty(@string) && !string.IsNullOrEmpty(string2))
+		string userID = UnityEngine.PlayerPrefs.GetString("UserID", string.Empty);
+		string password = UnityEngine.PlayerPrefs.GetString("UserPassword", string.Empty);
+		if (!string.IsNullOrEmpty(userID) && !string.IsNullOrEmpty(password))
 		{
 			try
 			{
-				@string = Encoding.UTF8.GetString(Convert.FromBase64String(@string));
-				@string = Mng_Encryption.Instance.GetDecodeData(@string);
-				string2 = Encoding.UTF8.GetString(Convert.FromBase64String(string2));
-				string2 = Mng_Encryption.Instance.GetDecodeData(string2);
-				Mng_quavaRio.instance.Login(@string, string2, true);
+				userID = Encoding.UTF8.GetString(Convert.FromBase64String(userID));
+				userID = Mng_Encryption.Instance.GetDecodeData(userID);
+				password = Encoding.UTF8.GetString(Convert.FromBase64String(password));
+				password = Mng_Encryption.Instance.GetDecodeData(password);
+				Mng_quavaRio.instance.Login(userID, password, true);
 			}
 			catch
 			{
 			}
 		}
 	}
-	public void SetUserID(string TmpUserID, string password)
+	public void SetUserID(string userID, string password)
 	{
-		this.UserID = TmpUserID;
-		string value = Convert.ToBase64String(Encoding.UTF8.GetBytes(GameData.GetEncrytString(TmpUserID)));
-		string value2 = Convert.ToBase64String(Encoding.UTF8.GetBytes(GameData.GetEncrytString(password)));
-		UnityEngine.PlayerPrefs.SetString("UserID", value);
-		UnityEngine.PlayerPrefs.SetString("UserPassword", value2);
+		this.UserID = userID;
+		string encodedID = Convert.ToBase64String(Encoding.UTF8.GetBytes(GameData.GetEncrytString(userID)));
+		string encodedPassword = Convert.ToBase64String(Encoding.UTF8.GetBytes(GameData.GetEncrytString(password)));
+		UnityEngine.PlayerPrefs.SetString("UserID", encodedID);
+		UnityEngine.PlayerPrefs.SetString("UserPassword", encodedPassword);
 	}
 	public void LogOut()
 	{

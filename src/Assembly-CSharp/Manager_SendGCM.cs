@@ -35,12 +35,12 @@ public class Manager_SendGCM : UnityEngine.MonoBehaviour
 	}
 	private void OnGUI()
 	{
-		UnityEngine.GUI.Label(new Rect(10f, (float)Screen.height * 0.1f, 200f, 100f), "Title");
-		this.strTitle = UnityEngine.GUI.TextArea(new Rect(10f, (float)Screen.height * 0.15f, (float)Screen.width * 0.5f - 10f, 100f), this.strTitle);
-		UnityEngine.GUI.Label(new Rect(10f, (float)Screen.height * 0.3f, (float)Screen.width * 0.6f, 100f), "Message");
-		this.strMessage = UnityEngine.GUI.TextArea(new Rect(10f, (float)Screen.height * 0.35f, (float)Screen.width * 0.5f - 10f, 100f), this.strMessage);
-		UnityEngine.GUI.Label(new Rect(10f, (float)Screen.height * 0.5f, (float)Screen.width * 0.6f, 100f), "PassWord");
-		this.password = UnityEngine.GUI.TextArea(new Rect(10f, (float)Screen.height * 0.55f, (float)Screen.width * 0.5f - 10f, 100f), this.password);
+		UnityEngine.GUI.Label(new Rect(10f, Screen.height * 0.1f, 200f, 100f), "Title");
+		this.strTitle = UnityEngine.GUI.TextArea(new Rect(10f, Screen.height * 0.15f, Screen.width * 0.5f - 10f, 100f), this.strTitle);
+		UnityEngine.GUI.Label(new Rect(10f, Screen.height * 0.3f, Screen.width * 0.6f, 100f), "Message");
+		this.strMessage = UnityEngine.GUI.TextArea(new Rect(10f, Screen.height * 0.35f, Screen.width * 0.5f - 10f, 100f), this.strMessage);
+		UnityEngine.GUI.Label(new Rect(10f, Screen.height * 0.5f, Screen.width * 0.6f, 100f), "PassWord");
+		this.password = UnityEngine.GUI.TextArea(new Rect(10f, Screen.height * 0.55f, Screen.width * 0.5f - 10f, 100f), this.password);
 		if (this.OnSendGCM)
 		{
 			UnityEngine.GUI.color = Color.red;
@@ -49,12 +49,12 @@ public class Manager_SendGCM : UnityEngine.MonoBehaviour
 		{
 			UnityEngine.GUI.color = Color.green;
 		}
-		if (UnityEngine.GUI.Button(new Rect(10f, (float)Screen.height * 0.8f, (float)Screen.width * 0.5f - 10f, 100f), "Send !"))
+		if (UnityEngine.GUI.Button(new Rect(10f, Screen.height * 0.8f, Screen.width * 0.5f - 10f, 100f), "Send !"))
 		{
 			this.SendGCM();
 		}
 		UnityEngine.GUI.color = Color.white;
-		this.strLog = UnityEngine.GUI.TextArea(new Rect((float)Screen.width * 0.5f + 10f, 10f, (float)Screen.width * 0.5f - 20f, (float)(Screen.height - 20)), this.strLog);
+		this.strLog = UnityEngine.GUI.TextArea(new Rect(Screen.width * 0.5f + 10f, 10f, Screen.width * 0.5f - 20f, Screen.height - 20), this.strLog);
 	}
 	private void SendGCM()
 	{
@@ -89,8 +89,8 @@ public class Manager_SendGCM : UnityEngine.MonoBehaviour
 			this.OnSendGCM = false;
 		}
 	}
-	public void AddLog(string TmpLog)
+	public void AddLog(string log)
 	{
-		this.strLog = this.strLog + TmpLog + "(" + DateTime.Now + ")\n";
+		this.strLog = this.strLog + log + "(" + DateTime.Now + ")\n";
 	}
 }
