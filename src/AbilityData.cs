@@ -94,20 +94,20 @@ public class AbilityData : MonoBehaviour {
 		
 		}
 		
-		float	LevelRate = 0.0f;
-		float	maxLevelRate = 0.0f;
-		float	minLevelRate = 0.0f;
+		float	DamageLevelRate = 0.0f;
+		float	AttackSpeedLevelRate = 0.0f;
+		float	CriticalRateLevelRate = 0.0f;
 		
-		LevelRate = 15.0f * GrowthRateByType;
-		maxLevelRate = -0.025f;
-		minLevelRate = 0.02f;
+		DamageLevelRate = 15.0f * GrowthRateByType;
+		AttackSpeedLevelRate = -0.025f;
+		CriticalRateLevelRate = 0.02f;
 		
 		for (int i=0; i<Level; i++) {
-			Damage = Damage + LevelRate*(1.0f + 0.1f * (float)i);
+			Damage = Damage + DamageLevelRate*(1.0f + 0.1f * i);
 		}
 		
-		AttackSpeed = AttackSpeed + (float)Level * maxLevelRate;
-		CriticalRate = CriticalRate + (float)Level * minLevelRate;
+		AttackSpeed = AttackSpeed + Level * AttackSpeedLevelRate;
+		CriticalRate = CriticalRate + Level * CriticalRateLevelRate;
 	}
 	
 	//무기에 장착된 옷과 반지의 추가능력치 계산
@@ -1107,9 +1107,9 @@ public class AbilityData : MonoBehaviour {
 			break;
 		}
 		
-		float	Temp = 0.01f;
+		float	RatePerLeg = 0.01f;
 		
-		Rate = Rate + (float)targetPet.TypeOfLeg * Temp;
+		Rate = Rate + (float)targetPet.TypeOfLeg * RatePerLeg;
 		
 		if(Rate > 1.0f)
 			Rate = 1.0f;
