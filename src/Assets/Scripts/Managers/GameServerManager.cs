@@ -1074,8 +1074,8 @@ public class GameServerManager : MonoBehaviour {
                         }catch {
                             EncrytData = savedData;
                         }
-                        string JSON = Mng_Encryption.Instance.GetDecodeData(EncrytData);
-                        Hashtable Ht_Parent = Procurios.Public.JSON.JsonDecode(JSON) as Hashtable;
+                        string json = Mng_Encryption.Instance.GetDecodeData(EncrytData);
+                        Hashtable Ht_Parent = JSON.JsonDecode(json) as Hashtable;
                         Hashtable Ht_TimeData = Ht_Parent["TimeData"] as Hashtable;
                         int CloudSaveCount = 0;
                         try
@@ -1126,7 +1126,7 @@ public class GameServerManager : MonoBehaviour {
 
 	void ReloadScene() {
 		Debug.Log ("ReloadScene");
-		Application.LoadLevel (2);
+		Application.LoadLevel ((int)LevelName.SELECT);
 
     }
 
@@ -1573,42 +1573,42 @@ public class GameServerManager : MonoBehaviour {
 		TargetFunctionName = FunctionName;
 	}
 	
-	void Callback(GameObject TmpTarget, string TmpFunctionName) {
-		if(TmpTarget != null) {
-			TmpTarget.SendMessage(TmpFunctionName);
+	void Callback(GameObject target, string functionName) {
+		if(target != null) {
+			target.SendMessage(functionName);
 		}
 		Target = null;
 		TargetFunctionName = string.Empty;
 	}
 	
-	void Callback(GameObject TmpTarget, string TmpFunctionName, int Value) {
-		if(TmpTarget != null) {
-			TmpTarget.SendMessage(TmpFunctionName, Value);
+	void Callback(GameObject target, string functionName, int Value) {
+		if(target != null) {
+			target.SendMessage(functionName, Value);
 		}
 		Target = null;
 		TargetFunctionName = string.Empty;
 	}
 	
-	void Callback(GameObject TmpTarget, string TmpFunctionName, string Value) {
-		if(TmpTarget != null) {
-			TmpTarget.SendMessage(TmpFunctionName, Value);
+	void Callback(GameObject target, string functionName, string Value) {
+		if(target != null) {
+			target.SendMessage(functionName, Value);
 		}
 		Target = null;
 		TargetFunctionName = string.Empty;
 	}
 	
-	string JSONParserMSG(string JSON) {
+	string JSONParserMSG(string json) {
 		string msg = "Error";
-		Hashtable ht = (Hashtable)Procurios.Public.JSON.JsonDecode(JSON);
+		Hashtable ht = (Hashtable)JSON.JsonDecode(json);
 		if(ht != null) {
 			msg = ht["msg"].ToString();
 		}
 		return msg;
 	}
 	
-	bool CheckData(string JSON) {
+	bool CheckData(string json) {
 		bool IsSuccess = true;
-		Hashtable ht = Procurios.Public.JSON.JsonDecode(JSON) as Hashtable;
+		Hashtable ht = JSON.JsonDecode(json) as Hashtable;
 		if(ht != null) {
 			float serverVersion = -1f;
 			switch(AManager.instance.gamePlatform) {
