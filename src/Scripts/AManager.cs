@@ -76,18 +76,18 @@ public class AManager : MonoBehaviour {
     {
         //Dynamic update of Graphic Quality.
         
-        int WS = Screen.width;
-        int MS = SystemInfo.systemMemorySize;
+        int screenWidth = Screen.width;
+        int memorySize = SystemInfo.systemMemorySize;
 
-        if (WS <= 800 || MS <= 1024)
+        if (screenWidth <= 800 || memorySize <= 1024)
         {
             QualitySettings.SetQualityLevel(0);
         }
-        else if (WS <= 1024 || MS <= 1536)
+        else if (screenWidth <= 1024 || memorySize <= 1536)
         {
             QualitySettings.SetQualityLevel(1);
         }
-        else if (WS <= 1280 || MS <= 2048)
+        else if (screenWidth <= 1280 || memorySize <= 2048)
         {
             QualitySettings.SetQualityLevel(2);
         }

@@ -62,9 +62,9 @@ public class Mng_BGM : MonoBehaviour
 		{
 			if( AS_BGMMainMenu.clip == null )
 			{
-				string TmpBGMName = "BGM_Main0";
-				string TmpOBName = "AssetBundle/BGM/"+ TmpBGMName;
-				AS_BGMMainMenu.clip = (AudioClip)Manager_AssetBundle.instance.GetObject(TmpOBName, "Prefabs", TmpBGMName, typeof(AudioClip));
+				string clipName = "BGM_Main0";
+				string path = "AssetBundle/BGM/"+ clipName;
+				AS_BGMMainMenu.clip = (AudioClip)Manager_AssetBundle.instance.GetObject(path, "Prefabs", clipName, typeof(AudioClip));
 			}
 			AS_BGMMainMenu.Play();
 		}
@@ -77,9 +77,9 @@ public class Mng_BGM : MonoBehaviour
 
 		if( AS_BGMFight.clip == null )
 		{
-			string TmpBGMName = "BGM_Main1";
-			string TmpOBName = "AssetBundle/BGM/"+ TmpBGMName;
-			AS_BGMFight.clip = ( AudioClip )Manager_AssetBundle.instance.GetObject( TmpOBName, "Prefabs", TmpBGMName, typeof( AudioClip ) );
+			string clipName = "BGM_Main1";
+			string path = "AssetBundle/BGM/"+ clipName;
+			AS_BGMFight.clip = ( AudioClip )Manager_AssetBundle.instance.GetObject( path, "Prefabs", clipName, typeof( AudioClip ) );
 		}
 		AS_BGMFight.Play();
 	}

@@ -731,23 +731,23 @@ public class FrequentFunction : MonoBehaviour {
 		Tf.Rotate( 0.0f, 0.0f, -angle );
 	}
 
-	public static void PlayOneShotAudio( string TmpURL, float TmpVolume ) {
+	public static void PlayOneShotAudio( string path, float volume ) {
 		if( !Setting.OnEffectAudio ) {
 			return;
 		}
 		OneShot_Audio oneshot = Instantiate( Resources.Load( "Prefabs/Etc/OneShot_Audio", typeof( OneShot_Audio ) ) ) as OneShot_Audio;
 		if( oneshot != null ) {
-			oneshot.Init( TmpURL, TmpVolume );
+			oneshot.Init( path, volume );
 		}
 	}
 
-	public static void PlayOneShotAudio( string TmpURL ) {
+	public static void PlayOneShotAudio( string path ) {
 		if( !Setting.OnEffectAudio ) {
 			return;
 		}
 		OneShot_Audio oneshot = Instantiate( Resources.Load( "Prefabs/Etc/OneShot_Audio", typeof( OneShot_Audio ) ) ) as OneShot_Audio;
 		if( oneshot != null ) {
-			oneshot.Init( TmpURL );
+			oneshot.Init( path );
 		}
 	}
 
@@ -783,20 +783,20 @@ public class FrequentFunction : MonoBehaviour {
 		return UnityEngine.Random.Range( From, To );
 	}
 
-	public static bool RandomZeroToOne( float TmpValue ) {
+	public static bool RandomZeroToOne( float rate ) {
 		float ranValue = UnityEngine.Random.Range( 0.0f, 1.0f );
-		if( ranValue <= TmpValue ) {
+		if( ranValue <= rate ) {
 			return true;
 		} 
 		return false;
 	}
 
 	public static Vector3 GetAnchorPosition( Vector3 Anchor ) {
-		Vector3 TmpPosition;
-		TmpPosition.x = (Anchor.x - 0.5f)*Screen.width;
-		TmpPosition.y = (Anchor.y - 0.5f)*Screen.height;
-		TmpPosition.z = Anchor.z;
-		return TmpPosition;
+		Vector3 position;
+		position.x = (Anchor.x - 0.5f)*Screen.width;
+		position.y = (Anchor.y - 0.5f)*Screen.height;
+		position.z = Anchor.z;
+		return position;
 	}
 
 	public static string Md5Sum( string input ) {

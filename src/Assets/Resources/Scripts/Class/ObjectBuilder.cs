@@ -23,9 +23,9 @@ public class ObjectBuilder : MonoBehaviour
 		string sz_PetLeg = Mng_Text.CombineString("PetLeg",petType.ToString());
 		string Path = Mng_Text.CombineString("AssetBundle/PetLegs/",sz_PetLeg);
 
-		UnityEngine.Object obj = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_PetLeg, typeof (GameObject));
+		Object loadObject = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_PetLeg, typeof (GameObject));
 		
-		GameObject PrefabLegs 	= Instantiate(obj, Tf_Parent.position,Tf_Parent.rotation) as GameObject;
+		GameObject PrefabLegs 	= Instantiate(loadObject, Tf_Parent.position,Tf_Parent.rotation) as GameObject;
 		PetLegs PetLegsComponent = PrefabLegs.GetComponent<PetLegs>();
 		PetLegsComponent.SetUniform((Material)Resources.Load("Materials/Uniforms/" + uniformType.ToString(), typeof(Material)));
 		
@@ -41,8 +41,8 @@ public class ObjectBuilder : MonoBehaviour
 		string sz_PetHead = Mng_Text.CombineString("PetHead",PetType.ToString());
 		string Path = Mng_Text.CombineString("AssetBundle/PetHeads/",sz_PetHead);
 
-		UnityEngine.Object obj = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_PetHead, typeof (GameObject));
-		GameObject PrefabPetHead = Instantiate(obj, SpawnPos, SpawnRot) as GameObject;
+		Object loadObject = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_PetHead, typeof (GameObject));
+		GameObject PrefabPetHead = Instantiate(loadObject, SpawnPos, SpawnRot) as GameObject;
 		
 		PetHead PetHeadComponent = PrefabPetHead.GetComponent<PetHead>();
 		PetHeadComponent.transform.localRotation = Quaternion.identity;
@@ -77,8 +77,8 @@ public class ObjectBuilder : MonoBehaviour
 		string sz_Animal = Mng_Text.CombineString("Animal",AnimalType.ToString());
 		string Path = Mng_Text.CombineString("AssetBundle/Animals/",sz_Animal);
 		
-		UnityEngine.Object obj = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_Animal, typeof (GameObject));
-		GameObject PrefabAnimal = Instantiate(obj, SpawnPos, SpawnRot) as GameObject;
+		Object loadObject = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_Animal, typeof (GameObject));
+		GameObject PrefabAnimal = Instantiate(loadObject, SpawnPos, SpawnRot) as GameObject;
 		
 		AnimationAnimal AnimalComponent = PrefabAnimal.GetComponent<AnimationAnimal>();
 		AnimalComponent.transform.localRotation = Quaternion.identity;
@@ -90,8 +90,8 @@ public class ObjectBuilder : MonoBehaviour
 	{
 		string sz_Bird = Mng_Text.CombineString("Bird", BirdType.ToString());
 		string Path = Mng_Text.CombineString("AssetBundle/Birds/",sz_Bird);
-		UnityEngine.Object obj = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_Bird, typeof (GameObject));
-		GameObject PrefabBird = Instantiate(obj, SpawnPos, SpawnRot) as GameObject;
+		Object loadObject = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_Bird, typeof (GameObject));
+		GameObject PrefabBird = Instantiate(loadObject, SpawnPos, SpawnRot) as GameObject;
 		AnimationAnimal BirdComponent = PrefabBird.GetComponent<AnimationAnimal>();
 		BirdComponent.transform.localRotation = Quaternion.identity;
 		
@@ -103,9 +103,9 @@ public class ObjectBuilder : MonoBehaviour
 		string sz_Enemy 	 = Mng_Text.CombineString("Enemy", EnemyType.ToString());
 		string Path = Mng_Text.CombineString("AssetBundle/Enemies/",sz_Enemy);
 		
-		UnityEngine.Object obj = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_Enemy, typeof (GameObject));
+		Object loadObject = Manager_AssetBundle.instance.GetObject (Path, "Prefabs", sz_Enemy, typeof (GameObject));
 		
-		GameObject PrefabEnemy 	 = Instantiate(obj, SpawnPos, SpawnRot) as GameObject;
+		GameObject PrefabEnemy 	 = Instantiate(loadObject, SpawnPos, SpawnRot) as GameObject;
 		AnimationEnemy EnemyComponent 	 = PrefabEnemy.GetComponent<AnimationEnemy>();
 		EnemyComponent.transform.localRotation = Quaternion.identity;
 		

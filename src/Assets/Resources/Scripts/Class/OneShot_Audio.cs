@@ -10,18 +10,18 @@ public class OneShot_Audio : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 	}
 	
-	public void SetDelayTime(float TmpDelayTime) {
-		DelayTime = TmpDelayTime;
+	public void SetDelayTime(float delayTime) {
+		DelayTime = delayTime;
 	}
 	
-	public void SetVolume(float TmpVolume)
+	public void SetVolume(float volume)
 	{
-		EffectAudioSource.volume = TmpVolume;
+		EffectAudioSource.volume = volume;
 	}
 	
-	public void Init(string TmpStr)
+	public void Init(string path)
 	{
-		EffectAudioSource.clip = (AudioClip)Resources.Load(TmpStr, typeof(AudioClip));	
+		EffectAudioSource.clip = (AudioClip)Resources.Load(path, typeof(AudioClip));	
 		
 		if(DelayTime > 0) {
 			Invoke("PlayAudio", DelayTime);
@@ -31,9 +31,9 @@ public class OneShot_Audio : MonoBehaviour
 		}
 	}
 	
-	public void Init(string TmpStr, float Volume)
+	public void Init(string path, float Volume)
 	{
-		EffectAudioSource.clip = (AudioClip)Resources.Load(TmpStr, typeof(AudioClip));
+		EffectAudioSource.clip = (AudioClip)Resources.Load(path, typeof(AudioClip));
 		EffectAudioSource.volume = Volume;
 		if(DelayTime > 0) {
 			Invoke("PlayAudio", DelayTime);

@@ -20,14 +20,14 @@ public class RenderingEffect : MonoBehaviour
 	// singleton object lifecyle
 	void Awake ()
 	{
-		RenderingEffect[] singletonAudioObjects = (FindObjectsOfType(typeof(RenderingEffect)) as RenderingEffect[]);
-		if (singletonAudioObjects != null && singletonAudioObjects.Length > 0) 
+		RenderingEffect[] renderingEffects = (FindObjectsOfType(typeof(RenderingEffect)) as RenderingEffect[]);
+		if (renderingEffects != null && renderingEffects.Length > 0) 
 		{
-			for (int i = 0; i < singletonAudioObjects.Length; i++)
+			for (int i = 0; i < renderingEffects.Length; i++)
 			{
-				if (singletonAudioObjects[i] != this) 
+				if (renderingEffects[i] != this) 
 				{
-					Destroy(singletonAudioObjects[i].gameObject);
+					Destroy(renderingEffects[i].gameObject);
 				}
 			}
 		}
@@ -58,17 +58,17 @@ public class RenderingEffect : MonoBehaviour
 	
 	private IEnumerator FadeInCoroutine(PackedSprite PS, float FadeTime, float TargetAlpha)
 	{		
-		Color TmpColor = PS.Color;
+		Color color = PS.Color;
 		
-		float ColorDelta = (TargetAlpha - TmpColor.a) * (1 / FadeTime);
+		float ColorDelta = (TargetAlpha - color.a) * (1 / FadeTime);
 		
 		while(PS.Color.a < TargetAlpha)
 		{
-			TmpColor.a += ColorDelta * Time.deltaTime;
+			color.a += ColorDelta * Time.deltaTime;
 			
 			if(PS != null)
 			{
-				PS.Color = TmpColor;
+				PS.Color = color;
 			}
 			else
 			{
@@ -80,25 +80,25 @@ public class RenderingEffect : MonoBehaviour
 		
 		if(PS != null)
 		{
-			TmpColor.a = TargetAlpha;
+			color.a = TargetAlpha;
 		
-			PS.Color = TmpColor;
+			PS.Color = color;
 		}
 	}
 	
 	private IEnumerator FadeInCoroutine(SpriteText ST, float timeFade, float TargetAlpha)
 	{		
-		Color TmpColor = ST.Color;
+		Color color = ST.Color;
 		
-		float ColorDelta = (TargetAlpha - TmpColor.a) * (1 / timeFade);
+		float ColorDelta = (TargetAlpha - color.a) * (1 / timeFade);
 		
 		while(ST.Color.a < TargetAlpha)
 		{
-			TmpColor.a += ColorDelta * Time.deltaTime;
+			color.a += ColorDelta * Time.deltaTime;
 			
 			if(ST != null)
 			{
-				ST.Color = TmpColor;
+				ST.Color = color;
 			}
 			else
 			{
@@ -110,25 +110,25 @@ public class RenderingEffect : MonoBehaviour
 		
 		if(ST != null)
 		{
-			TmpColor.a = TargetAlpha;
+			color.a = TargetAlpha;
 		
-			ST.Color = TmpColor;
+			ST.Color = color;
 		}
 	}
 	
 	private IEnumerator FadeInCoroutine(UIButton Btn, float timeFade, float TargetAlpha)
 	{		
-		Color TmpColor = Btn.Color;
+		Color color = Btn.Color;
 		
-		float ColorDelta = (TargetAlpha - TmpColor.a) * (1 / timeFade);
+		float ColorDelta = (TargetAlpha - color.a) * (1 / timeFade);
 		
 		while(Btn.Color.a < TargetAlpha)
 		{
-			TmpColor.a += ColorDelta * Time.deltaTime;
+			color.a += ColorDelta * Time.deltaTime;
 			
 			if(Btn != null)
 			{
-				Btn.Color = TmpColor;
+				Btn.Color = color;
 			}
 			else
 			{
@@ -140,9 +140,9 @@ public class RenderingEffect : MonoBehaviour
 		
 		if(Btn != null)
 		{
-			TmpColor.a = TargetAlpha;
+			color.a = TargetAlpha;
 		
-			Btn.Color = TmpColor;
+			Btn.Color = color;
 		}
 	}
 	
@@ -164,17 +164,17 @@ public class RenderingEffect : MonoBehaviour
 	
 	private IEnumerator FadeOutCoroutine(PackedSprite PS, float timeFade)
 	{		
-		Color TmpColor = PS.Color;
+		Color color = PS.Color;
 		
-		float ColorDelta = TmpColor.a * (1 / timeFade);
+		float ColorDelta = color.a * (1 / timeFade);
 		
 		while(PS.Color.a > 0)
 		{
-			TmpColor.a -= ColorDelta * Time.deltaTime;
+			color.a -= ColorDelta * Time.deltaTime;
 			
 			if(PS != null)
 			{
-				PS.Color = TmpColor;
+				PS.Color = color;
 			}
 			else
 			{
@@ -186,25 +186,25 @@ public class RenderingEffect : MonoBehaviour
 		
 		if(PS != null)
 		{
-			TmpColor.a = 0;
+			color.a = 0;
 		
-			PS.Color = TmpColor;
+			PS.Color = color;
 		}
 	}
 	
 	private IEnumerator FadeOutCoroutine(SpriteText ST, float timeFade)
 	{		
-		Color TmpColor = ST.Color;
+		Color color = ST.Color;
 		
-		float ColorDelta = TmpColor.a * (1 / timeFade);
+		float ColorDelta = color.a * (1 / timeFade);
 		
 		while(ST.Color.a > 0)
 		{
-			TmpColor.a -= ColorDelta * Time.deltaTime;
+			color.a -= ColorDelta * Time.deltaTime;
 			
 			if(ST != null)
 			{
-				ST.Color = TmpColor;
+				ST.Color = color;
 			}
 			else
 			{
@@ -216,25 +216,25 @@ public class RenderingEffect : MonoBehaviour
 		
 		if(ST != null)
 		{
-			TmpColor.a = 0;
+			color.a = 0;
 		
-			ST.Color = TmpColor;
+			ST.Color = color;
 		}
 	}
 	
 	private IEnumerator FadeOutCoroutine(UIButton Btn, float timeFade)
 	{		
-		Color TmpColor = Btn.Color;
+		Color color = Btn.Color;
 		
-		float ColorDelta = TmpColor.a * (1 / timeFade);
+		float ColorDelta = color.a * (1 / timeFade);
 		
 		while(Btn.Color.a > 0)
 		{
-			TmpColor.a -= ColorDelta * Time.deltaTime;
+			color.a -= ColorDelta * Time.deltaTime;
 			
 			if(Btn != null)
 			{
-				Btn.Color = TmpColor;
+				Btn.Color = color;
 			}
 			else
 			{
@@ -246,9 +246,9 @@ public class RenderingEffect : MonoBehaviour
 		
 		if(Btn != null)
 		{
-			TmpColor.a = 0;
+			color.a = 0;
 		
-			Btn.Color = TmpColor;
+			Btn.Color = color;
 		}
 	}
 	
@@ -349,11 +349,9 @@ public class RenderingEffect : MonoBehaviour
 		{
 			if(PS != null)
 			{
-				Texture2D Txt2D = image;
-				
 				try
 				{
-					Txt2D.EncodeToPNG();
+					image.EncodeToPNG();
 				}
 				catch
 				{
@@ -362,7 +360,7 @@ public class RenderingEffect : MonoBehaviour
 				
 				PS.SetUVs(new Rect(0, 0, 1, 1));
 				
-				PS.SetTexture(Txt2D);
+				PS.SetTexture(image);
 			}
 		}
 	}
