@@ -9,13 +9,13 @@ public class MessageBox_BlackList : UnityEngine.MonoBehaviour
 		if (this.Tf_Position != null)
 		{
 			Vector3 localPosition = this.Tf_Position.localPosition;
-			localPosition.z -= (float)Mng_MessageBox.instance.MessageOKLayer * 10f;
+			localPosition.z -= Mng_MessageBox.instance.MessageOKLayer * 10f;
 			this.Tf_Position.localPosition = localPosition;
 		}
 	}
-	public void SetMessage(string TmpMessage)
+	public void SetMessage(string message)
 	{
-		this.Lbl_Message.Text = TmpMessage;
+		this.Lbl_Message.Text = message;
 	}
 	private void Click_BtnOK()
 	{

@@ -8,10 +8,10 @@ public class MessageBox_Community : UnityEngine.MonoBehaviour
 	public GameObject Btn_EveryPlay;
 	private void Start()
 	{
-		string uRLImage = GameData.URLImage;
-		if (!string.IsNullOrEmpty(uRLImage) && !string.Equals(uRLImage, "none"))
+		string urlImage = GameData.URLImage;
+		if (!string.IsNullOrEmpty(urlImage) && !string.Equals(urlImage, "none"))
 		{
-			base.StartCoroutine(this.DownLoadImageInCoroutine(this.PS_Image, uRLImage));
+			base.StartCoroutine(this.DownLoadImageInCoroutine(this.PS_Image, urlImage));
 		}
 		else
 		{
@@ -22,10 +22,10 @@ public class MessageBox_Community : UnityEngine.MonoBehaviour
 	}
 	private void Click_BtnLink()
 	{
-		string uRLLink = GameData.URLLink;
-		if (!string.IsNullOrEmpty(uRLLink) && !string.Equals(uRLLink, "none"))
+		string urlLink = GameData.URLLink;
+		if (!string.IsNullOrEmpty(urlLink) && !string.Equals(urlLink, "none"))
 		{
-			EtcPlugInManager.instance.OpenUrl(uRLLink);
+			EtcPlugInManager.instance.OpenUrl(urlLink);
 		}
 		this.Close();
 	}

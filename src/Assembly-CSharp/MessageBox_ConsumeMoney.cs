@@ -36,20 +36,20 @@ public class MessageBox_ConsumeMoney : UnityEngine.MonoBehaviour
 			this.GO_Cash.SetActive(false);
 		}
 	}
-	public void SetSendMessage(GameObject TmpGO, string TmpFunctionName, int TmpValue)
+	public void SetSendMessage(GameObject target, string functionName, int value)
 	{
-		this.TargetGameObject = TmpGO;
-		this.FunctionName = TmpFunctionName;
-		this.Value = TmpValue.ToString();
+		this.TargetGameObject = target;
+		this.FunctionName = functionName;
+		this.Value = value.ToString();
 	}
 	private void Click_BtnOK()
 	{
-		int num = int.Parse(this.Value);
+		int sendValue = int.Parse(this.Value);
 		if (this.TargetGameObject != null && this.FunctionName != string.Empty)
 		{
-			if (num != -1)
+			if (sendValue != -1)
 			{
-				this.TargetGameObject.SendMessage(this.FunctionName, num);
+				this.TargetGameObject.SendMessage(this.FunctionName, sendValue);
 			}
 			else
 			{

@@ -29,7 +29,7 @@ public class MessageBox_Coupon : UnityEngine.MonoBehaviour
 	private bool CheckCorrectString(string msg)
 	{
 		bool result = true;
-		string[] array = new string[]
+		string[] sqlWords = new string[]
 		{
 			"delete",
 			"drop",
@@ -39,12 +39,11 @@ public class MessageBox_Coupon : UnityEngine.MonoBehaviour
 			"alter",
 			"select"
 		};
-		string text = msg.ToLower();
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		string lowerMsg = msg.ToLower();
+		for (int i = 0; i < sqlWords.Length; i++)
 		{
-			string pattern = array2[i];
-			if (Regex.IsMatch(text, pattern))
+			string pattern = sqlWords[i];
+			if (Regex.IsMatch(lowerMsg, pattern))
 			{
 				if (Mng_MessageBox.instance != null)
 				{

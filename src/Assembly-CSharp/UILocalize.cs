@@ -25,12 +25,11 @@ public class UILocalize : UnityEngine.MonoBehaviour
 			return;
 		}
 		this.lastLanguage = AManager.instance.currentLanguage;
-		Localization instance = Localization.instance;
-		string text = string.IsNullOrEmpty(this.key) ? string.Empty : instance.Get(this.key);
-		SpriteText component = base.gameObject.GetComponent<SpriteText>();
-		if (component != null)
+		string localized = string.IsNullOrEmpty(this.key) ? string.Empty : Localization.instance.Get(this.key);
+		SpriteText label = base.gameObject.GetComponent<SpriteText>();
+		if (label != null)
 		{
-			component.Text = text;
+			label.Text = localized;
 			return;
 		}
 	}

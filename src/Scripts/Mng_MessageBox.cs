@@ -259,7 +259,7 @@ public class Mng_MessageBox : MonoBehaviour
 
     public void CreateMessageBox_Company()
     {
-        MessageBox_OK TmpOb = (MessageBox_OK)Instantiate(Resources.Load("MessageBox/MessageBox_Company", typeof(MessageBox_OK)));
+        Instantiate(Resources.Load("MessageBox/MessageBox_Company", typeof(MessageBox_OK)));
     }
 
     public void CreateMessageBox_Reward(int gold, int cash, string msg)
@@ -282,7 +282,7 @@ public class Mng_MessageBox : MonoBehaviour
 
     public void CreateMessageBox_Provision()
     {
-        MessageBox_Provision TmpOb = (MessageBox_Provision)Instantiate(Resources.Load("MessageBox/MessageBox_Provision", typeof(MessageBox_Provision)));
+        Instantiate(Resources.Load("MessageBox/MessageBox_Provision", typeof(MessageBox_Provision)));
     }
 
 	void OnLevelWasLoaded(int level)

@@ -16,8 +16,7 @@ public class Mng_CI : MonoBehaviour {
 
 	IEnumerator StartInCoroutine()
 	{
-		Manager_Android instance = Manager_Android.instance;
-		instance.GetAdvertisingId();
+		Manager_Android.instance.GetAdvertisingId();
 
 		yield return new WaitForSeconds(1.0f);
 

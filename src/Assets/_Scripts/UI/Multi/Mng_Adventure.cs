@@ -216,10 +216,10 @@ public class Mng_Adventure : MonoBehaviour
 				if(StageIndex == Manager_Facebook.instance.friends[i].Stage)
 				{
 					UIListItemContainer LIC = (UIListItemContainer)Instantiate(prefabContainer);
-					FriendInfo obj = (FriendInfo)Instantiate(prefabFriendInfo, LIC.transform.position, LIC.transform.rotation);
+					FriendInfo friendInfo = (FriendInfo)Instantiate(prefabFriendInfo, LIC.transform.position, LIC.transform.rotation);
 					
-					obj.SetData(i);
-					LIC.MakeChild(obj.gameObject);	
+					friendInfo.SetData(i);
+					LIC.MakeChild(friendInfo.gameObject);	
 					SL_Friends.AddItem(LIC);
 				}
 			}

@@ -40,7 +40,7 @@ public class Mng_MainMenu : MonoBehaviour
 		HideTip();
 		
 		if(Mng_MainUI.instance.Go_EventState.activeInHierarchy == false)
-			Invoke("ShowTip", (float)UnityEngine.Random.Range(1, 10));
+			Invoke("ShowTip", UnityEngine.Random.Range(1, 10));
 		
 		GameData.opponentInfo = null;
 		GameData.OnRankGame = false;
@@ -154,19 +154,19 @@ public class Mng_MainMenu : MonoBehaviour
 			Lbl_Level[slotIndex].Text = Mng_Text.CombineString(Localization.instance.Get("Level"), (mp.Level.Value + 1).ToString());
 			
 			Lbl_Name[slotIndex].Hide(false);
-			Lbl_Name[slotIndex].Text = Mng_Text.GetPetName((int)mp.TypeOfHead);
+			Lbl_Name[slotIndex].Text = Mng_Text.GetPetName(mp.TypeOfHead);
 			
 			PS_Class[slotIndex].Hide(false);
-			PS_Class[slotIndex].PlayAnim((int)AbilityData.GetPetClass(mp.TypeOfHead));
+			PS_Class[slotIndex].PlayAnim(AbilityData.GetPetClass(mp.TypeOfHead));
 			
 			if(mp.Level.Value >= 29)
 			{
 				PS_Skills[slotIndex].Hide(false);
-				PS_Skills[slotIndex].PlayAnim((int)mp.Skill.Value);
+				PS_Skills[slotIndex].PlayAnim(mp.Skill.Value);
 			}
 			
 			PS_Condition[slotIndex].Hide(false);
-			PS_Condition[slotIndex].PlayAnim((int)mp.Condition.Value);
+			PS_Condition[slotIndex].PlayAnim(mp.Condition.Value);
 		}
 		else
 		{
