@@ -62,13 +62,13 @@ public class CustomLeaderBoardUI : MonoBehaviour {
 
 	public void LoadLeaderBaord(bool showAlert)
 	{
-		TimeSpan now = GameServerManager.Instance.GetCurrentServerTime() - GetRenewTime(leaderboardType);
+		TimeSpan timeSpan = GameServerManager.Instance.GetCurrentServerTime() - GetRenewTime(leaderboardType);
 
         bool needRenew = false;
 
-        float ElapsedTime = (300 * GameData.game.RenewCnt);
+        float renewTime = (300 * GameData.game.RenewCnt);
 
-        if (needRenew == true || now.TotalSeconds > ElapsedTime || now.TotalSeconds < 0) {
+        if (needRenew == true || timeSpan.TotalSeconds > renewTime || timeSpan.TotalSeconds < 0) {
             SetRenewTime(leaderboardType);
             ResetUI();
             GameServerManager.Instance.LoadLeaderboard(Manager_Facebook.instance.ID, leaderboardType);
@@ -76,7 +76,7 @@ public class CustomLeaderBoardUI : MonoBehaviour {
         else {
             RenewList();
             if (showAlert == true) {
-                Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("TimeLimit"),((int)(ElapsedTime - now.TotalSeconds)).ToString()));
+                Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("TimeLimit"),((int)(renewTime - timeSpan.TotalSeconds)).ToString()));
             }
         } 
 	}

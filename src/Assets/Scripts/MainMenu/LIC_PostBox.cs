@@ -23,21 +23,21 @@ public class LIC_PostBox : MonoBehaviour
 
 		switch(Type)
 		{
-			case 0:
-			case 1:
-			case 2:
+			case (int)GiftType.Gold:
+			case (int)GiftType.Cash:
+			case (int)GiftType.Coin:
 				TmpReward = Mng_Text.CombineString("x",Count.ToString("N0"));
 				break;
-			case 3:
+			case (int)GiftType.PetPurchase0:
 				TmpReward = Localization.instance.Get("Mailbox_PetPurchase0");
 				break;
-			case 4:
+			case (int)GiftType.PetPurchase1:
 				TmpReward = Localization.instance.Get("Mailbox_PetPurchase1");
 				break;
-			case 5:
+			case (int)GiftType.RunePurchase0:
 				TmpReward = Localization.instance.Get("Mailbox_RunePurchase0");
 				break;
-			case 6:
+			case (int)GiftType.RunePurchase1:
 				TmpReward = Localization.instance.Get("Mailbox_RunePurchase1");
 				break;
 		}

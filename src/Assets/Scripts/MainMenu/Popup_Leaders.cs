@@ -117,14 +117,14 @@ public class Popup_Leaders : MonoBehaviour
 			{
 				if(ListTop10[0].trainerType == GameData.user.CharacterIndex)
 				{
-					int RewardGold = 1;
+					int RewardCash = 1;
 					string ReceiverSender = Localization.instance.Get("Mailbox_Sender_Leader");
-					string ReceiverMessage = string.Format(Localization.instance.Get("Mailbox_Message_Leader"), RewardGold.ToString());
-					GameData.AddGift(1, RewardGold, ReceiverSender, ReceiverMessage, 90, string.Empty, string.Empty);
+					string ReceiverMessage = string.Format(Localization.instance.Get("Mailbox_Message_Leader"), RewardCash.ToString());
+					GameData.AddGift((int)GiftType.Cash, RewardCash, ReceiverSender, ReceiverMessage, 90, string.Empty, string.Empty);
 					FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 
 					string CharTypeString = "[" + Localization.instance.Get(Mng_Text.CombineString("CharacterName", GameData.user.CharacterIndex.ToString())) + "]";
-					string Message = string.Format(Localization.instance.Get("LeaderReward"), CharTypeString, RewardGold.ToString("N0"));
+					string Message = string.Format(Localization.instance.Get("LeaderReward"), CharTypeString, RewardCash.ToString("N0"));
 					Mng_MessageBox.instance.CreateMessageBox_OK(Message);
 				}
 

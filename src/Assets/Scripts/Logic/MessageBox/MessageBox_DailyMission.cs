@@ -259,11 +259,11 @@ public class MessageBox_DailyMission : MonoBehaviour
         int TmpGold = 4000;
         string TmpSender = Localization.instance.Get("Mailbox_Sender_Father");
         string TmpMessage = string.Format(Localization.instance.Get("Mailbox_Message_DailyMissionGold"), TmpGold.ToString());
-        GameData.AddGift(0, TmpGold, TmpSender, TmpMessage, 90, string.Empty, string.Empty);
+        GameData.AddGift((int)GiftType.Gold, TmpGold, TmpSender, TmpMessage, 90, string.Empty, string.Empty);
 
         if (Mng_MessageBox.instance != null)
         {
-            Mng_MessageBox.instance.CreateMessageBox_GoToMailbox(0, TmpGold, Localization.instance.Get("GetRewardDailyMissionGold"), gameObject, "CheckAllComplete");
+            Mng_MessageBox.instance.CreateMessageBox_GoToMailbox((int)GiftType.Gold, TmpGold, Localization.instance.Get("GetRewardDailyMissionGold"), gameObject, "CheckAllComplete");
         }
 
         RenewUI(slotIndex);
@@ -288,7 +288,7 @@ public class MessageBox_DailyMission : MonoBehaviour
             int TmpCash = 1;
             string TmpSender = Localization.instance.Get("Mailbox_Sender_Father");
             string TmpMessage = string.Format(Localization.instance.Get("Mailbox_Message_DailyMissionCash"), TmpCash.ToString());
-            GameData.AddGift(1, TmpCash, TmpSender, TmpMessage, 90, string.Empty, Localization.instance.Get("GetRewardDailyMissionCash"));
+            GameData.AddGift((int)GiftType.Cash, TmpCash, TmpSender, TmpMessage, 90, string.Empty, Localization.instance.Get("GetRewardDailyMissionCash"));
 
             FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 
@@ -310,7 +310,7 @@ public class MessageBox_DailyMission : MonoBehaviour
             int TmpCash = 1;
             string TmpSender = Localization.instance.Get("Mailbox_Sender_LadyCash");
             string TmpMessage = string.Format(Localization.instance.Get("Mailbox_Message_LadyCash"), TmpCash.ToString());
-            GameData.AddGift(1, TmpCash, TmpSender, TmpMessage, 90, string.Empty, Localization.instance.Get("GetRadyCash"));
+            GameData.AddGift((int)GiftType.Cash, TmpCash, TmpSender, TmpMessage, 90, string.Empty, Localization.instance.Get("GetRadyCash"));
 
             GameData.eventData.LadyCash.Add(1);
             GameData.SaveGameData();
