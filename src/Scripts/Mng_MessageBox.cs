@@ -45,14 +45,14 @@ public class Mng_MessageBox : MonoBehaviour
                 FrequentFunction.PlayOneShotAudio( "Audio/Voice/Quit" ); 
 
                 ++MessageOKLayer;
-                MessageBox_OKCancel TmpOb = ( MessageBox_OKCancel )Instantiate(Resources.Load("MessageBox/MessageBox_OKCancel",typeof( MessageBox_OKCancel ) ));
-                TmpOb.InitPos();
-                TmpOb.SetMessage( Localization.instance.Get( "QQuit" ) );
-				TmpOb.SetSendMessage( gameObject, "QuitApplication" );
+                MessageBox_OKCancel messageBox = ( MessageBox_OKCancel )Instantiate(Resources.Load("MessageBox/MessageBox_OKCancel",typeof( MessageBox_OKCancel ) ));
+                messageBox.InitPos();
+                messageBox.SetMessage( Localization.instance.Get( "QQuit" ) );
+				messageBox.SetSendMessage( gameObject, "QuitApplication" );
 
-                popupQuit = TmpOb.gameObject;
+                popupQuit = messageBox.gameObject;
 
-                StartCoroutine( CheckMessageboxInCoroutine( TmpOb.gameObject ) );
+                StartCoroutine( CheckMessageboxInCoroutine( messageBox.gameObject ) );
 			}
             else
 			{
@@ -107,57 +107,57 @@ public class Mng_MessageBox : MonoBehaviour
 	/// <summary>
 	/// OK : Gif을 받았을 때, Message를 보여준다.
 	/// </summary>
-    public void CreateMessageBox_GoToMailbox( int RewardType, int Count, string TmpRewardName )
+    public void CreateMessageBox_GoToMailbox( int RewardType, int Count, string rewardName )
     {
         ++MessageOKLayer;
-        MessageBox_GoToMailbox TmpOb = ( MessageBox_GoToMailbox ) Instantiate( Resources.Load( "MessageBox/MessageBox_GoToMailbox", typeof( MessageBox_GoToMailbox ) ) );
-        TmpOb.InitPos();
-		TmpOb.SetContents( RewardType, Count, TmpRewardName );
+        MessageBox_GoToMailbox messageBox = ( MessageBox_GoToMailbox ) Instantiate( Resources.Load( "MessageBox/MessageBox_GoToMailbox", typeof( MessageBox_GoToMailbox ) ) );
+        messageBox.InitPos();
+		messageBox.SetContents( RewardType, Count, rewardName );
 
-        StartCoroutine( CheckMessageboxInCoroutine( TmpOb.gameObject ) );
+        StartCoroutine( CheckMessageboxInCoroutine( messageBox.gameObject ) );
     }
 	
 	/// <summary>
 	/// OK : Gif을 받았을 때, Message를 보여준다. With SendMessage
 	/// </summary>
-	public void CreateMessageBox_GoToMailbox( int RewardType, int Count, string TmpRewardName, GameObject TmpGO, string TmpFunctionName )
+	public void CreateMessageBox_GoToMailbox( int RewardType, int Count, string rewardName, GameObject target, string functionName )
 	{
         ++MessageOKLayer;
-		MessageBox_GoToMailbox TmpOb = ( MessageBox_GoToMailbox ) Instantiate( Resources.Load( "MessageBox/MessageBox_GoToMailbox", typeof( MessageBox_GoToMailbox ) ) );
-		TmpOb.InitPos();
-		TmpOb.SetContents( RewardType, Count, TmpRewardName );
-		TmpOb.SetSendMessage( TmpGO, TmpFunctionName );
+		MessageBox_GoToMailbox messageBox = ( MessageBox_GoToMailbox ) Instantiate( Resources.Load( "MessageBox/MessageBox_GoToMailbox", typeof( MessageBox_GoToMailbox ) ) );
+		messageBox.InitPos();
+		messageBox.SetContents( RewardType, Count, rewardName );
+		messageBox.SetSendMessage( target, functionName );
 		
-		StartCoroutine( CheckMessageboxInCoroutine( TmpOb.gameObject ) );
+		StartCoroutine( CheckMessageboxInCoroutine( messageBox.gameObject ) );
 	}
 
 
-    public void CreateMessageBox_OK( string TmpMessage )
+    public void CreateMessageBox_OK( string message )
     {
         ++MessageOKLayer;
-        MessageBox_OK TmpOb = ( MessageBox_OK ) Instantiate( Resources.Load( "MessageBox/MessageBox_OK", typeof( MessageBox_OK ) ) );
-        TmpOb.InitPos();
-        TmpOb.SetMessage( TmpMessage );
+        MessageBox_OK messageBox = ( MessageBox_OK ) Instantiate( Resources.Load( "MessageBox/MessageBox_OK", typeof( MessageBox_OK ) ) );
+        messageBox.InitPos();
+        messageBox.SetMessage( message );
 
-        StartCoroutine( CheckMessageboxInCoroutine( TmpOb.gameObject ) );
+        StartCoroutine( CheckMessageboxInCoroutine( messageBox.gameObject ) );
     }
 	
-	public void CreateMessageBox_OK( string TmpMessage, GameObject TmpGO, string TmpFunctionName )
+	public void CreateMessageBox_OK( string message, GameObject target, string functionName )
 	{
         ++MessageOKLayer;
-		MessageBox_OK TmpOb = ( MessageBox_OK ) Instantiate( Resources.Load( "MessageBox/MessageBox_OK", typeof( MessageBox_OK ) ) );
-		TmpOb.InitPos();
-        TmpOb.SetMessage( TmpMessage );
-        TmpOb.SetSendMessage( TmpGO, TmpFunctionName );
+		MessageBox_OK messageBox = ( MessageBox_OK ) Instantiate( Resources.Load( "MessageBox/MessageBox_OK", typeof( MessageBox_OK ) ) );
+		messageBox.InitPos();
+        messageBox.SetMessage( message );
+        messageBox.SetSendMessage( target, functionName );
 
-		StartCoroutine( CheckMessageboxInCoroutine( TmpOb.gameObject ) );
+		StartCoroutine( CheckMessageboxInCoroutine( messageBox.gameObject ) );
 	}
 
-    IEnumerator CheckMessageboxInCoroutine(GameObject TmpGO)
+    IEnumerator CheckMessageboxInCoroutine(GameObject messageBox)
     {
         while (true)
         {
-            if (TmpGO == null)
+            if (messageBox == null)
                 break;
 
             yield return new WaitForFixedUpdate();
@@ -168,93 +168,93 @@ public class Mng_MessageBox : MonoBehaviour
             MessageOKLayer = 0;
     }
 
-    public void CreateMessageBox_OKCancel(string TmpMessage, GameObject TmpGO, string TmpFunctionName)
+    public void CreateMessageBox_OKCancel(string message, GameObject target, string functionName)
     {
         ++MessageOKLayer;
-        MessageBox_OKCancel TmpOb = (MessageBox_OKCancel)Instantiate(Resources.Load("MessageBox/MessageBox_OKCancel", typeof(MessageBox_OKCancel)));
-        TmpOb.InitPos();
-        TmpOb.SetMessage(TmpMessage);
-        TmpOb.SetSendMessage(TmpGO, TmpFunctionName);
+        MessageBox_OKCancel messageBox = (MessageBox_OKCancel)Instantiate(Resources.Load("MessageBox/MessageBox_OKCancel", typeof(MessageBox_OKCancel)));
+        messageBox.InitPos();
+        messageBox.SetMessage(message);
+        messageBox.SetSendMessage(target, functionName);
 
-        StartCoroutine(CheckMessageboxInCoroutine(TmpOb.gameObject));
+        StartCoroutine(CheckMessageboxInCoroutine(messageBox.gameObject));
     }
 
-    public void CreateMessageBox_OKCancel(string TmpMessage, GameObject TmpGO, string TmpFunctionName, int TmpValue)
+    public void CreateMessageBox_OKCancel(string message, GameObject target, string functionName, int value)
     {
         ++MessageOKLayer;
-        MessageBox_OKCancel TmpOb = (MessageBox_OKCancel)Instantiate(Resources.Load("MessageBox/MessageBox_OKCancel", typeof(MessageBox_OKCancel)));
-        TmpOb.InitPos();
-        TmpOb.SetMessage(TmpMessage);
-        TmpOb.SetSendMessage(TmpGO, TmpFunctionName, TmpValue);
+        MessageBox_OKCancel messageBox = (MessageBox_OKCancel)Instantiate(Resources.Load("MessageBox/MessageBox_OKCancel", typeof(MessageBox_OKCancel)));
+        messageBox.InitPos();
+        messageBox.SetMessage(message);
+        messageBox.SetSendMessage(target, functionName, value);
 
-        StartCoroutine(CheckMessageboxInCoroutine(TmpOb.gameObject));
+        StartCoroutine(CheckMessageboxInCoroutine(messageBox.gameObject));
     }
 
-    public void CreateMessageBox_YesNo(string TmpMessage, GameObject TmpGO, string TmpYesFunctionName, string TmpNoFunctionName)
+    public void CreateMessageBox_YesNo(string message, GameObject target, string yesFunctionName, string noFunctionName)
 	{
         ++MessageOKLayer;
-		MessageBox_YesNo TmpOb = ( MessageBox_YesNo ) Instantiate( Resources.Load( "MessageBox/MessageBox_YesNo", typeof( MessageBox_YesNo ) ) );
-		TmpOb.InitPos();
-		TmpOb.SetMessage( TmpMessage );
-		TmpOb.SetSendMessage( TmpGO, TmpYesFunctionName, TmpNoFunctionName );
+		MessageBox_YesNo messageBox = ( MessageBox_YesNo ) Instantiate( Resources.Load( "MessageBox/MessageBox_YesNo", typeof( MessageBox_YesNo ) ) );
+		messageBox.InitPos();
+		messageBox.SetMessage( message );
+		messageBox.SetSendMessage( target, yesFunctionName, noFunctionName );
 		
-		StartCoroutine( CheckMessageboxInCoroutine( TmpOb.gameObject ) );
+		StartCoroutine( CheckMessageboxInCoroutine( messageBox.gameObject ) );
 	}
 	
-	public void CreateMessageBox_YesNo(string TmpMessage, GameObject TmpGO, string TmpYesFunctionName, string TmpNoFunctionName, int TmpValue)
+	public void CreateMessageBox_YesNo(string message, GameObject target, string yesFunctionName, string noFunctionName, int value)
 	{
         ++MessageOKLayer;
-		MessageBox_YesNo TmpOb = ( MessageBox_YesNo ) Instantiate( Resources.Load( "MessageBox/MessageBox_YesNo", typeof( MessageBox_YesNo ) ) );
-		TmpOb.InitPos();
-		TmpOb.SetMessage( TmpMessage );
-		TmpOb.SetSendMessage( TmpGO, TmpYesFunctionName, TmpNoFunctionName, TmpValue );
+		MessageBox_YesNo messageBox = ( MessageBox_YesNo ) Instantiate( Resources.Load( "MessageBox/MessageBox_YesNo", typeof( MessageBox_YesNo ) ) );
+		messageBox.InitPos();
+		messageBox.SetMessage( message );
+		messageBox.SetSendMessage( target, yesFunctionName, noFunctionName, value );
 		
-		StartCoroutine( CheckMessageboxInCoroutine( TmpOb.gameObject ) );
+		StartCoroutine( CheckMessageboxInCoroutine( messageBox.gameObject ) );
 	}
 
-    public void CreateMessageBox_ConsumeMoney(int Gold, int Cash, string message, GameObject TmpGO, string TmpFunctionName, int TmpValue)
+    public void CreateMessageBox_ConsumeMoney(int Gold, int Cash, string message, GameObject target, string functionName, int value)
     {
-        MessageBox_ConsumeMoney TmpOb = (MessageBox_ConsumeMoney)Instantiate(Resources.Load("MessageBox/MessageBox_ConsumeMoney", typeof(MessageBox_ConsumeMoney)));
-        if (TmpOb != null)
+        MessageBox_ConsumeMoney messageBox = (MessageBox_ConsumeMoney)Instantiate(Resources.Load("MessageBox/MessageBox_ConsumeMoney", typeof(MessageBox_ConsumeMoney)));
+        if (messageBox != null)
         {
             if (string.IsNullOrEmpty(message) == false)
-                TmpOb.SetMessage(message);
-            TmpOb.SetPrice(Gold, Cash);
-            TmpOb.SetSendMessage(TmpGO, TmpFunctionName, TmpValue);
+                messageBox.SetMessage(message);
+            messageBox.SetPrice(Gold, Cash);
+            messageBox.SetSendMessage(target, functionName, value);
         }
     }
 
     public void CreateMessageBox_NotEnoughInviteFriend(int MaxInviteFriend)
     {
-        MessageBox_NotEnoughInviteFriend TmpOb = (MessageBox_NotEnoughInviteFriend)Instantiate(Resources.Load("MessageBox/MessageBox_NotEnoughInviteFriend", typeof(MessageBox_NotEnoughInviteFriend)));
-        if (TmpOb != null)
+        MessageBox_NotEnoughInviteFriend messageBox = (MessageBox_NotEnoughInviteFriend)Instantiate(Resources.Load("MessageBox/MessageBox_NotEnoughInviteFriend", typeof(MessageBox_NotEnoughInviteFriend)));
+        if (messageBox != null)
         {
-            TmpOb.Init(MaxInviteFriend);
+            messageBox.Init(MaxInviteFriend);
         }
     }
 
 	
 
-    public void CreateMessageBox_Explanation( string TmpMessage )
+    public void CreateMessageBox_Explanation( string message )
     {
         FrequentFunction.PlayOneShotAudio( "Audio/Etc/ClickOn" );
-        MessageBox_OK TmpOb = ( MessageBox_OK ) Instantiate( Resources.Load( "MessageBox/MessageBox_Explanation", typeof( MessageBox_OK ) ) );
-        TmpOb.SetMessage( TmpMessage );
+        MessageBox_OK messageBox = ( MessageBox_OK ) Instantiate( Resources.Load( "MessageBox/MessageBox_Explanation", typeof( MessageBox_OK ) ) );
+        messageBox.SetMessage( message );
     }
 
-    public void CreateMessageBox_Explanation(string TmpMessage, GameObject TmpGO, string TmpFunctionName)
+    public void CreateMessageBox_Explanation(string message, GameObject target, string functionName)
     {
         FrequentFunction.PlayOneShotAudio("Audio/Etc/ClickOn");
-        MessageBox_OK TmpOb = (MessageBox_OK)Instantiate(Resources.Load("MessageBox/MessageBox_Explanation", typeof(MessageBox_OK)));
-        TmpOb.SetMessage(TmpMessage);
-        TmpOb.SetSendMessage(TmpGO, TmpFunctionName);
+        MessageBox_OK messageBox = (MessageBox_OK)Instantiate(Resources.Load("MessageBox/MessageBox_Explanation", typeof(MessageBox_OK)));
+        messageBox.SetMessage(message);
+        messageBox.SetSendMessage(target, functionName);
     }
 
-    public void CreateMessageBox_BlackList( string TmpMessage )
+    public void CreateMessageBox_BlackList( string message )
     {
         FrequentFunction.PlayOneShotAudio( "Audio/Etc/ClickOn" );
-        MessageBox_BlackList TmpOb = ( MessageBox_BlackList ) Instantiate( Resources.Load( "MessageBox/MessageBox_BlackList", typeof( MessageBox_BlackList ) ) );
-        TmpOb.SetMessage( TmpMessage );
+        MessageBox_BlackList messageBox = ( MessageBox_BlackList ) Instantiate( Resources.Load( "MessageBox/MessageBox_BlackList", typeof( MessageBox_BlackList ) ) );
+        messageBox.SetMessage( message );
     }
 
     public void CreateMessageBox_Company()
@@ -264,20 +264,20 @@ public class Mng_MessageBox : MonoBehaviour
 
     public void CreateMessageBox_Reward(int gold, int cash, string msg)
     {
-        MessageBox_Reward TmpOb = (MessageBox_Reward)Instantiate(Resources.Load("MessageBox/MessageBox_Reward", typeof(MessageBox_Reward)));
-        TmpOb.Init(gold, cash, msg);
+        MessageBox_Reward messageBox = (MessageBox_Reward)Instantiate(Resources.Load("MessageBox/MessageBox_Reward", typeof(MessageBox_Reward)));
+        messageBox.Init(gold, cash, msg);
     }
 
     public void CreateMessageBox_RewardMission(int currentStageIndex)
     {
-        MessageBox_RewardMission TmpOb = (MessageBox_RewardMission)Instantiate(Resources.Load("MessageBox/MessageBox_RewardMission", typeof(MessageBox_RewardMission)));
-        TmpOb.Init(currentStageIndex);
+        MessageBox_RewardMission messageBox = (MessageBox_RewardMission)Instantiate(Resources.Load("MessageBox/MessageBox_RewardMission", typeof(MessageBox_RewardMission)));
+        messageBox.Init(currentStageIndex);
     }
 
     public void ShowTutorial(int tutorialIndex)
     {
-        Mng_Tutorial TmpOb = (Mng_Tutorial)Instantiate(Resources.Load("MessageBox/Mng_Tutorial", typeof(Mng_Tutorial)));
-        TmpOb.InitTutorial(tutorialIndex);
+        Mng_Tutorial tutorial = (Mng_Tutorial)Instantiate(Resources.Load("MessageBox/Mng_Tutorial", typeof(Mng_Tutorial)));
+        tutorial.InitTutorial(tutorialIndex);
     }
 
     public void CreateMessageBox_Provision()

@@ -14,41 +14,41 @@ public class MessageBox_YesNo : MonoBehaviour
 	{
 		if( Tf_Position != null)
 		{
-			Vector3 TmpPos = Tf_Position.localPosition;
-			TmpPos.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
-			Tf_Position.localPosition = TmpPos;
+			Vector3 position = Tf_Position.localPosition;
+			position.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
+			Tf_Position.localPosition = position;
 		}
 	}
 
-	public void  SetMessage(string TmpMessage)
+	public void  SetMessage(string message)
 	{
-		Lbl_Message.Text = TmpMessage;
+		Lbl_Message.Text = message;
 	}
 
-	public void  SetSendMessage(GameObject TmpGO, string TmpYesFunctionName, string TmpNoFunctionName)
+	public void  SetSendMessage(GameObject target, string yesFunctionName, string noFunctionName)
 	{
-		TargetGameObject = TmpGO;
-		YesFunctionName = TmpYesFunctionName;
-		NoFunctionName = TmpNoFunctionName;
+		TargetGameObject = target;
+		YesFunctionName = yesFunctionName;
+		NoFunctionName = noFunctionName;
 		Value = "-1";
 	}
 
-	public void  SetSendMessage(GameObject TmpGO, string TmpYesFunctionName, string TmpNoFunctionName, int TmpValue)
+	public void  SetSendMessage(GameObject target, string yesFunctionName, string noFunctionName, int value)
 	{
-		TargetGameObject = TmpGO;
-		YesFunctionName = TmpYesFunctionName;
-		NoFunctionName = TmpNoFunctionName;
-		Value = TmpValue.ToString();
+		TargetGameObject = target;
+		YesFunctionName = yesFunctionName;
+		NoFunctionName = noFunctionName;
+		Value = value.ToString();
 	}
 
 	void  Click_BtnYes()
 	{
-		int Num = int.Parse(Value);
+		int sendValue = int.Parse(Value);
 		if(TargetGameObject != null && YesFunctionName != string.Empty)
 		{
-			if( Num != -1)
+			if( sendValue != -1)
 			{
-				TargetGameObject.SendMessage(YesFunctionName, Num);
+				TargetGameObject.SendMessage(YesFunctionName, sendValue);
 			}
 			else if( !string.IsNullOrEmpty(YesFunctionName))
 			{
@@ -61,12 +61,12 @@ public class MessageBox_YesNo : MonoBehaviour
 
 	void  Click_BtnNo()
 	{
-		int Num = int.Parse(Value);
+		int sendValue = int.Parse(Value);
 		if(TargetGameObject != null && NoFunctionName != string.Empty)
 		{
-			if( Num != -1)
+			if( sendValue != -1)
 			{
-				TargetGameObject.SendMessage(NoFunctionName, Num);
+				TargetGameObject.SendMessage(NoFunctionName, sendValue);
 			}
 			else if( !string.IsNullOrEmpty(NoFunctionName))
 			{

@@ -18,43 +18,43 @@ public class MessageBox_OKCancel : MonoBehaviour
         {
             // MessageBox_OKCancel 계층을 2층 높인다.
             // 메시지박스 계층을 고려해 z값을 보정해준다.
-            Vector3 TmpPosition = Tf_Position.localPosition;
-            TmpPosition.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
-            Tf_Position.localPosition = TmpPosition;
+            Vector3 position = Tf_Position.localPosition;
+            position.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
+            Tf_Position.localPosition = position;
         }
     }
 
-    public void SetMessage(string TmpMessage)
+    public void SetMessage(string message)
     {
-        Lbl_Message.Text = TmpMessage;
+        Lbl_Message.Text = message;
     }
 
-    public void SetSendMessage(GameObject TmpGO, string TmpFunctionName)
+    public void SetSendMessage(GameObject target, string functionName)
     {
-        TargetGameObject = TmpGO;
-        FunctionName = TmpFunctionName;
+        TargetGameObject = target;
+        FunctionName = functionName;
 
         Value = "-1";
     }
 
-    public void SetSendMessage(GameObject TmpGO, string TmpFunctionName, int TmpValue)
+    public void SetSendMessage(GameObject target, string functionName, int value)
     {
-        TargetGameObject = TmpGO;
-        FunctionName = TmpFunctionName;
+        TargetGameObject = target;
+        FunctionName = functionName;
 
-        Value = TmpValue.ToString();
+        Value = value.ToString();
     }
 
     void Click_BtnOK()
     {
-        int TmpValue = int.Parse(Value);
+        int sendValue = int.Parse(Value);
 
         if (TargetGameObject != null && FunctionName != string.Empty)
         {
             // Value에 값이 적용된 경우
-            if (TmpValue != -1)
+            if (sendValue != -1)
             {
-                TargetGameObject.SendMessage(FunctionName, TmpValue);
+                TargetGameObject.SendMessage(FunctionName, sendValue);
             }
             // Value에 값이 없는 경우
             else

@@ -20,13 +20,13 @@ public class MessageBox_GoToMailbox : MonoBehaviour
         {
             // MessageBox_GoToMailbox 계층을 2층 높인다.
             // 메시지박스 계층을 고려해 z값을 보정해준다.
-            Vector3 TmpPosition = Tf_Position.localPosition;
-            TmpPosition.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
-            Tf_Position.localPosition = TmpPosition;
+            Vector3 position = Tf_Position.localPosition;
+            position.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
+            Tf_Position.localPosition = position;
         }
     }
 
-    public void SetContents(int RewardType, int Count, string TmpRewardName)
+    public void SetContents(int RewardType, int Count, string rewardName)
     {
         if (RewardType < PS_Icon.animations.Length)
         {
@@ -39,13 +39,13 @@ public class MessageBox_GoToMailbox : MonoBehaviour
         }
 
         Lbl_Count.Text = Mng_Text.CombineString("x", Count.ToString("N0"));
-        Lbl_RewardName.Text = TmpRewardName;
+        Lbl_RewardName.Text = rewardName;
     }
 
-    public void SetSendMessage(GameObject TmpGO, string TmpFunctionName)
+    public void SetSendMessage(GameObject target, string functionName)
     {
-        TargetGameObject = TmpGO;
-        FunctionName = TmpFunctionName;
+        TargetGameObject = target;
+        FunctionName = functionName;
     }
 
     void Click_BtnOK()

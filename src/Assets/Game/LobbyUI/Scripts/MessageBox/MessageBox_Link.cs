@@ -44,10 +44,10 @@ public class MessageBox_Link : MonoBehaviour
 
     void Close()
     {
-        Mng_Title TmpScript = (Mng_Title)FindObjectOfType(typeof(Mng_Title));
-        if (TmpScript != null)
+        Mng_Title title = (Mng_Title)FindObjectOfType(typeof(Mng_Title));
+        if (title != null)
         {
-            TmpScript.SetGameData();
+            title.SetGameData();
         }
 
         Destroy(gameObject);

@@ -13,9 +13,9 @@ public class MessageBox_NotEnoughInviteFriend : MonoBehaviour
         {
             // MessageBox_NotEnoughInviteFriend 계층을 2층 높인다.
             // 메시지박스 계층을 고려해 z값을 보정해준다.
-            Vector3 TmpPosition = Tf_Position.localPosition;
-            TmpPosition.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
-            Tf_Position.localPosition = TmpPosition;
+            Vector3 position = Tf_Position.localPosition;
+            position.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
+            Tf_Position.localPosition = position;
         }
     }
 

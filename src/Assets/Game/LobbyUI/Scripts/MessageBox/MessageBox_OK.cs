@@ -16,21 +16,21 @@ public class MessageBox_OK : MonoBehaviour
         {
             // MessageBox_OK 계층을 2층 높인다.
             // 메시지박스 계층을 고려해 z값을 보정해준다.
-            Vector3 TmpPosition = Tf_Position.localPosition;
-            TmpPosition.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
-            Tf_Position.localPosition = TmpPosition;
+            Vector3 position = Tf_Position.localPosition;
+            position.z -= Mng_MessageBox.instance.MessageOKLayer * 10;
+            Tf_Position.localPosition = position;
         }
     }
 
-    public void SetMessage(string TmpMessage)
+    public void SetMessage(string message)
     {
-        Lbl_Message.Text = TmpMessage;
+        Lbl_Message.Text = message;
     }
 
-    public void SetSendMessage(GameObject TmpGO, string TmpFunctionName)
+    public void SetSendMessage(GameObject target, string functionName)
     {
-        TargetGameObject = TmpGO;
-        FunctionName = TmpFunctionName;
+        TargetGameObject = target;
+        FunctionName = functionName;
     }
 
     void Click_BtnOK()
