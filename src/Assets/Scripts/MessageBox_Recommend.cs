@@ -30,11 +30,11 @@ public class MessageBox_Recommend : MonoBehaviour
 		bool RightInput = true;
 
 		string[] DangerousWord = new string[]{ "delete", "drop", "update", "insert", "change", "alter", "select"};
-		string TmpStr = msg.ToLower();
+		string lowerMsg = msg.ToLower();
 		
 		for(int i = 0; i < DangerousWord.Length; i++)
 		{
-			if(Regex.IsMatch(TmpStr, DangerousWord[i]))
+			if(Regex.IsMatch(lowerMsg, DangerousWord[i]))
 			{
 				if( Mng_MessageBox.instance != null)
 				{

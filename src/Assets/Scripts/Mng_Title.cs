@@ -135,11 +135,11 @@ public class Mng_Title : MonoBehaviour {
 
 	void StartTutorialShort()
 	{
-		Popup_SelectCharacter TmpPopup = (Popup_SelectCharacter)Instantiate(Resources.Load("Prefabs/MainMenu/Popup_SelectCharacter",typeof(Popup_SelectCharacter)), Vector3.zero, Quaternion.identity);
+		Popup_SelectCharacter popup = (Popup_SelectCharacter)Instantiate(Resources.Load("Prefabs/MainMenu/Popup_SelectCharacter",typeof(Popup_SelectCharacter)), Vector3.zero, Quaternion.identity);
 			
-		if(TmpPopup != null)
+		if(popup != null)
 		{		
-			TmpPopup.SetShortTutorial();
+			popup.SetShortTutorial();
 		}
 	}	
 	

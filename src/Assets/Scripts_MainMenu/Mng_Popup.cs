@@ -413,9 +413,9 @@ public class Mng_Popup : MonoBehaviour
 	public void ShowBlackCurtain(float Layer)
 	{
 		LayerOfCurtain.Add(Layer+2);
-		Vector3 t_Pos = BlackCurtain.transform.position;
-		t_Pos.z = (float)LayerOfCurtain[LayerOfCurtain.Count-1];
-		BlackCurtain.transform.position = t_Pos;
+		Vector3 position = BlackCurtain.transform.position;
+		position.z = (float)LayerOfCurtain[LayerOfCurtain.Count-1];
+		BlackCurtain.transform.position = position;
 		
 		if(LayerOfCurtain.Count == 1)
 			StartCoroutine(ShowBlackCurtainInCoroutine());
@@ -429,13 +429,13 @@ public class Mng_Popup : MonoBehaviour
 		float 	TargetAlpha	= 0.8f;
 		float 	FadeTime	= 0.2f;
 		
-		Color 	TmpColor 	= BlackCurtain.Color;
+		Color 	color 	= BlackCurtain.Color;
 		float	ColorDelta 	= TargetAlpha * (1.0f/FadeTime);
 		
 		while(true)
 		{
-			TmpColor.a += ColorDelta * Time.deltaTime;
-			BlackCurtain.Color = TmpColor;
+			color.a += ColorDelta * Time.deltaTime;
+			BlackCurtain.Color = color;
 			if(BlackCurtain.Color.a > TargetAlpha) break;
 				
 			yield return new WaitForSeconds(0.01f);
@@ -457,9 +457,9 @@ public class Mng_Popup : MonoBehaviour
 			}
 			else
 			{
-				Vector3 t_Pos = BlackCurtain.transform.position;
-				t_Pos.z = (float)LayerOfCurtain[LayerOfCurtain.Count-1];
-				BlackCurtain.transform.position = t_Pos;
+				Vector3 position = BlackCurtain.transform.position;
+				position.z = (float)LayerOfCurtain[LayerOfCurtain.Count-1];
+				BlackCurtain.transform.position = position;
 			}
 		}
 	}
@@ -471,13 +471,13 @@ public class Mng_Popup : MonoBehaviour
 		float 	OriginAlpha	= 0.8f;
 		float 	FadeTime	= 0.2f;
 		
-		Color 	TmpColor 	= BlackCurtain.Color;
+		Color 	color 	= BlackCurtain.Color;
 		float	ColorDelta 	= OriginAlpha * (1.0f/FadeTime);
 		
 		while(true)
 		{
-			TmpColor.a -= ColorDelta * Time.deltaTime;
-			BlackCurtain.Color = TmpColor;
+			color.a -= ColorDelta * Time.deltaTime;
+			BlackCurtain.Color = color;
 			if(BlackCurtain.Color.a <= 0.0f) break;
 				
 			yield return new WaitForSeconds(0.01f);

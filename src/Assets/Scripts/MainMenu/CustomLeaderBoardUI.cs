@@ -293,22 +293,22 @@ public class CustomLeaderBoardUI : MonoBehaviour {
 				{
 					PlayerCount++;
 					
-					UIListItemContainer TmpLIC = (UIListItemContainer)Instantiate(PrefabLIC);
-					RankUserInfo TmpInfo = (RankUserInfo)Instantiate(TopPrefab, TmpLIC.transform.position, TmpLIC.transform.rotation);
+					UIListItemContainer container = (UIListItemContainer)Instantiate(PrefabLIC);
+					RankUserInfo userInfo = (RankUserInfo)Instantiate(TopPrefab, container.transform.position, container.transform.rotation);
 					
-					RenewUserInfo(leaderboardType, TmpInfo, i, rankdataUser.rankList[i]);
+					RenewUserInfo(leaderboardType, userInfo, i, rankdataUser.rankList[i]);
 					
 					if(leaderboardType == LeaderBoardType.Today)
 					{
-						TmpInfo.SetTodayUI();
+						userInfo.SetTodayUI();
 					}
 					else
 					{
-						TmpInfo.SetUITop100(i);
+						userInfo.SetUITop100(i);
 					}
 					
-					TmpLIC.MakeChild(TmpInfo.gameObject);
-					SL_Leaderboard.AddItem(TmpLIC);
+					container.MakeChild(userInfo.gameObject);
+					SL_Leaderboard.AddItem(container);
 					
 					if (PlayerCount > 0 && PlayerCount % 5 == 0)
 					{						

@@ -6,11 +6,11 @@ public class FriendInfo : MonoBehaviour
 
 	private int Index;
 	
-	public void SetData(int TmpIndex)
+	public void SetData(int index)
 	{
-		this.Index = TmpIndex;
+		this.Index = index;
 		
-		RenderingEffect.instance.LoadUserImage(PS_Image, "none", Manager_Facebook.instance.friends[TmpIndex].ID,-1,false,64);
+		RenderingEffect.instance.LoadUserImage(PS_Image, "none", Manager_Facebook.instance.friends[index].ID,-1,false,64);
 	}
 	
 	void Click_Btn()

@@ -19,30 +19,30 @@ public class LIC_PostBox : MonoBehaviour
 			PS_IconReward.gameObject.SetActive(false);
 		}
 
-		string TmpReward = string.Empty;
+		string reward = string.Empty;
 
 		switch(Type)
 		{
 			case (int)GiftType.Gold:
 			case (int)GiftType.Cash:
 			case (int)GiftType.Coin:
-				TmpReward = Mng_Text.CombineString("x",Count.ToString("N0"));
+				reward = Mng_Text.CombineString("x",Count.ToString("N0"));
 				break;
 			case (int)GiftType.PetPurchase0:
-				TmpReward = Localization.instance.Get("Mailbox_PetPurchase0");
+				reward = Localization.instance.Get("Mailbox_PetPurchase0");
 				break;
 			case (int)GiftType.PetPurchase1:
-				TmpReward = Localization.instance.Get("Mailbox_PetPurchase1");
+				reward = Localization.instance.Get("Mailbox_PetPurchase1");
 				break;
 			case (int)GiftType.RunePurchase0:
-				TmpReward = Localization.instance.Get("Mailbox_RunePurchase0");
+				reward = Localization.instance.Get("Mailbox_RunePurchase0");
 				break;
 			case (int)GiftType.RunePurchase1:
-				TmpReward = Localization.instance.Get("Mailbox_RunePurchase1");
+				reward = Localization.instance.Get("Mailbox_RunePurchase1");
 				break;
 		}
 
-		Lbl_Reward.Text = TmpReward;
+		Lbl_Reward.Text = reward;
 
 		Lbl_Sender.Text = "["+Sender+"]";
 		Lbl_Message.Text = Mng_Text.CombineString("-",Message);

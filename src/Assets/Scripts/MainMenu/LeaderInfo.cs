@@ -13,9 +13,9 @@ public class LeaderInfo : MonoBehaviour
 
 	public string UserID;
 
-	public void SetID(string TmpUserID)
+	public void SetID(string userID)
 	{
-		UserID = TmpUserID;
+		UserID = userID;
 	}
 	
 	public void SetCharacterType(int characterType)

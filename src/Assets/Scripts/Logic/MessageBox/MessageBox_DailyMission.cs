@@ -32,7 +32,7 @@ public class MessageBox_DailyMission : MonoBehaviour
     public float LastShakingTime; // 마지막 감지 시점
 
     private bool OnWaiting = false;
-    private float TmpWaitingTime = 0.0f;
+    private float waitingTime = 0.0f;
 
     private bool OnShake = false;
     private bool OnMic = false;
@@ -71,7 +71,7 @@ public class MessageBox_DailyMission : MonoBehaviour
     // 이 값 아래로 내려가지 않도록 설정해준다.
     public int clamp = 160;
 
-    private float TmpBlowValue = 0.0f;
+    private float blowingSeconds = 0.0f;
 
     // 미션 보상 완료 관련 부분
     public GameObject GO_CommanderUI;
@@ -86,17 +86,17 @@ public class MessageBox_DailyMission : MonoBehaviour
 
     void Start()
     {
-        bool TmpFlag = true;
+        bool allRewarded = true;
         for (int i = 0; i < GameData.dailyMissions.Length; i++)
         {
             if (GameData.dailyMissions[i].Mission_Value >= 0)
             {
-                TmpFlag = false;
+                allRewarded = false;
                 break;
             }
         }
 
-        if (TmpFlag == false)
+        if (allRewarded == false)
         {
             FrequentFunction.PlayOneShotAudio("Audio/Voice/DailyMission/0");
         }
@@ -176,31 +176,31 @@ public class MessageBox_DailyMission : MonoBehaviour
             return;
         }
 
-        int TmpType = GameData.dailyMissions[uiIndex].Mission_Type;
-        int TmpValue = GameData.dailyMissions[uiIndex].Mission_Value;
-        int TargetValue = Mng_DailyMission.instance.GetMaxValue(TmpType);
+        int missionType = GameData.dailyMissions[uiIndex].Mission_Type;
+        int missionValue = GameData.dailyMissions[uiIndex].Mission_Value;
+        int TargetValue = Mng_DailyMission.instance.GetMaxValue(missionType);
 
-        int TmpPercentageValue = TmpValue;
+        int shownValue = missionValue;
 
         // 음수값이지만 완료 보상이 안받아지는 경우라면 negative check 후 표시.
-        if (TmpPercentageValue > TargetValue || TmpPercentageValue < 0)
+        if (shownValue > TargetValue || shownValue < 0)
         {
-            TmpPercentageValue = TargetValue;
+            shownValue = TargetValue;
         }
 
-        missionUI[uiIndex].Lbl_Title.Text = Localization.instance.Get(Mng_Text.CombineString("DailyMissionTitle", TmpType.ToString()));
-        missionUI[uiIndex].Lbl_Contents.Text = string.Format(Localization.instance.Get(Mng_Text.CombineString("DailyMission", TmpType.ToString())), TargetValue.ToString("N0"));
+        missionUI[uiIndex].Lbl_Title.Text = Localization.instance.Get(Mng_Text.CombineString("DailyMissionTitle", missionType.ToString()));
+        missionUI[uiIndex].Lbl_Contents.Text = string.Format(Localization.instance.Get(Mng_Text.CombineString("DailyMission", missionType.ToString())), TargetValue.ToString("N0"));
 
-        missionUI[uiIndex].Prg_Value.Value = (TmpPercentageValue * 1.0f) / TargetValue;
-        missionUI[uiIndex].Prg_Value.Text = Mng_Text.CombineString(Mng_Text.CombineString(TmpPercentageValue.ToString("N0"), "/"), TargetValue.ToString("N0"));
+        missionUI[uiIndex].Prg_Value.Value = (shownValue * 1.0f) / TargetValue;
+        missionUI[uiIndex].Prg_Value.Text = Mng_Text.CombineString(Mng_Text.CombineString(shownValue.ToString("N0"), "/"), TargetValue.ToString("N0"));
 
         // 음수값이 아니면 완료 보상 안받은것.
-        if (TmpValue >= 0)
+        if (missionValue >= 0)
         {
             missionUI[uiIndex].Lbl_Complete.Hide(true);
 
             missionUI[uiIndex].Btn_State.Hide(false);
-            if (TmpValue < TargetValue)
+            if (missionValue < TargetValue)
             {
                 missionUI[uiIndex].Btn_State.Text = Localization.instance.Get("MissionNotComplete");
                 missionUI[uiIndex].Btn_State.SetControlState(UIButton.CONTROL_STATE.DISABLED);
@@ -236,19 +236,19 @@ public class MessageBox_DailyMission : MonoBehaviour
 
     void GetReward(int slotIndex)
     {
-        int TmpValue = GameData.dailyMissions[slotIndex].Mission_Value;
+        int missionValue = GameData.dailyMissions[slotIndex].Mission_Value;
         int TargetValue = Mng_DailyMission.instance.GetMaxValue(GameData.dailyMissions[slotIndex].Mission_Type);
 
-        if (TmpValue < 0 && TmpValue < TargetValue)
+        if (missionValue < 0 && missionValue < TargetValue)
         {
             return;
         }
 
         // Flurry
         {
-            System.Collections.Generic.Dictionary<string, string> TmpDic = new System.Collections.Generic.Dictionary<string, string>();
-            TmpDic.Add("Type", slotIndex.ToString());
-            Manager_Flurry.Instance.LogEvent("Func_DailyMission", TmpDic);
+            System.Collections.Generic.Dictionary<string, string> parameters = new System.Collections.Generic.Dictionary<string, string>();
+            parameters.Add("Type", slotIndex.ToString());
+            Manager_Flurry.Instance.LogEvent("Func_DailyMission", parameters);
         }
 
         FrequentFunction.PlayOneShotAudio(Mng_Text.CombineString("Audio/Voice/Wonder/", FrequentFunction.GetRandomValue(0, 3).ToString()));
@@ -256,14 +256,14 @@ public class MessageBox_DailyMission : MonoBehaviour
 
         GameData.dailyMissions[slotIndex].Mission_Value = -1;
 
-        int TmpGold = 4000;
-        string TmpSender = Localization.instance.Get("Mailbox_Sender_Father");
-        string TmpMessage = string.Format(Localization.instance.Get("Mailbox_Message_DailyMissionGold"), TmpGold.ToString());
-        GameData.AddGift((int)GiftType.Gold, TmpGold, TmpSender, TmpMessage, 90, string.Empty, string.Empty);
+        int gold = 4000;
+        string sender = Localization.instance.Get("Mailbox_Sender_Father");
+        string message = string.Format(Localization.instance.Get("Mailbox_Message_DailyMissionGold"), gold.ToString());
+        GameData.AddGift((int)GiftType.Gold, gold, sender, message, 90, string.Empty, string.Empty);
 
         if (Mng_MessageBox.instance != null)
         {
-            Mng_MessageBox.instance.CreateMessageBox_GoToMailbox((int)GiftType.Gold, TmpGold, Localization.instance.Get("GetRewardDailyMissionGold"), gameObject, "CheckAllComplete");
+            Mng_MessageBox.instance.CreateMessageBox_GoToMailbox((int)GiftType.Gold, gold, Localization.instance.Get("GetRewardDailyMissionGold"), gameObject, "CheckAllComplete");
         }
 
         RenewUI(slotIndex);
@@ -272,23 +272,23 @@ public class MessageBox_DailyMission : MonoBehaviour
     void CheckAllComplete()
     {
         // 오늘 미션이 모두 완료된게 있는지 체크.
-        bool TmpFlag = true;
+        bool allRewarded = true;
         for (int i = 0; i < GameData.dailyMissions.Length; i++)
         {
             if (GameData.dailyMissions[i].Mission_Value >= 0)
             {
-                TmpFlag = false;
+                allRewarded = false;
                 break;
             }
         }
 
         // 오늘 미션이 모두 완료된 경우
-        if (TmpFlag == true)
+        if (allRewarded == true)
         {
-            int TmpCash = 1;
-            string TmpSender = Localization.instance.Get("Mailbox_Sender_Father");
-            string TmpMessage = string.Format(Localization.instance.Get("Mailbox_Message_DailyMissionCash"), TmpCash.ToString());
-            GameData.AddGift((int)GiftType.Cash, TmpCash, TmpSender, TmpMessage, 90, string.Empty, Localization.instance.Get("GetRewardDailyMissionCash"));
+            int cash = 1;
+            string sender = Localization.instance.Get("Mailbox_Sender_Father");
+            string message = string.Format(Localization.instance.Get("Mailbox_Message_DailyMissionCash"), cash.ToString());
+            GameData.AddGift((int)GiftType.Cash, cash, sender, message, 90, string.Empty, Localization.instance.Get("GetRewardDailyMissionCash"));
 
             FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 
@@ -307,10 +307,10 @@ public class MessageBox_DailyMission : MonoBehaviour
             Manager_Facebook.instance.Gender == 2 &&
             GameData.eventData.LadyCash.get() == 0)
         {
-            int TmpCash = 1;
-            string TmpSender = Localization.instance.Get("Mailbox_Sender_LadyCash");
-            string TmpMessage = string.Format(Localization.instance.Get("Mailbox_Message_LadyCash"), TmpCash.ToString());
-            GameData.AddGift((int)GiftType.Cash, TmpCash, TmpSender, TmpMessage, 90, string.Empty, Localization.instance.Get("GetRadyCash"));
+            int cash = 1;
+            string sender = Localization.instance.Get("Mailbox_Sender_LadyCash");
+            string message = string.Format(Localization.instance.Get("Mailbox_Message_LadyCash"), cash.ToString());
+            GameData.AddGift((int)GiftType.Cash, cash, sender, message, 90, string.Empty, Localization.instance.Get("GetRadyCash"));
 
             GameData.eventData.LadyCash.Add(1);
             GameData.SaveGameData();
@@ -340,10 +340,10 @@ public class MessageBox_DailyMission : MonoBehaviour
         // 흔들어라를 제외하고 체크해야할 요소
         if (OnWaiting == true)
         {
-            TmpWaitingTime += Time.deltaTime;
+            waitingTime += Time.deltaTime;
 
             // 1초에 1번씩 체크
-            if (TmpWaitingTime > 1.0f)
+            if (waitingTime > 1.0f)
             {
                 Mng_DailyMission.instance.CountDailyMission(13);
 
@@ -358,7 +358,7 @@ public class MessageBox_DailyMission : MonoBehaviour
                     }
                 }
 
-                TmpWaitingTime = 0.0f;
+                waitingTime = 0.0f;
             }
         }
 
@@ -407,8 +407,8 @@ public class MessageBox_DailyMission : MonoBehaviour
 
             if (isBlowing)
             {
-                TmpBlowValue += Time.deltaTime;
-                if (TmpBlowValue > 1.0f)
+                blowingSeconds += Time.deltaTime;
+                if (blowingSeconds > 1.0f)
                 {
                     Mng_DailyMission.instance.CountDailyMission(12);
 
@@ -423,7 +423,7 @@ public class MessageBox_DailyMission : MonoBehaviour
                         }
                     }
 
-                    TmpBlowValue = 0.0f;
+                    blowingSeconds = 0.0f;
                 }
             }
         }
@@ -512,10 +512,10 @@ public class MessageBox_DailyMission : MonoBehaviour
     {
     }
 
-    IEnumerator GetTargetUserNameInCoroutine(string TmpFBID, SpriteText Lbl_Name)
+    IEnumerator GetTargetUserNameInCoroutine(string fbID, SpriteText Lbl_Name)
     {
         WWW www = null;
-        string url = string.Format("https://graph.facebook.com/{0}?fields=id,name", TmpFBID);
+        string url = string.Format("https://graph.facebook.com/{0}?fields=id,name", fbID);
         int trycount = 0;
 
         string error = string.Empty;
@@ -542,10 +542,10 @@ public class MessageBox_DailyMission : MonoBehaviour
                 }
                 if (error == string.Empty)
                 {
-                    System.Object TmpObject = Procurios.Public.JSON.JsonDecode(www.text);
-                    System.Collections.Hashtable TmpHashTable = TmpObject as System.Collections.Hashtable;
+                    System.Object decoded = Procurios.Public.JSON.JsonDecode(www.text);
+                    System.Collections.Hashtable user = decoded as System.Collections.Hashtable;
 
-                    Lbl_Name.Text = TmpHashTable["name"].ToString();
+                    Lbl_Name.Text = user["name"].ToString();
                 }
 
                 www.Dispose();
@@ -560,12 +560,12 @@ public class MessageBox_DailyMission : MonoBehaviour
         } while (error != string.Empty && trycount < 5);
     }
 
-    IEnumerator GetTargetUserPictureInCoroutine(string TmpFBID, PackedSprite PS_Image)
+    IEnumerator GetTargetUserPictureInCoroutine(string fbID, PackedSprite PS_Image)
     {
         Texture2D image = null;
 
         WWW www = null;
-        string url = string.Format("https://graph.facebook.com/{0}/picture?width={1}&height={2}", TmpFBID, 128, 128);
+        string url = string.Format("https://graph.facebook.com/{0}/picture?width={1}&height={2}", fbID, 128, 128);
         int trycount = 0;
 
         string error = string.Empty;

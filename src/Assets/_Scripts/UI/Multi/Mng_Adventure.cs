@@ -287,14 +287,14 @@ public class Mng_Adventure : MonoBehaviour
 		
 		BlackCurtain.Color = new Color(0, 0, 0, 0);
 
-		Color TmpColor = BlackCurtain.Color;
+		Color color = BlackCurtain.Color;
 		
 		float ColorDelta = TargetAlpha * (1 / FadeTime);
 		
 		while(true)
 		{
-			TmpColor.a += ColorDelta * Time.deltaTime;
-			BlackCurtain.Color = TmpColor;
+			color.a += ColorDelta * Time.deltaTime;
+			BlackCurtain.Color = color;
 			
 			if(BlackCurtain.Color.a > TargetAlpha)
 				break;
