@@ -62,13 +62,13 @@ public class CustomLeaderBoardUI : MonoBehaviour {
 
 	public void LoadLeaderBaord(bool showAlert)
 	{
-		TimeSpan now = GameServerManager.Instance.GetCurrentServerTime() - GetRenewTime(leaderboardType);
+		TimeSpan timeSpan = GameServerManager.Instance.GetCurrentServerTime() - GetRenewTime(leaderboardType);
 
         bool needRenew = false;
 
-        float ElapsedTime = (300 * GameData.game.RenewCnt);
+        float renewTime = (300 * GameData.game.RenewCnt);
 
-        if (needRenew == true || now.TotalSeconds > ElapsedTime || now.TotalSeconds < 0) {
+        if (needRenew == true || timeSpan.TotalSeconds > renewTime || timeSpan.TotalSeconds < 0) {
             SetRenewTime(leaderboardType);
             ResetUI();
             GameServerManager.Instance.LoadLeaderboard(Manager_Facebook.instance.ID, leaderboardType);
@@ -76,7 +76,7 @@ public class CustomLeaderBoardUI : MonoBehaviour {
         else {
             RenewList();
             if (showAlert == true) {
-                Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("TimeLimit"),((int)(ElapsedTime - now.TotalSeconds)).ToString()));
+                Mng_MessageBox.instance.CreateMessageBox_OK(string.Format(Localization.instance.Get("TimeLimit"),((int)(renewTime - timeSpan.TotalSeconds)).ToString()));
             }
         } 
 	}
@@ -293,22 +293,22 @@ public class CustomLeaderBoardUI : MonoBehaviour {
 				{
 					PlayerCount++;
 					
-					UIListItemContainer TmpLIC = (UIListItemContainer)Instantiate(PrefabLIC);
-					RankUserInfo TmpInfo = (RankUserInfo)Instantiate(TopPrefab, TmpLIC.transform.position, TmpLIC.transform.rotation);
+					UIListItemContainer container = (UIListItemContainer)Instantiate(PrefabLIC);
+					RankUserInfo userInfo = (RankUserInfo)Instantiate(TopPrefab, container.transform.position, container.transform.rotation);
 					
-					RenewUserInfo(leaderboardType, TmpInfo, i, rankdataUser.rankList[i]);
+					RenewUserInfo(leaderboardType, userInfo, i, rankdataUser.rankList[i]);
 					
 					if(leaderboardType == LeaderBoardType.Today)
 					{
-						TmpInfo.SetTodayUI();
+						userInfo.SetTodayUI();
 					}
 					else
 					{
-						TmpInfo.SetUITop100(i);
+						userInfo.SetUITop100(i);
 					}
 					
-					TmpLIC.MakeChild(TmpInfo.gameObject);
-					SL_Leaderboard.AddItem(TmpLIC);
+					container.MakeChild(userInfo.gameObject);
+					SL_Leaderboard.AddItem(container);
 					
 					if (PlayerCount > 0 && PlayerCount % 5 == 0)
 					{						

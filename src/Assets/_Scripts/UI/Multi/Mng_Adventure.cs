@@ -216,10 +216,10 @@ public class Mng_Adventure : MonoBehaviour
 				if(StageIndex == Manager_Facebook.instance.friends[i].Stage)
 				{
 					UIListItemContainer LIC = (UIListItemContainer)Instantiate(prefabContainer);
-					FriendInfo obj = (FriendInfo)Instantiate(prefabFriendInfo, LIC.transform.position, LIC.transform.rotation);
+					FriendInfo friendInfo = (FriendInfo)Instantiate(prefabFriendInfo, LIC.transform.position, LIC.transform.rotation);
 					
-					obj.SetData(i);
-					LIC.MakeChild(obj.gameObject);	
+					friendInfo.SetData(i);
+					LIC.MakeChild(friendInfo.gameObject);	
 					SL_Friends.AddItem(LIC);
 				}
 			}
@@ -287,14 +287,14 @@ public class Mng_Adventure : MonoBehaviour
 		
 		BlackCurtain.Color = new Color(0, 0, 0, 0);
 
-		Color TmpColor = BlackCurtain.Color;
+		Color color = BlackCurtain.Color;
 		
 		float ColorDelta = TargetAlpha * (1 / FadeTime);
 		
 		while(true)
 		{
-			TmpColor.a += ColorDelta * Time.deltaTime;
-			BlackCurtain.Color = TmpColor;
+			color.a += ColorDelta * Time.deltaTime;
+			BlackCurtain.Color = color;
 			
 			if(BlackCurtain.Color.a > TargetAlpha)
 				break;
