@@ -639,17 +639,17 @@ public class GameData : MonoBehaviour {
 
 	public static void AddFBInviteID(string FBID)
 	{
-		string fbInvie = PlayerPrefs.GetString("FBInviteID", string.Empty);
-		if(string.IsNullOrEmpty(fbInvie))
+		string fbInvite = PlayerPrefs.GetString("FBInviteID", string.Empty);
+		if(string.IsNullOrEmpty(fbInvite))
 		{
-			fbInvie = InitFBInviteID();
+			fbInvite = InitFBInviteID();
 		}
 		
-		Hashtable table = JSON.JsonDecode(fbInvie) as Hashtable;
+		Hashtable table = JSON.JsonDecode(fbInvite) as Hashtable;
 		if(table == null)
 		{
-			fbInvie = InitFBInviteID();
-			table = JSON.JsonDecode(fbInvie) as Hashtable;
+			fbInvite = InitFBInviteID();
+			table = JSON.JsonDecode(fbInvite) as Hashtable;
 		}
 		
 		if(table != null)
@@ -671,8 +671,8 @@ public class GameData : MonoBehaviour {
 				{
 					fbInviteIDList.Add(FBID);
 					table["FBInviteID"] = fbInviteIDList;
-					fbInvie = JSON.JsonEncode(table);
-					PlayerPrefs.SetString("FBInviteID", fbInvie);
+					fbInvite = JSON.JsonEncode(table);
+					PlayerPrefs.SetString("FBInviteID", fbInvite);
 				}
 			}
 		}
@@ -682,14 +682,14 @@ public class GameData : MonoBehaviour {
 	
 	public static bool IsExistInFBInviteID(string FBID)
 	{
-		string fbInvie = PlayerPrefs.GetString("FBInviteID", string.Empty);
-		if(string.IsNullOrEmpty(fbInvie))
+		string fbInvite = PlayerPrefs.GetString("FBInviteID", string.Empty);
+		if(string.IsNullOrEmpty(fbInvite))
 		{
 			return false;
 		}
 		
 		bool exists = false;
-		Hashtable table = JSON.JsonDecode(fbInvie) as Hashtable;
+		Hashtable table = JSON.JsonDecode(fbInvite) as Hashtable;
 		if(table != null)
 		{
 			ArrayList fbInviteIDList = (ArrayList)table["FBInviteID"];
@@ -716,10 +716,10 @@ public class GameData : MonoBehaviour {
 		
 		table["FBInviteID"] = inviteIDList;
 		
-		string fbInvie = JSON.JsonEncode(table);
-		PlayerPrefs.SetString("FBInviteID", fbInvie);
+		string fbInvite = JSON.JsonEncode(table);
+		PlayerPrefs.SetString("FBInviteID", fbInvite);
 		
-		return fbInvie;
+		return fbInvite;
 	}
 
 	/////////// GiftCode /////////
@@ -896,19 +896,19 @@ public class GameData : MonoBehaviour {
 	
 	private static Hashtable GetGiftHashtables()
 	{
-		string mailbbox = LoadMailboxJSON();
-		if(string.IsNullOrEmpty(mailbbox))
+		string mailbox = LoadMailboxJSON();
+		if(string.IsNullOrEmpty(mailbox))
 		{
-			mailbbox = InitGifts();
+			mailbox = InitGifts();
 		}
 		
-		Hashtable table = JSON.JsonDecode(mailbbox) as Hashtable;
+		Hashtable table = JSON.JsonDecode(mailbox) as Hashtable;
 		if(table == null)
 		{
-			mailbbox = InitGifts();
+			mailbox = InitGifts();
 		}
 		
-		table = JSON.JsonDecode(mailbbox) as Hashtable;
+		table = JSON.JsonDecode(mailbox) as Hashtable;
 		
 		return table;
 	}
@@ -1926,7 +1926,7 @@ public class GameData : MonoBehaviour {
 
 		if(botInfo.Level > 3)
 		{
-			int maxAmimalType = VC_Function.GetMaxTypeAnimal();
+			int maxAnimalType = VC_Function.GetMaxTypeAnimal();
 			if(botInfo.animal.Type >= 0)
 			{
 				botInfo.animal.Type += FrequentFunction.GetRandomValue(-1, 2);
@@ -1935,9 +1935,9 @@ public class GameData : MonoBehaviour {
 					botInfo.animal.Type = 0;
 				}
 
-				if(botInfo.animal.Type > maxAmimalType)
+				if(botInfo.animal.Type > maxAnimalType)
 				{
-					botInfo.animal.Type = maxAmimalType;
+					botInfo.animal.Type = maxAnimalType;
 				}
 			}
 		}
