@@ -23,7 +23,7 @@ public class Popup_LeagueInfo : MonoBehaviour
 	#endregion
 	
 	private bool	CanClosePopup = false;
-	private int		EffetType		= 0;	// 0: Nothing, 1: RankPointUp 2:RankPointDown
+	private int		EffectType		= 0;	// 0: Nothing, 1: RankPointUp 2:RankPointDown
 	private float	NextAudioTime	= 0.0f;
 	
 	private void	FixedUpdate()
@@ -52,7 +52,7 @@ public class Popup_LeagueInfo : MonoBehaviour
 		Tf_LightFront.Rotate(Vector3.forward*Time.deltaTime*-8.0f);
 		Tf_LightBack.Rotate(Vector3.forward*Time.deltaTime*4.0f);
 		
-		switch(EffetType)
+		switch(EffectType)
 		{
 		case 1:
 			if( Time.time > NextAudioTime)
@@ -120,20 +120,20 @@ public class Popup_LeagueInfo : MonoBehaviour
 		{
 			if(start < finish)
 			{
-				EffetType = 1;
+				EffectType = 1;
 			}
 			else
 			{
-				EffetType = 2;
+				EffectType = 2;
 			}
 		}
 		else if(changingResult > 0) // Up League
 		{
-			EffetType = 1;
+			EffectType = 1;
 		}
 		else // Down League
 		{
-			EffetType = 2;
+			EffectType = 2;
 		}
 
 		while(true)
@@ -302,7 +302,7 @@ public class Popup_LeagueInfo : MonoBehaviour
 
 		SetUIImmediately(League, Tier, RankPoint);
 		
-		EffetType = 0;
+		EffectType = 0;
 		
 		yield return new WaitForSeconds(1.0f);
 		

@@ -298,7 +298,7 @@ public class Popup_ComposePet : MonoBehaviour
 			
 			float TmpSuccessRate = AbilityData.GetSuccessRateComposePet(TmpPetMain, TmpPetSub);
 
-			bool IsSucesss = false;
+			bool IsSuccess = false;
 			int TmpPoint = 0;
 			if(UnityEngine.Random.Range(0f, 1f) <= TmpSuccessRate)
 			{
@@ -315,11 +315,11 @@ public class Popup_ComposePet : MonoBehaviour
 				TmpPetMain.InitAbilitiesRate(false);
 				GameData.pets[Index] = TmpPetMain;
 				GameData.AddCollectPet(TmpPetMain.TypeOfHead);
-				IsSucesss = true;
+				IsSuccess = true;
 				TmpPoint = 1;
 			}
 
-			if(IsSucesss)
+			if(IsSuccess)
 			{
 				GameData.RemovePet(TmpPetSub.Code);
 			}
@@ -329,11 +329,11 @@ public class Popup_ComposePet : MonoBehaviour
 			//Flurry이벤트
 			Dictionary<string, string> TmpMapFlurry = new Dictionary<string, string>();
 			TmpMapFlurry.Add("Class", classOfPet.ToString());
-			TmpMapFlurry.Add("Success", IsSucesss.ToString());
+			TmpMapFlurry.Add("Success", IsSuccess.ToString());
 			Manager_Flurry.Instance.LogEvent("Func_PetCompose", TmpMapFlurry);
 
             //여기서 연출들어간다~
-			StartCoroutine(ComposePetInCoroutine(TmpPetMain.Code, IsSucesss));
+			StartCoroutine(ComposePetInCoroutine(TmpPetMain.Code, IsSuccess));
 		}
 		else
 		{
