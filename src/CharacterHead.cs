@@ -67,7 +67,7 @@ public class CharacterHead : MonoBehaviour {
 		{
 			WeaponPrefab.transform.parent = weaponHand;
 			
-			Custumize(WeaponPrefab);
+			Customize(WeaponPrefab);
 		}
 		
 		
@@ -83,7 +83,7 @@ public class CharacterHead : MonoBehaviour {
 			{
 				WristPrefab.transform.parent = Tf_Wrist;
 				
-				Custumize(WristPrefab);
+				Customize(WristPrefab);
 			}
 		}
 		
@@ -99,12 +99,12 @@ public class CharacterHead : MonoBehaviour {
 			{
 				FingerPrefab.transform.parent = Tf_Finger;
 				
-				Custumize(FingerPrefab);
+				Customize(FingerPrefab);
 			}
 		}
 	}
 	
-	void Custumize(GameObject GO)
+	void Customize(GameObject GO)
 	{
 		GO.transform.localScale = Vector3.one;
 		GO.transform.localPosition = Vector3.zero;

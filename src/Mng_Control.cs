@@ -190,7 +190,7 @@ public class Mng_Control : MonoBehaviour {
 			if(model != null)
 			{
 				model.transform.parent = Tf_Weapon;
-				Custumize(model);
+				Customize(model);
 			}
 		}
 		
@@ -204,7 +204,7 @@ public class Mng_Control : MonoBehaviour {
 			if(model != null)
 			{
 				model.transform.parent = Tf_Wrist;
-				Custumize(model);
+				Customize(model);
 			}
 		}
 		
@@ -218,7 +218,7 @@ public class Mng_Control : MonoBehaviour {
 			if(model != null)
 			{
 				model.transform.parent = Tf_Finger;
-				Custumize(model);
+				Customize(model);
 			}
 		}
 		Tf_Hands.gameObject.SetActive(false);
@@ -226,7 +226,7 @@ public class Mng_Control : MonoBehaviour {
 		MyPlayer.muzzle = GO_Muzzle.GetComponent<Muzzle>();
 	}
 	
-	private void Custumize(GameObject GO)
+	private void Customize(GameObject GO)
 	{
 		GO.transform.localScale = Vector3.one;
 		GO.transform.localPosition = Vector3.zero;

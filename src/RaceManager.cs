@@ -79,7 +79,7 @@ public class RaceManager : MonoBehaviour {
 					TextureName, typeof(Texture2D)) as Texture2D);
 				PS_Texture.SetUVs(new Rect(0, 0, 1, 1));
 				
-				RenewCaemraType();
+				RenewCameraType();
 				RenewCameraPos(true);
 			}
 		}
@@ -132,7 +132,7 @@ public class RaceManager : MonoBehaviour {
 		CheckWinner();
 	}
 	
-	void RenewCaemraType()
+	void RenewCameraType()
 	{
 		CameraPos = new Vector3(5, 5, 4);
 	}

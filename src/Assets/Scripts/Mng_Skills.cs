@@ -98,10 +98,10 @@ public class Mng_Skills : MonoBehaviour
                 FireWard(aiPet);
                 break;
             case SkillType.Tornado:
-                Torando(aiPet);
+                Tornado(aiPet);
                 break;
             case SkillType.ThunderClap:
-                ThunerClap(aiPet);
+                ThunderClap(aiPet);
                 break;
             case SkillType.EarthQuake:
                 EarthQuake(aiPet);
@@ -225,7 +225,7 @@ public class Mng_Skills : MonoBehaviour
         AddSkillToList(aiPet, clone.gameObject, UIContentType.Damage);
     }
 
-    void Torando(AIPet aiPet)
+    void Tornado(AIPet aiPet)
     {
         FrequentFunction.PlayOneShotAudio("Audio/Skills/Tornado");
         SkillParent clone = Instantiate(skill_Tornado, Mng_Spawner.GetRandomPosNearBy(aiPet.transform.position,5.0f), aiPet.transform.rotation) as SkillParent;
@@ -233,7 +233,7 @@ public class Mng_Skills : MonoBehaviour
         AddSkillToList(aiPet, clone.gameObject, UIContentType.Damage);
     }
 
-    void ThunerClap(AIPet aiPet)
+    void ThunderClap(AIPet aiPet)
     {
         SkillParent clone = Instantiate(skill_ThunderClap, aiPet.transform.position, aiPet.transform.rotation) as SkillParent;
         clone.Init(aiPet);

@@ -127,21 +127,21 @@ public class AIEnemy : AIBase
 
     protected void ConnectWithCollider()
     {
-        TargetCollider[] TagetCols = gameObject.GetComponentsInChildren<TargetCollider>();
-        for (int i = 0; i < TagetCols.Length; i++)
+        TargetCollider[] TargetCols = gameObject.GetComponentsInChildren<TargetCollider>();
+        for (int i = 0; i < TargetCols.Length; i++)
         {
-            TagetCols[i].aiEnemy = this;
+            TargetCols[i].aiEnemy = this;
         }
     }
 
-    protected void DestoryAllCollider()
+    protected void DestroyAllCollider()
     {
-        TargetCollider[] TagetCols = gameObject.GetComponentsInChildren<TargetCollider>();
-        for (int i = 0; i < TagetCols.Length; i++)
+        TargetCollider[] TargetCols = gameObject.GetComponentsInChildren<TargetCollider>();
+        for (int i = 0; i < TargetCols.Length; i++)
         {
-            if (TagetCols[i] != null)
+            if (TargetCols[i] != null)
             {
-                Destroy(TagetCols[i].gameObject);
+                Destroy(TargetCols[i].gameObject);
             }
         }
     }
@@ -544,7 +544,7 @@ public class AIEnemy : AIBase
         {
             Destroy(collider);
         }
-        DestoryAllCollider();
+        DestroyAllCollider();
         DestroyShadow();
         if (!CreateRagDoll || Setting.GraphicQuality == 1)
         {

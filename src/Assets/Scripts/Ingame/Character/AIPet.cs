@@ -352,16 +352,16 @@ public class AIPet : AIBase
 					//현재  targetEneny보다 거리가 가까우며, 다른 팀 메이트가 공격하고 있지 않은 경우 적으로 지정.
 					if(Enemies[i].IsDead == false && distance > Vector3.Distance(transform.position, Enemies[i].transform.position))
 					{
-						bool IsVaildEnemy = true;
+						bool IsValidEnemy = true;
 						
 						if(MyTeamOtherPet != null && MyTeamOtherPet.targetEnemy != null
 							&& MyTeamOtherPet.targetEnemy == Enemies[i])
 						{
-							IsVaildEnemy = false;
+							IsValidEnemy = false;
 						}
 						
 						
-						if(IsVaildEnemy)
+						if(IsValidEnemy)
 						{
 							targetEnemy = Enemies[i];
 							distance = Vector3.Distance(transform.position, Enemies[i].transform.position);
