@@ -444,7 +444,7 @@ public class Popup_Wallet : PopupParent
 				FrequentFunction.PlayOneShotAudio("Audio/Etc/Cash");
 			}
 			
-			Manager_Facebook.instance.ShareDownLoadURL();;
+			Manager_Facebook.instance.ShareDownLoadURL();
 		}
 		else
 		{
